@@ -1,0 +1,155 @@
+// The example host: plays Unity's part for the game's scripts. It starts scene "Title", reads one command a line
+// (from a script file or standard input), turns it into the player's taps, touches and keys, runs the frames and
+// prints what the player would see change.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public static class Program
+{
+	static readonly Dictionary<string, string> settings = new Dictionary<string, string>
+	{
+		{ "--data", "GAME_DATA" }, { "--locale", "GAME_LOCALE" }, { "--name", "GAME_PLAYER_NAME" },
+		{ "--id", "GAME_PLAYER_ID" }, { "--saves", "GAME_SAVES" }, { "--port", "GAME_BATTLE_PORT" }, { "--seed", "GAME_SEED" }
+	};
+
+	public static int Main(string[] args)
+	{
+		string script = null;
+		for (int i = 0; i < args.Length; i++)
+		{
+			if (settings.ContainsKey(args[i]) && i + 1 < args.Length) Environment.SetEnvironmentVariable(settings[args[i]], args[++i]);
+			else if (args[i].StartsWith("--")) { Console.Error.WriteLine("usage: Player [--data DIR] [--locale ll_CC] [--name N] [--id ID] [--saves DIR] [--port P] [SCRIPT]"); return 2; }
+			else script = args[i];
+		}
+		Console.OutputEncoding = System.Text.Encoding.UTF8;
+		TextReader input = script == null ? Console.In : new StreamReader(script);
+		Host host = new Host();
+		host.Start();
+		string line;
+		while (!Engine.quitRequested && (line = input.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#")) continue;
+			if (line == "quit") break;
+			host.Command(line);
+		}
+		Console.WriteLine("[quit]");
+		return 0;
+	}
+}
+
+// Runs the frames and turns commands into input; reports scenes and panels as they change.
+public class Host
+{
+	HashSet<string> shown = new HashSet<string>();
+
+	public void Start()
+	{
+		Engine.sceneBuilder = Scenes.Build;
+		Engine.sceneLoaded = level => Console.WriteLine("[scene] " + level);
+		Engine.Load("Title");
+		Frames(10);
+	}
+
+	public void Frames(int count)
+	{
+		for (int i = 0; i < count && !Engine.quitRequested; i++) Engine.Frame();
+		Report();
+	}
+
+	public void Command(string line)
+	{
+		string[] p = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		string arg = p.Length > 1 ? string.Join(" ", p.Skip(1)) : null;
+		switch (p[0])
+		{
+			case "tap": Tap(arg); break;
+			case "click":
+				float x = float.Parse(p[1], CultureInfo.InvariantCulture), y = float.Parse(p[2], CultureInfo.InvariantCulture);
+				Input.MouseDown(x, y); Frames(1);
+				Input.MouseUp(x, y); Frames(1);
+				break;
+			case "key":
+				KeyCode key;
+				if (!Enum.TryParse(arg, out key)) { Console.WriteLine("no key " + arg); return; }
+				Input.KeyPress(key); Frames(1);
+				break;
+			case "wait": Frames(Math.Max(1, (int)Math.Round(float.Parse(arg, CultureInfo.InvariantCulture) / Engine.frameTime))); break;
+			case "show": Show(arg); break;
+			case "prefs":
+				foreach (KeyValuePair<string, object> kv in PlayerPrefs.All().OrderBy(k => k.Key, StringComparer.Ordinal)) Console.WriteLine(kv.Key + " = " + kv.Value);
+				break;
+			case "dialog":
+				if (AndroidPopUpBase.open == null) { Console.WriteLine("no dialog open"); return; }
+				AndroidPopUpBase.open.Answer(arg == "yes"); Frames(1);
+				break;
+			case "background":
+				Engine.SendToAll("OnApplicationPause", true); Engine.SendToAll("OnApplicationFocus", false); Frames(1);
+				break;
+			case "foreground":
+				Engine.SendToAll("OnApplicationPause", false); Engine.SendToAll("OnApplicationFocus", true); Frames(1);
+				break;
+			default: Console.WriteLine("unknown command: " + line); break;
+		}
+	}
+
+	void Tap(string name)
+	{
+		GameObject go = name == null ? null : GameObject.Find(name);
+		UIButtonMessage[] buttons = go == null ? new UIButtonMessage[0] : go.GetComponents<UIButtonMessage>();
+		if (buttons.Length == 0) { Console.WriteLine("no button " + name); return; }
+		bool took = false;
+		foreach (UIButtonMessage b in buttons) took |= b.Tap();
+		if (!took) Console.WriteLine("button " + name + " does not answer");
+		Frames(1);
+	}
+
+	// A panel is on screen while it is active and not parked outside the screen.
+	static bool OnScreen(GameObject g)
+	{
+		if (!g.activeInHierarchy) return false;
+		Vector3 p = Vector3.zero;
+		for (Transform t = g.transform; t != null; t = t.parent) p += t.localPosition;
+		return Math.Abs(p.x) < Screen.width && Math.Abs(p.y) < Screen.height;
+	}
+	static IEnumerable<GameObject> Panels()
+	{
+		return Engine.LiveObjects().Where(g => g.GetComponent<UIPanel>() != null && OnScreen(g));
+	}
+
+	void Report()
+	{
+		HashSet<string> now = new HashSet<string>(Panels().Select(g => g.name));
+		foreach (string n in shown.Except(now).OrderBy(n => n, StringComparer.Ordinal)) Console.WriteLine("[panel] - " + n);
+		foreach (string n in now.Except(shown).OrderBy(n => n, StringComparer.Ordinal)) Console.WriteLine("[panel] + " + n);
+		shown = now;
+	}
+
+	void Show(string name)
+	{
+		if (name == null)
+		{
+			foreach (string n in shown.OrderBy(n => n, StringComparer.Ordinal)) Console.WriteLine("panel " + n);
+			return;
+		}
+		GameObject go = GameObject.Find(name) ?? Engine.LiveObjects().FirstOrDefault(g => g.name == name);
+		if (go == null) { Console.WriteLine("nothing named " + name); return; }
+		Print(go.transform, "");
+	}
+
+	static void Print(Transform t, string indent)
+	{
+		GameObject g = t.gameObject;
+		string line = indent + g.name + (g.activeSelf ? "" : " (inactive)") + " at " + t.localPosition.x.ToString("0.#", CultureInfo.InvariantCulture) + "," + t.localPosition.y.ToString("0.#", CultureInfo.InvariantCulture);
+		UILabel label = g.GetComponent<UILabel>();
+		if (label != null) line += " text \"" + label.text + "\"";
+		UISprite sprite = g.GetComponent<UISprite>();
+		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) line += " sprite " + sprite.spriteName;
+		Console.WriteLine(line);
+		foreach (Transform c in t) Print(c, indent + "  ");
+	}
+}

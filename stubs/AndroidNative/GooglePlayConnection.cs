@@ -1,0 +1,114 @@
+// Stand-in for the Android native plugin's Google Play connection: signs in a local player from settings and raises the connection events.
+using System;
+using UnionAssets.FLE;
+
+public enum GPConnectionState
+{
+	STATE_UNCONFIGURED,
+	STATE_DISCONNECTED,
+	STATE_CONNECTING,
+	STATE_CONNECTED
+}
+
+public enum GP_ConnectionResultCode
+{
+	SUCCESS,
+	SIGN_IN_REQUIRED,
+	INVALID_ACCOUNT,
+	CANCELED,
+	INTERNAL_ERROR
+}
+
+public class GooglePlayConnectionResult
+{
+	public GP_ConnectionResultCode code;
+
+	public GooglePlayConnectionResult(GP_ConnectionResultCode code)
+	{
+		this.code = code;
+	}
+
+	public bool IsSuccess
+	{
+		get { return code == GP_ConnectionResultCode.SUCCESS; }
+	}
+}
+
+public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
+{
+	public const string PLAYER_CONNECTED = "player_connected";
+	public const string PLAYER_DISCONNECTED = "player_disconnected";
+	public const string CONNECTION_RESULT_RECEIVED = "connection_result_received";
+
+	public static Action<GooglePlayConnectionResult> ActionConnectionResultReceived = delegate { };
+
+	private static GPConnectionState _state = GPConnectionState.STATE_DISCONNECTED;
+
+	public static GPConnectionState state
+	{
+		get { return _state; }
+	}
+
+	public static bool IsConnected
+	{
+		get { return _state == GPConnectionState.STATE_CONNECTED; }
+	}
+
+	public void connect()
+	{
+		connect(null);
+	}
+
+	/// <summary>
+	/// Signs in the local player named by the settings GAME_PLAYER_NAME and GAME_PLAYER_ID. The
+	/// account name, when given, is the one the player picked from the device's accounts.
+	/// </summary>
+	public void connect(string accountName)
+	{
+		if (_state == GPConnectionState.STATE_CONNECTED || _state == GPConnectionState.STATE_CONNECTING)
+		{
+			Console.Error.WriteLine("[google play] connect: already " + _state);
+			return;
+		}
+
+		_state = GPConnectionState.STATE_CONNECTING;
+
+		string id = AN_LocalSettings.PlayerId;
+		string name = AN_LocalSettings.PlayerName;
+		if (!AN_LocalSettings.IsValidPlayerId(id))
+		{
+			Console.Error.WriteLine("[google play] sign-in failed: the player id '" + id + "' (GAME_PLAYER_ID) must end in at least six digits");
+			_state = GPConnectionState.STATE_DISCONNECTED;
+			GooglePlayConnectionResult failure = new GooglePlayConnectionResult(GP_ConnectionResultCode.INVALID_ACCOUNT);
+			dispatch(CONNECTION_RESULT_RECEIVED, failure);
+			ActionConnectionResultReceived(failure);
+			return;
+		}
+
+		GooglePlayManager.instance.SetLocalPlayer(new GooglePlayerTemplate(id, name));
+		_state = GPConnectionState.STATE_CONNECTED;
+		Console.WriteLine("[google play] signed in as " + name);
+
+		GooglePlayConnectionResult result = new GooglePlayConnectionResult(GP_ConnectionResultCode.SUCCESS);
+		dispatch(CONNECTION_RESULT_RECEIVED, result);
+		ActionConnectionResultReceived(result);
+		dispatch(PLAYER_CONNECTED);
+	}
+
+	public void disconnect()
+	{
+		if (_state != GPConnectionState.STATE_CONNECTED)
+		{
+			return;
+		}
+
+		if (GooglePlayRTM.HasInstance)
+		{
+			GooglePlayRTM.instance.LeaveRoom();
+		}
+		_state = GPConnectionState.STATE_DISCONNECTED;
+		GooglePlayManager.instance.SetLocalPlayer(null);
+		Console.WriteLine("[google play] signed out");
+		dispatch(PLAYER_DISCONNECTED);
+	}
+}

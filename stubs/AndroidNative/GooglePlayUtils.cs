@@ -1,0 +1,55 @@
+// Stand-in for the Android native plugin's Google Play utilities: the device's advertising id, made once and kept in the data folder.
+using System;
+using System.IO;
+
+public class GP_AdvertisingIdLoadResult
+{
+	public string id;
+	public bool isLimitAdTrackingEnabled;
+	private bool _isSucceeded;
+
+	public GP_AdvertisingIdLoadResult(bool isSucceeded, string id, bool isLimitAdTrackingEnabled)
+	{
+		_isSucceeded = isSucceeded;
+		this.id = id;
+		this.isLimitAdTrackingEnabled = isLimitAdTrackingEnabled;
+	}
+
+	public bool IsSucceeded
+	{
+		get { return _isSucceeded; }
+	}
+
+	public bool IsFailed
+	{
+		get { return !_isSucceeded; }
+	}
+}
+
+public class GooglePlayUtils : SA_Singleton<GooglePlayUtils>
+{
+	public static Action<GP_AdvertisingIdLoadResult> ActionAdvertisingIdLoaded = delegate { };
+
+	public void GetAdvertisingId()
+	{
+		GP_AdvertisingIdLoadResult result;
+		try
+		{
+			string path = Path.Combine(AN_LocalSettings.PlayServicesFolder, "advertising_id.txt");
+			string id = File.Exists(path) ? File.ReadAllText(path).Trim() : string.Empty;
+			if (id.Length == 0)
+			{
+				id = Guid.NewGuid().ToString();
+				Directory.CreateDirectory(AN_LocalSettings.PlayServicesFolder);
+				File.WriteAllText(path, id);
+			}
+			result = new GP_AdvertisingIdLoadResult(true, id, false);
+		}
+		catch (IOException e)
+		{
+			Console.Error.WriteLine("[google play] advertising id: " + e.Message);
+			result = new GP_AdvertisingIdLoadResult(false, string.Empty, false);
+		}
+		ActionAdvertisingIdLoaded(result);
+	}
+}
