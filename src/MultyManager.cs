@@ -279,13 +279,13 @@ public class MultyManager : MonoBehaviour {
 			int ridx = int.Parse(iadxs[1]) - ii.row;
 			// In mission mode, once the first arrangement is done, a positive shift is dropped to
 			// zero, so later shifts can only be zero or negative.
-			if(MissionData.m_type != eMissionType.eNone && isFirst && ridx > 0) {
+			if(MissionData.m_type != MissionData.MissionType.NONE && isFirst && ridx > 0) {
 				ridx = 0;
 			}
 			float dis = Mathf.Sqrt(3)*G.radius/2f*ridx;
 			// The board is shifted on every check in mission mode. Outside it, a negative shift is
 			// always applied and any other shift only the first time.
-			if(MissionData.m_type != eMissionType.eNone) {
+			if(MissionData.m_type != MissionData.MissionType.NONE) {
 				arrangeBubble(dis);
 				isFirst = true;
 				return true;

@@ -386,7 +386,7 @@ public class Panel_Win : MonoBehaviour {
 	{
 		// With a mission, the Controller takes the next step and the black background stays nearly
 		// clear. Without one, the panel opens directly.
-		if(MissionData.m_type != StageMissionData.MISSION_TYPE.NONE )
+		if(MissionData.m_type != MissionData.MissionType.NONE )
 		{ 
 			blackBG.alpha = 0.05f;
 			GameObject.Find("Controller").SendMessage("winCountCheck", SendMessageOptions.DontRequireReceiver);
