@@ -6,13 +6,14 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
 	static readonly Dictionary<string, Action> table = new Dictionary<string, Action>
 	{
 		{ "Title", Title },
 		{ "TutorialScene", () => { } },
-		{ "levelSelect", () => { } },
+		{ "levelSelect", LevelSelect },
+		{ "MainPlayScene", MainPlayScene },
 	};
 
 	public static void Build(string scene)
@@ -112,6 +113,8 @@ public static class Scenes
 			}
 		}
 	}
+
+	static void LevelSelect() { }
 
 	// Title ----------------------------------------------------------------------------------------------------
 
