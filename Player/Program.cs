@@ -99,13 +99,26 @@ public class Host
 
 	void Tap(string name)
 	{
+		// Of the buttons so named, the player taps the one on screen.
 		GameObject go = name == null ? null : GameObject.Find(name);
+		foreach (GameObject g in Engine.LiveObjects())
+			if (Named(g, name) && g.GetComponent<UIButtonMessage>() != null && OnScreen(g)) { go = g; break; }
 		UIButtonMessage[] buttons = go == null ? new UIButtonMessage[0] : go.GetComponents<UIButtonMessage>();
 		if (buttons.Length == 0) { Console.WriteLine("no button " + name); return; }
 		bool took = false;
 		foreach (UIButtonMessage b in buttons) took |= b.Tap();
 		if (!took) Console.WriteLine("button " + name + " does not answer");
 		Frames(1);
+	}
+
+	// Whether the object's name, and its parents' for an "a/b" path, are the ones asked for.
+	static bool Named(GameObject g, string name)
+	{
+		string[] parts = name.Split('/');
+		Transform t = g.transform;
+		for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
+			if (t == null || t.name != parts[i]) return false;
+		return true;
 	}
 
 	// A panel is on screen while it is active and not parked outside the screen.

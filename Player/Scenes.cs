@@ -44,12 +44,13 @@ public static partial class Scenes
 	{
 		GameObject g = Obj(name, parent, x, y, components);
 		g.AddComponent<UIPanel>();
+		Script<Animation>(g);
 		return g;
 	}
 	// A button: a sprite with a collider whose tap sends functionName to target.
 	public static GameObject Button(string name, GameObject parent, GameObject target, string functionName, float x = 0, float y = 0)
 	{
-		GameObject g = Obj(name, parent, x, y, typeof(UISprite), typeof(BoxCollider));
+		GameObject g = Obj(name, parent, x, y, typeof(UISprite), typeof(BoxCollider), typeof(Animation));
 		Message(g, target, functionName);
 		return g;
 	}
@@ -68,6 +69,13 @@ public static partial class Scenes
 		return l;
 	}
 	public static T Script<T>(GameObject g) where T : Component { return g.GetComponent<T>() ?? g.AddComponent<T>(); }
+	// A prefab: kept out of the scene, copied by Instantiate.
+	public static GameObject Prefab(GameObject g)
+	{
+		Engine.MakePrefab(g);
+		Fill(g, 0);
+		return g;
+	}
 
 	// Fonts by the scripts they draw: 0 Latin, Cyrillic and Vietnamese, 1 Japanese and Chinese, 2 Korean.
 	static Font[] Fonts()
@@ -82,6 +90,18 @@ public static partial class Scenes
 	// serializer would hold — a new child named after the field with the field's component type, a blank asset,
 	// an empty string, array or list.
 	static readonly Assembly game = typeof(Title_Script).Assembly;
+	// Arrays as long as the scripts index them (the highest index their code reads, plus one).
+	static readonly Dictionary<string, int> sizes = new Dictionary<string, int>
+	{
+		{ "AndroidManager.font", 3 }, { "MenuManager.optionMenus", 5 }, { "DungeonManager.optionMenus", 5 },
+		{ "MenuManager.texture", 23 }, { "DungeonManager.texture", 23 },
+		{ "MultyManager.labels", 3 }, { "Panel_LevelUp.labels", 4 }, { "Panel_Lose.labels", 5 }, { "Panel_Pause.labels", 14 },
+		{ "Panel_Review.labels", 3 }, { "Panel_Roullet.labels", 2 }, { "Panel_UI.gold_labels", 7 }, { "Panel_UI.complete_labels", 2 },
+		{ "Panel_UI.notEnough_labels", 3 }, { "Panel_Win.shareItem", 5 }, { "Panel_Win.labels", 3 }, { "Panel_buyHeart.labels", 4 },
+		{ "Panel_buyItem.labels", 2 }, { "Panel_dungeonKey.labels", 2 }, { "Panel_help.labels", 4 }, { "Panel_keyShop.labels", 1 },
+		{ "Panel_option.labels", 8 }, { "Panel_quit.labels", 3 }, { "Panel_reward.labels", 1 }, { "Panel_stageSelect.labels", 3 },
+		{ "Panel_tutorial.sprites", 3 }, { "Cat_Animation.tails", 1 }, { "Panel_Book.pages", 6 },
+	};
 	static void Fill(GameObject g, int depth)
 	{
 		foreach (Component c in g.GetComponents<Component>())
@@ -93,28 +113,184 @@ public static partial class Scenes
 				Type t = f.FieldType;
 				object v = null;
 				if (t == typeof(string)) v = "";
-				else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
-				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(t);
-				else if (t == typeof(GameObject) && depth < 3) v = Obj(f.Name, g);
-				else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Component) && depth < 3)
+				else if (t.IsArray)
 				{
-					GameObject child = Obj(f.Name, g, 0, 0, t);
-					v = child.GetComponent(t);
-					Fill(child, depth + 1);
-				}
-				else if (t == typeof(Texture) || t == typeof(Texture2D)) v = new Texture2D(2, 2) { name = f.Name };
-				else if (t == typeof(AudioClip) || t == typeof(Font) || t == typeof(Material) || t == typeof(Sprite))
-				{
-					UnityEngine.Object a = (UnityEngine.Object)Activator.CreateInstance(t);
-					a.name = f.Name;
+					int n;
+					sizes.TryGetValue(c.GetType().Name + "." + f.Name, out n);
+					Array a = Array.CreateInstance(t.GetElementType(), n);
+					for (int i = 0; i < n; i++) a.SetValue(Element(t.GetElementType(), f.Name + "_" + i, g, depth), i);
 					v = a;
 				}
+				else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(t);
+				else v = Element(t, f.Name, g, depth);
 				if (v != null) f.SetValue(c, v);
 			}
 		}
 	}
+	static object Element(Type t, string name, GameObject g, int depth)
+	{
+		if (t == typeof(GameObject) && depth < 3) return Obj(name, g);
+		if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(Component) && depth < 3)
+		{
+			GameObject child = Obj(name, g, 0, 0, t);
+			Fill(child, depth + 1);
+			return child.GetComponent(t);
+		}
+		if (t == typeof(Texture) || t == typeof(Texture2D)) return new Texture2D(2, 2) { name = name };
+		if (t == typeof(AudioClip) || t == typeof(Font) || t == typeof(Material) || t == typeof(Sprite))
+		{
+			UnityEngine.Object a = (UnityEngine.Object)Activator.CreateInstance(t);
+			a.name = name;
+			return a;
+		}
+		return null;
+	}
 
-	static void LevelSelect() { }
+	// levelSelect ----------------------------------------------------------------------------------------------
+
+	// The top bar and the shop popups every menu and play scene shares; Panel_UI's Start sets Vars.UI.
+	static Panel_UI TopBar(GameObject root)
+	{
+		GameObject ui = Obj("Panel_UI", root);
+		Panel_UI p = ui.AddComponent<Panel_UI>();
+		p.topPanel = Obj("topPanel", ui, 0, 370);
+		p.gold = Label("gold", p.topPanel, -50, 0);
+		p.heart = Label("heart", p.topPanel, -180, 0);
+		p.skull = Label("skull", p.topPanel, 80, 0);
+		p.heartTime = Label("heartTime", p.topPanel, -180, -30);
+		p.label = Label("log", ui, 0, -380);
+		p.heartBtn = Button("heartBtn", p.topPanel, ui, "buyHeartClick", -180, 0);
+		p.goldBtn = Button("goldBtn", p.topPanel, ui, "buyGoldClick", -50, 0);
+		p.popup_bg = Add<UISprite>("popup_bg", ui).gameObject;
+
+		p.goldPanel = Panel("Panel_gold", ui, 2000, 0);
+		p.gold_labels = Labels(p.goldPanel, "label_", 7);
+		for (int i = 1; i <= 6; i++) Button("buyGold" + i, p.goldPanel, ui, "buyGold", 0, 250 - 90 * i);
+		Button("closeBtn", p.goldPanel, ui, "closeGoldPanel", 200, 300);
+
+		p.notEnoughGoldPanel = Panel("Panel_notEnoughGold", ui, 3000, 0);
+		p.notEnough_labels = Labels(p.notEnoughGoldPanel, "label_", 3);
+		Button("buyGoldBtn", p.notEnoughGoldPanel, ui, "buyGoldPanel", 0, -100);
+		Button("closeBtn", p.notEnoughGoldPanel, ui, "closeNotEnoughGoldPanel", 200, 150);
+
+		p.heartPanel = Panel("Panel_buyHeart", ui, 4000, 0, typeof(Panel_buyHeart));
+		Panel_buyHeart h = p.heartPanel.GetComponent<Panel_buyHeart>();
+		h.obj = Obj("shop", p.heartPanel);
+		h.heartFill = Button("heartFill", h.obj, ui, "fillHeart", 0, -100);
+		h.maxPlus = Button("maxPlus", h.obj, ui, "buyMaxHeart", 0, -214);
+		Button("closeBtn", p.heartPanel, ui, "closeHeartPanel", 200, 250);
+
+		p.buyCompletePanel = Panel("Panel_buyComplete", ui, 5000, 0);
+		p.complete_labels = Labels(p.buyCompletePanel, "label_", 2);
+		Button("okBtn", p.buyCompletePanel, ui, "closeCompletePanel", 0, -100);
+		p.buyingePanel = Panel("Panel_buying", ui, 2000, 1500);
+		return p;
+	}
+
+	static void LevelSelect()
+	{
+		GameObject root = Obj("UI Root");
+		Panel_UI ui = TopBar(root);
+		Panel("Panel_loading", root, 0, 0, typeof(Panel_loading));
+
+		GameObject mm = Obj("MenuManager", root);
+		MenuManager m = mm.AddComponent<MenuManager>();
+		m.scrollMap = Add<UIScrollView>("scrollMap", root);
+		m.spring = m.scrollMap.gameObject.AddComponent<SpringPanel>();
+		m.spring.enabled = false;
+		m.map = Obj("map", m.scrollMap.gameObject);
+		m.btns = Obj("btns", m.map).transform;
+		m.curPoint = Add<UISprite>("curPoint", m.map);
+		Label("name", m.curPoint.gameObject, 0, 40);
+		Add<UISprite>("frame", m.curPoint.gameObject);
+		Add<UITexture>("Texture", m.curPoint.gameObject);
+		m.curPointAni = Obj("curPointAni", m.map, 0, 0, typeof(UISprite), typeof(Animation)).GetComponent<UISprite>();
+		m.atlas = Add<UIAtlas>("atlas", mm);
+		m.label = Label("label", mm);
+
+		GameObject stageBtn = Obj("stageBtn", null, 0, 0, typeof(UISprite), typeof(BoxCollider), typeof(UIDragScrollView), typeof(Animation));
+		Message(stageBtn, null, "singleGame");
+		m.stageBtnPref = Prefab(stageBtn);
+
+		// The HUD buttons checkSize finds by name.
+		GameObject hud = Obj("hud", root);
+		Button("shopBtn", hud, mm, "itemShop", -200, -520);
+		Button("battleBtn", hud, mm, "gotoBattle", 200, -520);
+		Button("roulletBtn", hud, mm, "openRoullet", -200, 250);
+		Button("dungeonBtn", hud, mm, "openDongeon", 200, -420);
+		Obj("freeGold", hud, 200, 250, typeof(UISprite));
+		Button("StarCollection", hud, mm, "openBook", -200, 150);
+		Button("keyShopBtn", hud, mm, "openKeyShop", 200, 150);
+		Button("optionMenuBtn", hud, mm, "optionClick", -353, -603);
+		Button("catBtn", hud, mm, "openLevelUp", 0, -520);
+		m.rewardBtn = Button("rewardBtn", hud, mm, "openReward", 620, 315);
+		m.collection_totalStar = Label("totalStar", hud, -200, 120);
+		m.catLevelTxt = Label("catLevel", hud, 0, -550);
+		m.totalKey = Label("totalKey", hud, 200, 120);
+		m.dungeonLeftTime = Label("dungeonLeftTime", hud, 200, -450);
+		m.velrovo = Obj("velrovo", hud, 0, 0, typeof(UISprite), typeof(velrovoMoreGames)).GetComponent<UISprite>();
+
+		// The option ring: option, more games, sign-in, leaderboard, achievements, and the cloud save.
+		m.Btns = Obj("Btns", hud, -353, -603, typeof(Animation));
+		m.BtnsBg = Obj("BtnsBg", hud, -353, -603, typeof(UISprite), typeof(Animation));
+		m.optionMenus = new[]
+		{
+			Button("optionBtn", m.Btns, mm, "openOption"), Button("moreGamesBtn", m.Btns, mm, "moreGames"),
+			Button("googlePlayBtn", m.Btns, mm, "googlePlay"), Button("leaderBoardBtn", m.Btns, mm, "leaderBoard"),
+			Button("achievementBtn", m.Btns, mm, "achivement"),
+		};
+		m.cloudBtn = Button("cloudBtn", m.Btns, mm, "cloudSaveOpen", 0, 120);
+
+		// The popups MenuManager parks.
+		m.selectStagePanel = Panel("Panel_stageSelect", root, 1000, 0, typeof(Panel_stageSelect));
+		Panel_stageSelect ss = m.selectStagePanel.GetComponent<Panel_stageSelect>();
+		ss.stage = Label("stage", ss.gameObject, 0, 250);
+		ss.bestScore = Label("bestScore", ss.gameObject, 0, 100);
+		ss.mission = Add<UISprite>("mission", ss.gameObject, 0, 0);
+		ss.star_1 = Add<UISprite>("star_1", ss.gameObject, -80, 180);
+		ss.star_2 = Add<UISprite>("star_2", ss.gameObject, 0, 180);
+		ss.star_3 = Add<UISprite>("star_3", ss.gameObject, 80, 180);
+		ss.labels = Labels(ss.gameObject, "label_", 3);
+		Button("playBtn", ss.gameObject, ss.gameObject, "startPlay", 0, -200);
+		Button("closeBtn", ss.gameObject, ss.gameObject, "close", 200, 280);
+
+		m.shopPanel = Panel("Panel_Shop", root, -1000, -1500, typeof(Panel_Shop));
+		m.shopPanel.GetComponent<Panel_Shop>().labels = Labels(m.shopPanel, "label_", 6);
+		m.roulletPanel = Panel("Panel_Roullet", root, 0, -1500, typeof(Panel_Roullet));
+		m.optionPanel = Panel("Panel_option", root, 1000, -1500, typeof(Panel_option));
+		m.bookPanel = Panel("Panel_Book", root, -1200, 0, typeof(Panel_Book));
+		GameObject[] slots = new GameObject[9];
+		for (int i = 0; i < 9; i++)
+		{
+			slots[i] = Obj("collection_" + i, m.bookPanel, -150 + 150 * (i % 3), 150 - 150 * (i / 3), typeof(UISprite));
+			Label("Label_starCount", slots[i]); Add<UISprite>("Sprite_img", slots[i]); Label("Label_itemCount", slots[i]); Add<UISprite>("hasNew", slots[i]);
+		}
+		m.bookPanel.GetComponent<Panel_Book>().collections = slots;
+		m.levelUpPanel = Panel("Panel_LevelUp", root, -2000, 0, typeof(Panel_LevelUp));
+		Panel_LevelUp lu = m.levelUpPanel.GetComponent<Panel_LevelUp>();
+		lu.skull = Obj("skull", m.levelUpPanel);
+		Label("Label", lu.skull);
+		foreach (string n in new[] { "currentCatLevel", "currentBombRange", "reqSkullCount" }) Label(n, m.levelUpPanel);
+		foreach (string n in new[] { "currentBombImg", "currentLevelGuage", "bombImg_1", "bombImg_2", "bombImg_3", "bombImg_4", "bombImg_5" }) Add<UISprite>(n, m.levelUpPanel);
+		Obj("bomb_ani", m.levelUpPanel, 0, 0, typeof(UISprite), typeof(bombAni));
+		m.keyShopPanel = Panel("Panel_keyShop", root, -2000, 1500, typeof(Panel_keyShop));
+		Panel_keyShop ks = m.keyShopPanel.GetComponent<Panel_keyShop>();
+		ks.btn_1 = Button("btn_1", m.keyShopPanel, m.keyShopPanel, "buyItem", -150, 0).GetComponent<UISprite>();
+		ks.btn_2 = Button("btn_2", m.keyShopPanel, m.keyShopPanel, "buyItem", 0, 0).GetComponent<UISprite>();
+		ks.btn_3 = Button("btn_3", m.keyShopPanel, m.keyShopPanel, "buyItem", 150, 0).GetComponent<UISprite>();
+		m.rewardPanel = Panel("Panel_reward", root, 1000, 1500, typeof(Panel_reward));
+		m.savePanel = Panel("Panel_SaveData", root, 1000, -3000, typeof(Panel_SaveData));
+		Panel_SaveData sd = m.savePanel.GetComponent<Panel_SaveData>();
+		sd.saveBtn = Button("saveBtn", m.savePanel, m.savePanel, "saveData", -100, -100);
+		sd.loadBtn = Button("loadBtn", m.savePanel, m.savePanel, "loadData", 100, -100);
+
+		GameObject quit = Panel("Panel_quit", root, 5000, 0, typeof(Panel_quit));
+		m.exitPanel = quit;
+		quit.GetComponent<Panel_quit>().brickDownBtn = Button("brickDownBtn", quit, quit, "openBrickPage", 0, -300);
+		Button("yesBtn", quit, quit, "exitGame", -100, -100);
+		Button("noBtn", quit, quit, "closeExitPanel", 100, -100);
+		Button("moreGamesBtn", quit, quit, "moreGames", 0, -200);
+	}
 
 	// Title ----------------------------------------------------------------------------------------------------
 

@@ -670,8 +670,7 @@ public class MenuManager : MonoBehaviour
 		tp.callWhenFinished = "moveEnd";
 		tp.enabled = true;
 		yield return new WaitForSeconds(1.5f);
-		// The sprite uses StageType.type(i - 1) here, while makeMap uses type(i).
-		t.GetComponent<UISprite>().spriteName = "mode_board_" + StageType.type(i - 1);
+		t.GetComponent<UISprite>().spriteName = "mode_board_" + StageType.type(i);
 		t.GetComponent<UIButtonMessage>().enabled = true;
 		makeStageLabel(t, i);
 	}

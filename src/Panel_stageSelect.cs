@@ -111,11 +111,14 @@ public class Panel_stageSelect : MonoBehaviour {
 				if(Vars.getStars[Vars.curStage] == 1)
 				{
 					star_1.spriteName = "star_bg_fill";
+					star_2.spriteName = "star_bg__bg";
+					star_3.spriteName = "star_bg__bg";
 				}
 				if(Vars.getStars[Vars.curStage] == 2)
 				{
 					star_1.spriteName = "star_bg_fill";
 					star_2.spriteName = "star_bg_fill";
+					star_3.spriteName = "star_bg__bg";
 				}
 				if(Vars.getStars[Vars.curStage] == 3)
 				{
@@ -138,11 +141,14 @@ public class Panel_stageSelect : MonoBehaviour {
 				if(Vars.getDungeonStars[Vars.curStage] == 1)
 				{
 					star_1.spriteName = "golekey_big_1";
+					star_2.spriteName = "golekey_big_2";
+					star_3.spriteName = "golekey_big_2";
 				}
 				if(Vars.getDungeonStars[Vars.curStage] == 2)
 				{
 					star_1.spriteName = "golekey_big_1";
 					star_2.spriteName = "golekey_big_1";
+					star_3.spriteName = "golekey_big_2";
 				}
 				if(Vars.getDungeonStars[Vars.curStage] == 3)
 				{
