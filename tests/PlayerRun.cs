@@ -12,6 +12,18 @@ public static class PlayerRun
 		return dir;
 	}
 
+	// Saved values for the next start, in the PlayerPrefs stand-in's file: ints and strings.
+	public static string Prefs(params (string key, object value)[] values)
+	{
+		string data = NewData();
+		using (StreamWriter w = File.AppendText(Path.Combine(data, "prefs.txt")))
+			foreach (var v in values) w.Write((v.value is int ? "i" : "s") + "\t" + v.key + "\t" + v.value + "\n");
+		return data;
+	}
+
+	// The game's clock for hearts: seconds since its fixed base.
+	public static int Now() { return (int)(DateTime.UtcNow - new DateTime(2014, 10, 30, 8, 0, 0, DateTimeKind.Utc)).TotalSeconds; }
+
 	public static string Run(string script, string data = null, string locale = "en_US")
 	{
 		data = data ?? NewData();
