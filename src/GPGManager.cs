@@ -7,7 +7,7 @@ public class GPGManager : AndroidNativeExampleBase
 {
     private const string LEADERBOARD_NAME = "Star Ranking";
     private const string PIE_GIFT_ID = "Pie";
-    private const string LEADERBOARD_ID = "LEADERBOARD_ID_PLACEHOLDER";
+    private const string LEADERBOARD_ID = "YOUR_LEADERBOARD_RANKING_ID";
 
     /// <summary>
     /// 응답이 온 리퀘스트 수
@@ -522,7 +522,7 @@ public class GPGManager : AndroidNativeExampleBase
     }
 
     /// <summary>
-    /// On a successful connection this loads achievements and the weekly stage scores, marks the
+    /// On a successful connection this loads achievements and the all-time stage scores, marks the
     /// session as connected, and then looks for cloud saves. The cloud-save lookup can lead to the
     /// restore prompt.
     /// </summary>
@@ -591,7 +591,7 @@ public class GPGManager : AndroidNativeExampleBase
     {
         Debug.Log("_______    LoadScore    _______");
         //obviously boardtimespan and collection type can be changed
-        GPBoardTimeSpan span = GPBoardTimeSpan.WEEK;
+        GPBoardTimeSpan span = GPBoardTimeSpan.ALL_TIME;
         GPCollectionType type = GPCollectionType.GLOBAL;
 
         //request 25 players from leaderboard centered to current player
@@ -723,6 +723,7 @@ public class GPGManager : AndroidNativeExampleBase
             }
         } else {
             AndroidMessage.Create("Fail", "Game Saves failed!");
+            if(GameObject.Find("Panel_SaveData")) GameObject.Find("Panel_SaveData").SendMessage("loadDataCancel");
         }
     }
 
@@ -791,10 +792,13 @@ public class GPGManager : AndroidNativeExampleBase
                 Vars.lastSaveTitle = selectedGameSaveMeta.Title;
 
                 SA_Singleton<GooglePlaySavedGamesManager>.instance.LoadSpanshotByName(selectedGameSaveMeta.Title);
+                return;
             }
         } else {
             AndroidMessage.Create("Fail", "Available Game Saves Load failed");
         }
+        // With no save, or when the list failed, the save panel's load ends here.
+        if(GameObject.Find("Panel_SaveData")) GameObject.Find("Panel_SaveData").SendMessage("loadDataCancel");
     }
 
     void OnSpanshotLoadDialogComplete(AndroidDialogResult res) {
@@ -942,7 +946,7 @@ public class GPGManager : AndroidNativeExampleBase
 
         // 최대 하트 초기화
         Vars.maxHeart = int.Parse(Vars.jsondata["maxheart"].ToString());
-        PlayerPrefs.SetInt("maxheart", Vars.maxHeart);
+        PlayerPrefs.SetInt("maxHeart", Vars.maxHeart);
 
         // 마지막 하트 충전 시간 초기화
         Vars.lastHeartChargeTime = int.Parse(Vars.jsondata["lastHeartChargeTime"].ToString());
@@ -987,6 +991,7 @@ public class GPGManager : AndroidNativeExampleBase
 
         /// 0 :안받음 1:받음
 
+        Vars.totalStar = 0;
         string temp = Vars.jsondata["getStar"].ToString();
         PlayerPrefs.SetString("getStar", temp);
         if (temp == string.Empty)

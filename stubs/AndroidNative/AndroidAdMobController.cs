@@ -69,6 +69,7 @@ public class AndroidAdMobController : SA_Singleton<AndroidAdMobController>
 			return;
 		}
 		_isInterstitialLoaded = true;
+		Console.WriteLine("[ad] interstitial loaded");
 		dispatch(ON_INTERSTITIAL_AD_LOADED);
 	}
 

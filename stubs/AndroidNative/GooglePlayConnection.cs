@@ -60,8 +60,9 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 	}
 
 	/// <summary>
-	/// Signs in the local player named by the settings GAME_PLAYER_NAME and GAME_PLAYER_ID. The
-	/// account name, when given, is the one the player picked from the device's accounts.
+	/// Signs in the local player named by the settings GAME_PLAYER_NAME and GAME_PLAYER_ID; the result
+	/// and the events follow on the next frame. The account name, when given, is the one the player
+	/// picked from the device's accounts.
 	/// </summary>
 	public void connect(string accountName)
 	{
@@ -72,7 +73,16 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 		}
 
 		_state = GPConnectionState.STATE_CONNECTING;
+		// As on the device, the result comes back from the Java side on a later frame.
+		UnityEngine.Engine.Post(gameObject.name, "OnConnectionResult", string.Empty);
+	}
 
+	private void OnConnectionResult()
+	{
+		if (_state != GPConnectionState.STATE_CONNECTING)
+		{
+			return;
+		}
 		string id = AN_LocalSettings.PlayerId;
 		string name = AN_LocalSettings.PlayerName;
 		if (!AN_LocalSettings.IsValidPlayerId(id))

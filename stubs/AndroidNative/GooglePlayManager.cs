@@ -226,6 +226,7 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 			}
 		}
 		Console.WriteLine("[google play] achievements: " + (parts.Count == 0 ? "none" : string.Join(", ", parts)));
+		GooglePlayScreen.Open("achievements");
 	}
 
 	/// <summary>Unlocks (steps 0) or increments an achievement, saves it, and raises
@@ -308,10 +309,12 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 	}
 
 	/// <summary>The game's achievements: &lt;GAME_DATA&gt;/google_play/achievements.json, a list of
-	/// { "id", "name", "description", "totalSteps" (0 for a standard achievement), "hidden" }.</summary>
+	/// { "id", "name", "description", "totalSteps" (0 for a standard achievement), "hidden" }; without
+	/// it, the game's own set shipped beside the program (google_play/achievements.json).</summary>
 	public static string AchievementsDefinitionPath()
 	{
-		return Path.Combine(AN_LocalSettings.PlayServicesFolder, "achievements.json");
+		string path = Path.Combine(AN_LocalSettings.PlayServicesFolder, "achievements.json");
+		return File.Exists(path) ? path : Path.Combine(AppContext.BaseDirectory, "google_play", "achievements.json");
 	}
 
 	/// <summary>The signed-in player's progress: &lt;GAME_DATA&gt;/google_play/players/&lt;id&gt;/achievements.json.</summary>
@@ -511,6 +514,7 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 			parts.Add(mine == null ? id + " (no score)" : id + " (" + mine.score + ", rank " + mine.rank + ")");
 		}
 		Console.WriteLine("[google play] leaderboards: " + (parts.Count == 0 ? "none" : string.Join(", ", parts)));
+		GooglePlayScreen.Open("leaderboards");
 	}
 
 	public void ShowLeaderBoardById(string leaderboardId)
@@ -528,6 +532,7 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 			parts.Add(all[i].rank + ". " + (p != null ? p.name : all[i].playerId) + " " + all[i].score);
 		}
 		Console.WriteLine("[google play] leaderboard " + leaderboardId + ": " + (parts.Count == 0 ? "no scores" : string.Join(", ", parts)));
+		GooglePlayScreen.Open("leaderboard");
 	}
 
 	private GPLeaderBoard LoadedBoard(string leaderboardId)
@@ -635,5 +640,24 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 		public GPBoardTimeSpan timeSpan;
 		public long score;
 		public long time;
+	}
+}
+
+/// <summary>A Google Play screen over the game (achievements, leaderboards): the player goes back to the game,
+/// or signs out from the screen's settings (dialog no).</summary>
+public class GooglePlayScreen : AndroidPopUpBase
+{
+	public static void Open(string title)
+	{
+		Make<GooglePlayScreen>(title, string.Empty);
+		Console.WriteLine("  [yes: Back] [no: Sign out]");
+	}
+
+	protected override void OnAnswer(bool back)
+	{
+		if (!back)
+		{
+			GooglePlayConnection.instance.disconnect();
+		}
 	}
 }

@@ -1,0 +1,43 @@
+// The scene table's Google Play parts of levelSelect: the cloud-save panel, the friends' icons on the map and the
+// list of the players on one stage.
+using System;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void LevelSelectGooglePlay(MenuManager m, GameObject root)
+	{
+		Panel_SaveData sd = m.savePanel.GetComponent<Panel_SaveData>();
+		sd.date = Label("date", m.savePanel, 0, 100);
+		sd.loading = Obj("loading", m.savePanel, 0, 0, typeof(UISprite), typeof(Animation));
+		Button("closeBtn", m.savePanel, m.savePanel, "close", 200, 250);
+
+		// A friend's icon on the map; a tap lists the players on its stage.
+		m.friendPrefab = Prefab(FriendIcon("friendIcon", "onClick"));
+
+		GameObject players = Panel("Panel_players", root, 5000, 0, typeof(Panel_players));
+		Panel_players pp = players.GetComponent<Panel_players>();
+		pp.stage = Label("stage", players, 0, 300);
+		pp.exitBtn = Button("exitBtn", players, players, "close", 200, 300);
+		pp.spring = Obj("scroll", players, 0, 0, typeof(SpringPanel)).GetComponent<SpringPanel>();
+		pp.spring.enabled = false;
+		pp.grid = Obj("grid", pp.spring.gameObject, 0, 600, typeof(UIGrid)).GetComponent<UIGrid>();
+		pp.grid.arrangement = UIGrid.Arrangement.Vertical;
+		pp.grid.cellHeight = 100;
+		pp.prefab = Prefab(FriendIcon("player", null));
+	}
+
+	// An icon with the player's picture and name (the label "name"), as the map and the players list show it.
+	static GameObject FriendIcon(string name, string onTap)
+	{
+		GameObject g = Obj(name, null, 0, 0, typeof(UISprite), typeof(BoxCollider), typeof(FriendIcon));
+		FriendIcon f = g.GetComponent<FriendIcon>();
+		f.textrue = Add<UITexture>("picture", g);
+		f.nametxt = Label("name", g, 0, -40);
+		f.point = Add<UISprite>("point", g);
+		f.countBg = Add<UISprite>("countBg", g, 30, 30);
+		f.countLabel = Label("countLabel", f.countBg.gameObject);
+		if (onTap != null) Message(g, null, onTap);
+		return g;
+	}
+}
