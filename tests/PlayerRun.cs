@@ -24,7 +24,8 @@ public static class PlayerRun
 	// The game's clock for hearts: seconds since its fixed base.
 	public static int Now() { return (int)(DateTime.UtcNow - new DateTime(2014, 10, 30, 8, 0, 0, DateTimeKind.Utc)).TotalSeconds; }
 
-	public static string Run(string script, string data = null, string locale = "en_US")
+	// args: further settings, e.g. "--saves", DIR.
+	public static string Run(string script, string data = null, string locale = "en_US", params string[] args)
 	{
 		data = data ?? NewData();
 		ProcessStartInfo start = new ProcessStartInfo("dotnet")
@@ -34,6 +35,7 @@ public static class PlayerRun
 		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
 		start.ArgumentList.Add("--data"); start.ArgumentList.Add(data);
 		start.ArgumentList.Add("--locale"); start.ArgumentList.Add(locale);
+		foreach (string a in args) start.ArgumentList.Add(a);
 		start.Environment["GAME_SEED"] = "1";
 		using (Process p = Process.Start(start))
 		{

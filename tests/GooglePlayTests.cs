@@ -1,0 +1,138 @@
+using System.IO;
+using Xunit;
+
+public class GooglePlayTests
+{
+	const string Enter = "wait 0.1\ntap startBtn\nwait 1.5\n";
+	static readonly string[] Alice = { "--name", "Alice", "--id", "p1000000123456" };
+
+	static string Section(string output, string from)
+	{
+		int at = output.IndexOf(from);
+		Assert.True(at >= 0, from + " not in:\n" + output);
+		return output.Substring(at);
+	}
+
+	static string Map(int clearLevel, string stars) { return PlayerRun.Prefs(("tutorialClear", 1), ("clearLevel", clearLevel), ("getStar", stars)); }
+
+	[Fact]
+	public void SignInShowsThePlayerOnTheRingAndSigningOutFromAGooglePlayScreenBringsTheShortRing()
+	{
+		string output = PlayerRun.Run(Enter + "tap optionMenuBtn\nshow Btns\nshow curPoint\ntap achievementBtn\ndialog no\nshow Btns\ntap googlePlayBtn\nwait 0.1\nshow Btns\nprefs\nquit\n", Map(3, ""), "en_US", Alice);
+		Assert.Contains("[google play] signed in as Alice", output.Split("[scene] levelSelect")[0]);
+		string[] steps = output.Split("Btns at");
+		Assert.Contains("googlePlayBtn at 0,0", steps[1]);
+		Assert.Contains("achievementBtn at 329,87", steps[1]);
+		Assert.Contains("cloudBtn at 0,120", steps[1]);
+		Assert.Contains("name at 0,40 text \"Alice\"", steps[1]);
+		Assert.Contains("[google play] signed out", steps[1]);
+		Assert.Contains("googlePlayBtn at 329,87", steps[2]);
+		Assert.Contains("achievementBtn at 0,0", steps[2]);
+		Assert.Contains("cloudBtn (inactive)", steps[2]);
+		Assert.Contains("[google play] signed in as Alice", steps[2]);
+		Assert.Contains("achievementBtn at 329,87", steps[3]);
+		Assert.Contains("googlePlayAuth = connected", steps[3]);
+
+		// An id that does not end in six digits cannot sign in: the ring keeps its short form.
+		string refused = PlayerRun.Run(Enter + "tap optionMenuBtn\nshow Btns\nquit\n", Map(3, ""), "en_US", "--id", "alice");
+		Assert.DoesNotContain("signed in", refused);
+		Assert.Contains("googlePlayBtn at 329,87", refused);
+		Assert.Contains("cloudBtn (inactive)", refused);
+	}
+
+	[Fact]
+	public void LeaderboardShowsTheSubmittedStarsAndFriendsOnTheStageBoardSitOnTheMapAndListByStage()
+	{
+		string data = Map(12, "0,3,2,1,");
+		Directory.CreateDirectory(Path.Combine(data, "google_play"));
+		File.WriteAllText(Path.Combine(data, "google_play", "leaderboards.json"), @"{
+			""YOUR_LEADERBOARD_STAGE_ID"": [
+				{ ""playerId"": ""p2000000222222"", ""playerName"": ""Bob"", ""timeSpan"": ""ALL_TIME"", ""score"": 5, ""time"": 0 },
+				{ ""playerId"": ""p3000000333333"", ""playerName"": ""Carol"", ""timeSpan"": ""ALL_TIME"", ""score"": 5, ""time"": 0 },
+				{ ""playerId"": ""p4000000444444"", ""playerName"": ""Dan"", ""timeSpan"": ""ALL_TIME"", ""score"": 12, ""time"": 0 } ],
+			""YOUR_LEADERBOARD_RANKING_ID"": [
+				{ ""playerId"": ""p2000000222222"", ""playerName"": ""Bob"", ""timeSpan"": ""ALL_TIME"", ""score"": 40, ""time"": 0 } ] }");
+		string output = PlayerRun.Run(Enter + "tap optionMenuBtn\ntap leaderBoardBtn\ndialog yes\nshow FriendIcon_5\nshow curPoint\ntap FriendIcon_5\nshow Panel_players\ntap exitBtn\nquit\n", data, "en_US", Alice);
+		Assert.Contains("[google play] leaderboard YOUR_LEADERBOARD_RANKING_ID: 1. Bob 40, 2. Alice 6", output);
+		Assert.Contains("FriendIcon_5 at -198,406", output);
+		Assert.Contains("countLabel at 0,0 text \"2\"", output);
+		// Dan is on the player's own stage: the player's marker steps aside.
+		Assert.Contains("curPoint at 37,675", output);
+		string list = Section(output, "Panel_players at 0,0");
+		Assert.Contains("stage at 0,300 text \"LEVEL 6\"", list);
+		Assert.Contains("name at 0,-40 text \"Bob\"", list);
+		Assert.Contains("name at 0,-40 text \"Carol\"", list);
+		Assert.DoesNotContain("Dan", list);
+		Assert.Contains("[panel] - Panel_players", list);
+	}
+
+	[Fact]
+	public void CloudSaveIsRestoredByASecondCopyAndTheRestoreCanBeDeclined()
+	{
+		string saves = PlayerRun.NewData();
+		string data = PlayerRun.Prefs(("tutorialClear", 1), ("clearLevel", 12), ("getStar", "0,3,2,1,"), ("myGold", 777), ("maxHeart", 7));
+		string save = "tap optionMenuBtn\ntap cloudBtn\nwait 0.5\ntap saveBtn\nwait 0.1\nshow date\n";
+		string first = PlayerRun.Run(Enter + save + "tap loadBtn\ndialog no\nshow loading\nprefs\nquit\n", data, "en_US", "--saves", saves);
+		Assert.Matches("date at 0,100 text \"Last backup : [0-9.]+ [0-9:]+\"", first);
+		Assert.Contains("LEVEL : 12", first);
+		Assert.Contains("loading (inactive)", Section(first, "[dialog] No"));
+		Assert.Contains("myGold = 777", Section(first, "[dialog] No"));
+
+		string second = PlayerRun.Run("wait 0.1\ndialog yes\nwait 0.1\nshow totalStar\nprefs\nquit\n", PlayerRun.NewData(), "en_US", "--saves", saves);
+		Assert.Contains("[dialog] Continue", second);
+		string restored = Section(second, "[dialog] Yes");
+		Assert.Contains("[scene] levelSelect", restored);
+		Assert.Contains("totalStar at -200,120 text \"6\"", restored);
+		Assert.Contains("clearLevel = 12", restored);
+		Assert.Contains("myGold = 777", restored);
+		Assert.Contains("maxHeart = 7", restored);
+		Assert.DoesNotContain("maxheart", restored);
+	}
+
+	[Fact]
+	public void RestoringASaveWithoutStarsEmptiesTheStarCount()
+	{
+		string saves = PlayerRun.NewData();
+		PlayerRun.Run(Enter + "tap optionMenuBtn\ntap cloudBtn\nwait 0.5\ntap saveBtn\nwait 0.1\nquit\n", Map(12, ""), "en_US", "--saves", saves);
+		string output = PlayerRun.Run("wait 0.1\ndialog no\n" + Enter + "show totalStar\ntap optionMenuBtn\ntap cloudBtn\nwait 0.5\ntap loadBtn\ndialog yes\nwait 0.1\nshow totalStar\nquit\n", Map(3, "0,3,3,3,"), "en_US", "--saves", saves);
+		Assert.Contains("totalStar at -200,120 text \"9\"", output);
+		Assert.Contains("totalStar at -200,120 text \"0\"", Section(output, "[dialog] Yes"));
+	}
+
+	[Fact]
+	public void SavePanelStopsItsSpinnerWhenTheLoadFindsNoSaveOrTheSaveFails()
+	{
+		string output = PlayerRun.Run(Enter + "tap optionMenuBtn\ntap cloudBtn\nwait 0.5\ntap loadBtn\nshow loading\ntap achievementBtn\ndialog no\ntap saveBtn\nwait 0.1\nshow loading\nquit\n", Map(3, ""));
+		string[] steps = output.Split("loading (inactive)");
+		Assert.Equal(3, steps.Length);
+		Assert.Contains("[google play] signed out", steps[1]);
+	}
+
+	[Fact]
+	public void BannerComesWithTheExitDialogAndTheNextInterstitialLoadsWhenOneCloses()
+	{
+		string open = "tap keyShopBtn\nwait 0.5\n";
+		string output = PlayerRun.Run(Enter + "key Escape\nkey Escape\n" + open + open + open + open + "key Escape\nquit\n", Map(11, ""));
+		string map = Section(output, "[scene] levelSelect");
+		Assert.Contains("[ad] interstitial loaded", map.Split("[panel] + Panel_quit")[0]);
+		Assert.Contains("[ad] banner 1 shown", map.Split("[panel] + Panel_quit")[0]);
+		Assert.Contains("[ad] banner 1 hidden", map.Split("[panel] - Panel_quit")[0]);
+		Assert.Contains("[ad] interstitial shown\n[ad] interstitial closed\n[ad] interstitial loaded", output.Replace("\r", ""));
+	}
+
+	[Fact]
+	public void LeavingTheGameSetsTheHeartsFullAlarmOrTheDayLongOneAndComingBackClearsIt()
+	{
+		string data = PlayerRun.Prefs(("tutorialClear", 1), ("myHeart", 2), ("myGold", 10), ("lastHeartChargeTime", PlayerRun.Now()));
+		string output = PlayerRun.Run(Enter + "background\nforeground\nwait 1\ntap heartBtn\ntap heartFill\nbackground\nforeground\nquit\n", data);
+		string[] alarms = Section(output, "[scene] levelSelect").Split("[alarm] in ");
+		Assert.Equal(3, alarms.Length);
+		Assert.Matches("^2[67][0-9]{2} s: BUBBLE POP / Your hearts are full!", alarms[1]);
+		Assert.Contains("[alarm] cleared", alarms[1]);
+		Assert.StartsWith("86400 s: ", alarms[2]);
+		Assert.Contains("[alarm] cleared", alarms[2]);
+
+		string off = PlayerRun.Run(Enter + "background\nforeground\nquit\n", PlayerRun.Prefs(("tutorialClear", 1), ("date", "2020/01/01"), ("notify", 0)));
+		Assert.DoesNotContain("[alarm] in", off);
+	}
+}
