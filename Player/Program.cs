@@ -162,6 +162,8 @@ public class Host
 		if (label != null) line += " text \"" + label.text + "\"";
 		UISprite sprite = g.GetComponent<UISprite>();
 		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) line += " sprite " + sprite.spriteName;
+		Animation anim = g.GetComponent<Animation>();
+		if (anim != null && anim.lastPlayed != null) line += " played " + anim.lastPlayed;
 		Console.WriteLine(line);
 		foreach (Transform c in t) Print(c, indent + "  ");
 	}

@@ -101,6 +101,7 @@ public static partial class Scenes
 		{ "Panel_buyItem.labels", 2 }, { "Panel_dungeonKey.labels", 2 }, { "Panel_help.labels", 4 }, { "Panel_keyShop.labels", 1 },
 		{ "Panel_option.labels", 8 }, { "Panel_quit.labels", 3 }, { "Panel_reward.labels", 1 }, { "Panel_stageSelect.labels", 3 },
 		{ "Panel_tutorial.sprites", 3 }, { "Cat_Animation.tails", 1 }, { "Panel_Book.pages", 6 },
+		{ "Panel_help.helpPage", 4 },
 	};
 	static void Fill(GameObject g, int depth)
 	{
@@ -218,7 +219,7 @@ public static partial class Scenes
 		Button("battleBtn", hud, mm, "gotoBattle", 200, -520);
 		Button("roulletBtn", hud, mm, "openRoullet", -200, 250);
 		Button("dungeonBtn", hud, mm, "openDongeon", 200, -420);
-		Obj("freeGold", hud, 200, 250, typeof(UISprite));
+		TextureButton("freeGold", hud, null, "open", 200, 250);
 		Button("StarCollection", hud, mm, "openBook", -200, 150);
 		Button("keyShopBtn", hud, mm, "openKeyShop", 200, 150);
 		Button("optionMenuBtn", hud, mm, "optionClick", -353, -603);
@@ -254,31 +255,7 @@ public static partial class Scenes
 		Button("playBtn", ss.gameObject, ss.gameObject, "startPlay", 0, -200);
 		Button("closeBtn", ss.gameObject, ss.gameObject, "close", 200, 280);
 
-		m.shopPanel = Panel("Panel_Shop", root, -1000, -1500, typeof(Panel_Shop));
-		m.shopPanel.GetComponent<Panel_Shop>().labels = Labels(m.shopPanel, "label_", 6);
-		m.roulletPanel = Panel("Panel_Roullet", root, 0, -1500, typeof(Panel_Roullet));
-		m.optionPanel = Panel("Panel_option", root, 1000, -1500, typeof(Panel_option));
-		m.bookPanel = Panel("Panel_Book", root, -1200, 0, typeof(Panel_Book));
-		GameObject[] slots = new GameObject[9];
-		for (int i = 0; i < 9; i++)
-		{
-			slots[i] = Obj("collection_" + i, m.bookPanel, -150 + 150 * (i % 3), 150 - 150 * (i / 3), typeof(UISprite));
-			Label("Label_starCount", slots[i]); Add<UISprite>("Sprite_img", slots[i]); Label("Label_itemCount", slots[i]); Add<UISprite>("hasNew", slots[i]);
-		}
-		m.bookPanel.GetComponent<Panel_Book>().collections = slots;
-		m.levelUpPanel = Panel("Panel_LevelUp", root, -2000, 0, typeof(Panel_LevelUp));
-		Panel_LevelUp lu = m.levelUpPanel.GetComponent<Panel_LevelUp>();
-		lu.skull = Obj("skull", m.levelUpPanel);
-		Label("Label", lu.skull);
-		foreach (string n in new[] { "currentCatLevel", "currentBombRange", "reqSkullCount" }) Label(n, m.levelUpPanel);
-		foreach (string n in new[] { "currentBombImg", "currentLevelGuage", "bombImg_1", "bombImg_2", "bombImg_3", "bombImg_4", "bombImg_5" }) Add<UISprite>(n, m.levelUpPanel);
-		Obj("bomb_ani", m.levelUpPanel, 0, 0, typeof(UISprite), typeof(bombAni));
-		m.keyShopPanel = Panel("Panel_keyShop", root, -2000, 1500, typeof(Panel_keyShop));
-		Panel_keyShop ks = m.keyShopPanel.GetComponent<Panel_keyShop>();
-		ks.btn_1 = Button("btn_1", m.keyShopPanel, m.keyShopPanel, "buyItem", -150, 0).GetComponent<UISprite>();
-		ks.btn_2 = Button("btn_2", m.keyShopPanel, m.keyShopPanel, "buyItem", 0, 0).GetComponent<UISprite>();
-		ks.btn_3 = Button("btn_3", m.keyShopPanel, m.keyShopPanel, "buyItem", 150, 0).GetComponent<UISprite>();
-		m.rewardPanel = Panel("Panel_reward", root, 1000, 1500, typeof(Panel_reward));
+		LevelSelectPanels(root, hud, m);
 		m.savePanel = Panel("Panel_SaveData", root, 1000, -3000, typeof(Panel_SaveData));
 		Panel_SaveData sd = m.savePanel.GetComponent<Panel_SaveData>();
 		sd.saveBtn = Button("saveBtn", m.savePanel, m.savePanel, "saveData", -100, -100);

@@ -67,8 +67,7 @@ public class soundSource : MonoBehaviour
 	
 	/// <summary>
 	/// Looks up a clip by its field name, with case-sensitive exact matching. An unknown name, null
-	/// or an empty string returns snd_shoot. snd_change and snd_btn have no entry here, so asking
-	/// for them also returns snd_shoot.
+	/// or an empty string returns snd_shoot.
 	/// </summary>
 	public AudioClip getSnd(string name){
 		 // This default is what the caller receives whenever no branch below matches.
@@ -112,6 +111,14 @@ public class soundSource : MonoBehaviour
 		
 		if(name == "snd_thunder"){
 			snd = snd_thunder;
+		}
+		
+		if(name == "snd_change"){
+			snd = snd_change;
+		}
+		
+		if(name == "snd_btn"){
+			snd = snd_btn;
 		}
 		
 		if(name == "snd_win"){
