@@ -66,6 +66,7 @@ public static partial class Scenes
 		r.eff = Obj("eff", m.roulletPanel, 0, 0, typeof(UISprite));
 		r.btn = Button("btn", m.roulletPanel, m.roulletPanel, "btnClick", 0, -300);
 		r.btnTxt = Label("Label", r.btn);
+		r.labels = new[] { r.btnTxt, Label("script", m.roulletPanel, 0, 300) };
 		r.exitBtn = Button("exitBtn", m.roulletPanel, m.roulletPanel, "close", 220, 350);
 
 		// The star book: nine slots a page, six pages; its "new" mark sits on the map's book button.

@@ -91,9 +91,9 @@ public class Panel_Book : MonoBehaviour {
 		Vars.checkedStar = PlayerPrefs.GetInt("checkedStar");
 		curStar = 0;
 		// Finds the highest threshold reached, e.g. 40 stars lies between 36 and 45 so curStar is
-		// 36; below 9 stars curStar stays 0.
+		// 36; below 9 stars curStar stays 0; from 420 on, the zero padding after it is no bound.
 		for(int i = 0; i < starCount.Length - 1; i++){
-			if(starCount[i] <= Vars.totalStar && Vars.totalStar < starCount[i + 1]){
+			if(starCount[i] != 0 && starCount[i] <= Vars.totalStar && (Vars.totalStar < starCount[i + 1] || starCount[i + 1] == 0)){
 				curStar = starCount[i];
 				if(Vars.checkedStar < curStar){
 					hasNew();
@@ -107,9 +107,9 @@ public class Panel_Book : MonoBehaviour {
 		
 		// The first threshold not yet reached gives the number of collections earned, e.g. 40
 		// stars stops at index 4, so four collections; only increases are sent to the
-		// achievements.
+		// achievements; from 420 on, the first zero of the padding ends the count.
 		for(int i = 0; i < starCount.Length; i++){
-			if(Vars.totalStar < starCount[i] && starCount[i] != 0){
+			if(Vars.totalStar < starCount[i] || starCount[i] == 0){
 				int collectionNum = i;
 				if(collectionNum > Vars.collectionCount){
 					if(Vars.gpgManager != null) { Vars.gpgManager.unlockAchievmnet(15, collectionNum - Vars.collectionCount); }	
