@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class GooglePlayTests
@@ -34,10 +35,27 @@ public class GooglePlayTests
 		Assert.Contains("googlePlayAuth = connected", steps[3]);
 
 		// An id that does not end in six digits cannot sign in: the ring keeps its short form.
-		string refused = PlayerRun.Run(Enter + "tap optionMenuBtn\nshow Btns\nquit\n", Map(3, ""), "en_US", "--id", "alice");
+		string refused = PlayerRun.Run(Enter + "tap optionMenuBtn\nshow Btns\nprefs\nquit\n", Map(3, ""), "en_US", "--id", "alice");
 		Assert.DoesNotContain("signed in", refused);
+		Assert.DoesNotContain("ACHIEVEMENT", refused);
 		Assert.Contains("googlePlayBtn at 329,87", refused);
 		Assert.Contains("cloudBtn (inactive)", refused);
+	}
+
+	[Fact]
+	public void AchievementsUnlockedInPlayReachTheRewardListOnceAndIncrementsAddUp()
+	{
+		string box = "tap keyShopBtn\nwait 0.5\ntap btn_{0}\nwait 2\ntap reselectBtn\nwait 1\n";
+		string output = PlayerRun.Run(Enter + string.Format(box, 1) + string.Format(box, 2) + "show rewardBtn\ntap rewardBtn\nwait 0.5\nshow grid\ntap optionMenuBtn\ntap achievementBtn\nprefs\nquit\n",
+			PlayerRun.Prefs(("tutorialClear", 1), ("key", 2)));
+		Assert.Single(Regex.Matches(output, "achievement unlocked: ACHIEVEMENT_ID_18"));
+		Assert.Contains("rewardBtn at 320,315", output);
+		string list = Section(output, "grid at");
+		Assert.Contains("name at 0,15 text \"ACHIEVEMENT_ID_17\"", list);
+		Assert.Contains("name at 0,15 text \"ACHIEVEMENT_ID_18\"", list);
+		Assert.DoesNotContain("list_2", list);
+		Assert.Contains("ACHIEVEMENT_ID_17 (unlocked), ACHIEVEMENT_ID_18 (unlocked), ACHIEVEMENT_ID_19 (2/20)", list);
+		Assert.Contains("achievementComplete = ACHIEVEMENT_ID_17,ACHIEVEMENT_ID_18,", list);
 	}
 
 	[Fact]
