@@ -122,7 +122,8 @@ public class ShopTests
 	public void RewardRowsAreTakenOneByOne()
 	{
 		string output = PlayerRun.Run(Enter + "show rewardBtn\ntap rewardBtn\nwait 0.5\nshow grid\ntap list_0\nwait 0.5\nprefs\ntap list_0\nwait 0.5\nshow rewardBtn\nprefs\nquit\n",
-			PlayerRun.Prefs(("tutorialClear", 1), ("myGold", 2), ("achievementComplete", "ACHIEVEMENT_ID_03,ACHIEVEMENT_ID_20,")));
+			PlayerRun.Prefs(("tutorialClear", 1), ("myGold", 2), ("achievementComplete", "ACHIEVEMENT_ID_03,ACHIEVEMENT_ID_20,")), "en_US", "--id", "none");
+		// Signed out: signing in would add an achievement of its own to the list.
 		Assert.Contains("rewardBtn at 320,315", output);
 		string rows = After(output, "grid at");
 		Assert.Contains("img at -150,0 sprite bubble_item_gold", rows.Split("list_1")[0]);
