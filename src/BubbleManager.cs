@@ -252,14 +252,14 @@ public class BubbleManager : MonoBehaviour
 		if(!GameObject.Find ("Billing"))
 		{
 			GameObject obj = new GameObject();
-			obj.AddComponent<AndroidManager>();
+			obj.AddComponent<Billing>();
 			obj.name = "Billing";
 		}
 		
 		if(!GameObject.Find ("GPGManager"))
 		{
 			GameObject obj = new GameObject();
-			obj.AddComponent<AndroidManager>();
+			obj.AddComponent<GPGManager>();
 			obj.name = "GPGManager";
 		}
 		

@@ -260,7 +260,7 @@ public class Panel_UI : MonoBehaviour {
     {
 		if(Vars.isContinueNotGold){
 			Vars.isContinueNotGold = false;
-			GameObject.Find("Panel_lose").SendMessage("continueGame");
+			GameObject.Find("Panel_Lose").SendMessage("continueGame");
 			if(Vars.andoidManager.googleAnalytics != null){
 				Vars.andoidManager.googleAnalytics.LogEvent ("ContinueGame","continue",Vars.curStage+"",1);
 			}

@@ -511,7 +511,7 @@ public class Panel_Win : MonoBehaviour {
 		{
 			data = data + Vars.getScores[i]+",";
 		}
-		PlayerPrefs.SetString("scores",data);
+		PlayerPrefs.SetString("getScore",data);
 	}
 	
 	void viewReview()

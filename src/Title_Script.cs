@@ -192,7 +192,6 @@ public class Title_Script : MonoBehaviour {
 				Vars.getScores[i] = 0;
 			}
 		}else{
-			Vars.totalStar = 0;
 			string[] getScores = getScore.Split(","[0]);
 			for(int i=0;i<Vars.getScores.Length;i++){
 				// This requires at least getScores.Length numeric entries. A shorter or empty item

@@ -24,7 +24,8 @@ public static class PlayerRun
 	// The game's clock for hearts: seconds since its fixed base.
 	public static int Now() { return (int)(DateTime.UtcNow - new DateTime(2014, 10, 30, 8, 0, 0, DateTimeKind.Utc)).TotalSeconds; }
 
-	public static string Run(string script, string data = null, string locale = "en_US")
+	// resources: a Resources folder of the test's own (GAME_RESOURCES) instead of the game's.
+	public static string Run(string script, string data = null, string locale = "en_US", string resources = null)
 	{
 		data = data ?? NewData();
 		ProcessStartInfo start = new ProcessStartInfo("dotnet")
@@ -35,6 +36,7 @@ public static class PlayerRun
 		start.ArgumentList.Add("--data"); start.ArgumentList.Add(data);
 		start.ArgumentList.Add("--locale"); start.ArgumentList.Add(locale);
 		start.Environment["GAME_SEED"] = "1";
+		if (resources != null) start.Environment["GAME_RESOURCES"] = resources;
 		using (Process p = Process.Start(start))
 		{
 			p.ErrorDataReceived += (s, e) => { };
