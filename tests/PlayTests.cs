@@ -156,6 +156,17 @@ public class PlayTests
 		Assert.Contains("bestScore at 0,100 text \"37100\"", again);
 	}
 
+	// After a first clear, the marker walks to the next stage, whose board shows that stage's own type.
+	[Fact]
+	public void NewlyReachedStageShowsItsOwnBoardType()
+	{
+		string resources = Stage("[\"SHOOT\",20,\"CLEAR\",1]", "[100,200,300]", "12,12,12,0,1,0,1,12,12,12,12", "0,0,0,9");
+		File.Copy(Path.Combine(resources, "map", "001.txt"), Path.Combine(resources, "map", "005.txt"), true);
+		string data = PlayerRun.Prefs(("tutorialClear", 1), ("clearLevel", 4));
+		string output = PlayerRun.Run("tap startBtn\nwait 1.5\ntap singleBtn5\ntap playBtn\nwait 3\n" + Up + "wait 12\ntap continueBtn\nwait 6\nshow singleBtn6\nquit\n", data, "en_US", resources);
+		Assert.Contains("singleBtn6 at -197,337 sprite mode_board_4", output);
+	}
+
 	// Out of shots: 9 gold buys 5 more; out of them again, the offer's countdown runs out into the lose panel and retry leads
 	// back to the stage's popup. Out of time: 11 more seconds for the last 9 gold; then without gold the gold popup opens, the
 	// gold shop's close tries the continue again, and closing the offer ends the stage.
