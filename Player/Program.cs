@@ -79,6 +79,13 @@ public class Host
 				Input.KeyPress(key); Frames(1);
 				break;
 			case "wait": Frames(Math.Max(1, (int)Math.Round(float.Parse(arg, CultureInfo.InvariantCulture) / Engine.frameTime))); break;
+			case "type":
+				// Types into an input field: the label NAME takes the text that follows.
+				GameObject field = p.Length > 1 ? GameObject.Find(p[1]) : null;
+				if (field == null || field.GetComponent<UILabel>() == null) { Console.WriteLine("no field " + arg); return; }
+				field.GetComponent<UILabel>().text = p.Length > 2 ? string.Join(" ", p.Skip(2)) : "";
+				Frames(1);
+				break;
 			case "show": Show(arg); break;
 			case "prefs":
 				foreach (KeyValuePair<string, object> kv in PlayerPrefs.All().OrderBy(k => k.Key, StringComparer.Ordinal)) Console.WriteLine(kv.Key + " = " + kv.Value);
@@ -105,6 +112,10 @@ public class Host
 			if (Named(g, name) && g.GetComponent<UIButtonMessage>() != null && OnScreen(g)) { go = g; break; }
 		UIButtonMessage[] buttons = go == null ? new UIButtonMessage[0] : go.GetComponents<UIButtonMessage>();
 		if (buttons.Length == 0) { Console.WriteLine("no button " + name); return; }
+		// The finger is where the button is.
+		Vector3 at = Vector3.zero;
+		for (Transform t = go.transform; t != null; t = t.parent) at += t.localPosition;
+		Input.MouseMove(Screen.width / 2f + at.x, Screen.height / 2f + at.y);
 		bool took = false;
 		foreach (UIButtonMessage b in buttons) took |= b.Tap();
 		if (!took) Console.WriteLine("button " + name + " does not answer");

@@ -14,6 +14,7 @@ public static partial class Scenes
 		{ "TutorialScene", () => { } },
 		{ "levelSelect", LevelSelect },
 		{ "MainPlayScene", MainPlayScene },
+		{ "mapTool", MapTool },
 	};
 
 	public static void Build(string scene)
@@ -223,6 +224,7 @@ public static partial class Scenes
 		Button("keyShopBtn", hud, mm, "openKeyShop", 200, 150);
 		Button("optionMenuBtn", hud, mm, "optionClick", -353, -603);
 		Button("catBtn", hud, mm, "openLevelUp", 0, -520);
+		Button("mapToolBtn", hud, mm, "openMapTool", 0, 250);
 		m.rewardBtn = Button("rewardBtn", hud, mm, "openReward", 620, 315);
 		m.collection_totalStar = Label("totalStar", hud, -200, 120);
 		m.catLevelTxt = Label("catLevel", hud, 0, -550);
