@@ -14,6 +14,7 @@ public static partial class Scenes
 		{ "TutorialScene", () => { } },
 		{ "levelSelect", LevelSelect },
 		{ "MainPlayScene", MainPlayScene },
+		{ "Dungeon", Dungeon },
 	};
 
 	public static void Build(string scene)

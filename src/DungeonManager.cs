@@ -494,7 +494,7 @@ public class DungeonManager : MonoBehaviour
 		}
 		
 		if(i == 3){
-			if(Vars.myGold >= 5){
+			if(Vars.myGold >= 12){
 				Vars.bossHp = 2;
 				diffy_1.alpha = 0.5f;
 				diffy_2.alpha = 0.5f;

@@ -57,6 +57,7 @@ public class Panel_dungeonKey : MonoBehaviour {
 			labels[0].text = Ranguage.rang["lock_1"];
 			labels[1].text = Ranguage.rang["lock_2"];
 			lockObj.SetActive (true);			
+			openBtn.GetComponent<UIButtonMessage>().enabled = false;
 		}else if(Vars.totalDungeonStar < 17)
 		{
 			openBtn.GetComponent<UISprite>().alpha = 0.5f;
@@ -66,7 +67,7 @@ public class Panel_dungeonKey : MonoBehaviour {
 		keyCount = kCount;
 		totalKey.text = keyCount.ToString()+"/40";		
 		if(keyCount >= 17){
-			openBtn.GetComponent<UIButtonMessage>().enabled = true;
+			openBtn.GetComponent<UIButtonMessage>().enabled = Vars.getDungeonStars[15] > 0;
 			getKeyLevel = 1;
 			getKey_1.color = new Color (1f,1f,1f);
 			openBtn.color = new Color (1f,1f,1f);
@@ -184,7 +185,7 @@ public class Panel_dungeonKey : MonoBehaviour {
 			PlayerPrefs.SetInt("myGold",Vars.myGold);
 			
 			Vars.skull += 3;
-			PlayerPrefs.SetInt("myGold",Vars.skull);
+			PlayerPrefs.SetInt("skull",Vars.skull);
 			
 			Vars.myItem_0 ++;
 			PlayerPrefs.SetInt("myItem_0",Vars.myItem_0);

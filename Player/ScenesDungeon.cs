@@ -1,0 +1,111 @@
+// The scene table's Dungeon: DungeonManager on "MenuManager", its fifteen stage buttons, the stage and boss popups,
+// the key chest (Panel_dungeonKey) and the HUD and popups it shares with levelSelect.
+using System;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void Dungeon()
+	{
+		GameObject root = Obj("UI Root");
+		TopBar(root);
+		Panel("Panel_loading", root, 0, 0, typeof(Panel_loading));
+
+		// The key chest comes before the manager: its Start parks it before DungeonManager's Start may open it.
+		GameObject key = Panel("Panel_dungeonKey", root, -2000, 1500, typeof(Panel_dungeonKey));
+		Panel_dungeonKey k = key.GetComponent<Panel_dungeonKey>();
+		k.totalKey = Label("totalKey", key, 0, 150);
+		k.keyGuage = Add<UISprite>("keyGuage", key, -150, 100);
+		k.openBtn = Button("openBtn", key, key, "getkeyItem", 0, -250).GetComponent<UISprite>();
+		k.treature = Obj("treature", key, 0, 0, typeof(Animation));
+		k.eff = Obj("eff", key, 0, 0, typeof(Animation));
+		k.getItem = Obj("getItem", key, 0, 0, typeof(UISprite));
+		Button("closeBtn", key, key, "close", 200, 300);
+
+		GameObject mm = Obj("MenuManager", root);
+		DungeonManager m = mm.AddComponent<DungeonManager>();
+		m.keyShopPanel = key;
+		m.scrollMap = Add<UIScrollView>("scrollMap", root);
+		m.spring = m.scrollMap.gameObject.AddComponent<SpringPanel>();
+		m.spring.enabled = false;
+		m.map = Obj("map", m.scrollMap.gameObject);
+		m.btns = Obj("btns", m.map).transform;
+		for (int i = 1; i <= 15; i++)
+			Message(Obj("singleBtn" + i, m.btns.gameObject, i % 2 == 0 ? 120 : -120, -400 + 110 * (i - 1), typeof(UISprite), typeof(BoxCollider), typeof(Animation)), null, "singleGame");
+		m.curPoint = Add<UISprite>("curPoint", m.map);
+		Label("name", m.curPoint.gameObject, 0, 40);
+		Add<UISprite>("frame", m.curPoint.gameObject);
+		Add<UITexture>("Texture", m.curPoint.gameObject);
+		m.curPointAni = Obj("curPointAni", m.map, 0, 0, typeof(UISprite), typeof(Animation)).GetComponent<UISprite>();
+		m.atlas = Add<UIAtlas>("atlas", mm);
+		m.label = Label("label", mm);
+
+		// The HUD buttons checkSize finds by name, and the way back to the stage map.
+		GameObject hud = Obj("hud", root);
+		Button("shopBtn", hud, mm, "itemShop", -200, -520);
+		Button("battleBtn", hud, mm, "gotoBattle", 200, -520);
+		Button("keyShopBtn", hud, mm, "openKeyShop", 200, 150);
+		Button("optionMenuBtn", hud, mm, "optionClick", -353, -603);
+		Button("catBtn", hud, mm, "openLevelUp", 0, -520);
+		Button("dungeonBtn", hud, mm, "openDongeon", 200, -420);
+		m.totalKey = Label("totalKey", hud, 200, 120);
+		m.catLevelTxt = Label("catLevel", hud, 0, -550);
+		m.velrovo = Obj("velrovo", hud, 0, 0, typeof(UISprite), typeof(velrovoMoreGames)).GetComponent<UISprite>();
+
+		m.Btns = Obj("Btns", hud, -353, -603, typeof(Animation));
+		m.BtnsBg = Obj("BtnsBg", hud, -353, -603, typeof(UISprite), typeof(Animation));
+		m.optionMenus = new[]
+		{
+			Button("optionBtn", m.Btns, mm, "openOption"), Button("moreGamesBtn", m.Btns, mm, "moreGames"),
+			Button("googlePlayBtn", m.Btns, mm, "googlePlay"), Button("leaderBoardBtn", m.Btns, mm, "leaderBoard"),
+			Button("achievementBtn", m.Btns, mm, "achivement"),
+		};
+		m.cloudBtn = Button("cloudBtn", m.Btns, mm, "cloudSaveOpen", 0, 120);
+
+		// The stage popup, and the boss popup with its three difficulties (the digit its name starts with).
+		m.selectStagePanel = StagePopup("Panel_stageSelect", root);
+		m.selectBossPanel = StagePopup("Panel_bossSelect", root);
+		m.diffy_1 = Button("1_diffy", m.selectBossPanel, mm, "bossSelect", -150, -80).GetComponent<UISprite>();
+		m.diffy_2 = Button("2_diffy", m.selectBossPanel, mm, "bossSelect", 0, -80).GetComponent<UISprite>();
+		m.diffy_3 = Button("3_diffy", m.selectBossPanel, mm, "bossSelect", 150, -80).GetComponent<UISprite>();
+
+		m.shopPanel = Panel("Panel_Shop", root, -1000, -1500, typeof(Panel_Shop));
+		m.shopPanel.GetComponent<Panel_Shop>().labels = Labels(m.shopPanel, "label_", 6);
+		m.shopPanel.GetComponent<Panel_Shop>().hasItemCount_labels = Labels(m.shopPanel, "itemCount_", 4);
+		m.optionPanel = Panel("Panel_option", root, 1000, -1500, typeof(Panel_option));
+		m.levelUpPanel = Panel("Panel_LevelUp", root, -2000, 0, typeof(Panel_LevelUp));
+		Panel_LevelUp lu = m.levelUpPanel.GetComponent<Panel_LevelUp>();
+		lu.skull = Obj("skull", m.levelUpPanel);
+		Label("Label", lu.skull);
+		foreach (string n in new[] { "currentCatLevel", "currentBombRange", "reqSkullCount" }) Label(n, m.levelUpPanel);
+		foreach (string n in new[] { "currentBombImg", "currentLevelGuage", "bombImg_1", "bombImg_2", "bombImg_3", "bombImg_4", "bombImg_5" }) Add<UISprite>(n, m.levelUpPanel);
+		Obj("bomb_ani", m.levelUpPanel, 0, 0, typeof(UISprite), typeof(bombAni));
+		m.savePanel = Panel("Panel_SaveData", root, 1000, -3000, typeof(Panel_SaveData));
+		Panel_SaveData sd = m.savePanel.GetComponent<Panel_SaveData>();
+		sd.saveBtn = Button("saveBtn", m.savePanel, m.savePanel, "saveData", -100, -100);
+		sd.loadBtn = Button("loadBtn", m.savePanel, m.savePanel, "loadData", 100, -100);
+
+		GameObject quit = Panel("Panel_quit", root, 5000, 0, typeof(Panel_quit));
+		m.exitPanel = quit;
+		quit.GetComponent<Panel_quit>().brickDownBtn = Button("brickDownBtn", quit, quit, "openBrickPage", 0, -300);
+		Button("yesBtn", quit, quit, "exitGame", -100, -100);
+		Button("noBtn", quit, quit, "closeExitPanel", 100, -100);
+		Button("moreGamesBtn", quit, quit, "moreGames", 0, -200);
+	}
+
+	// A Panel_stageSelect popup: level, best score, mission, the three keys, play and close.
+	static GameObject StagePopup(string name, GameObject root)
+	{
+		Panel_stageSelect ss = Panel(name, root, 1000, 0, typeof(Panel_stageSelect)).GetComponent<Panel_stageSelect>();
+		ss.stage = Label("stage", ss.gameObject, 0, 250);
+		ss.bestScore = Label("bestScore", ss.gameObject, 0, 100);
+		ss.mission = Add<UISprite>("mission", ss.gameObject, 0, 0);
+		ss.star_1 = Add<UISprite>("star_1", ss.gameObject, -80, 180);
+		ss.star_2 = Add<UISprite>("star_2", ss.gameObject, 0, 180);
+		ss.star_3 = Add<UISprite>("star_3", ss.gameObject, 80, 180);
+		ss.labels = Labels(ss.gameObject, "label_", 3);
+		Button("playBtn", ss.gameObject, ss.gameObject, "startPlay", 0, -200);
+		Button("closeBtn", ss.gameObject, ss.gameObject, "close", 200, 280);
+		return ss.gameObject;
+	}
+}
