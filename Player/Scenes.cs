@@ -244,17 +244,7 @@ public static partial class Scenes
 		m.cloudBtn = Button("cloudBtn", m.Btns, mm, "cloudSaveOpen", 0, 120);
 
 		// The popups MenuManager parks.
-		m.selectStagePanel = Panel("Panel_stageSelect", root, 1000, 0, typeof(Panel_stageSelect));
-		Panel_stageSelect ss = m.selectStagePanel.GetComponent<Panel_stageSelect>();
-		ss.stage = Label("stage", ss.gameObject, 0, 250);
-		ss.bestScore = Label("bestScore", ss.gameObject, 0, 100);
-		ss.mission = Add<UISprite>("mission", ss.gameObject, 0, 0);
-		ss.star_1 = Add<UISprite>("star_1", ss.gameObject, -80, 180);
-		ss.star_2 = Add<UISprite>("star_2", ss.gameObject, 0, 180);
-		ss.star_3 = Add<UISprite>("star_3", ss.gameObject, 80, 180);
-		ss.labels = Labels(ss.gameObject, "label_", 3);
-		Button("playBtn", ss.gameObject, ss.gameObject, "startPlay", 0, -200);
-		Button("closeBtn", ss.gameObject, ss.gameObject, "close", 200, 280);
+		m.selectStagePanel = StagePopup("Panel_stageSelect", root);
 
 		LevelSelectPanels(root, hud, m);
 		m.savePanel = Panel("Panel_SaveData", root, 1000, -3000, typeof(Panel_SaveData));

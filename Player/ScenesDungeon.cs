@@ -69,17 +69,9 @@ public static partial class Scenes
 		m.diffy_2 = Button("2_diffy", m.selectBossPanel, mm, "bossSelect", 0, -80).GetComponent<UISprite>();
 		m.diffy_3 = Button("3_diffy", m.selectBossPanel, mm, "bossSelect", 150, -80).GetComponent<UISprite>();
 
-		m.shopPanel = Panel("Panel_Shop", root, -1000, -1500, typeof(Panel_Shop));
-		m.shopPanel.GetComponent<Panel_Shop>().labels = Labels(m.shopPanel, "label_", 6);
-		m.shopPanel.GetComponent<Panel_Shop>().hasItemCount_labels = Labels(m.shopPanel, "itemCount_", 4);
-		m.optionPanel = Panel("Panel_option", root, 1000, -1500, typeof(Panel_option));
-		m.levelUpPanel = Panel("Panel_LevelUp", root, -2000, 0, typeof(Panel_LevelUp));
-		Panel_LevelUp lu = m.levelUpPanel.GetComponent<Panel_LevelUp>();
-		lu.skull = Obj("skull", m.levelUpPanel);
-		Label("Label", lu.skull);
-		foreach (string n in new[] { "currentCatLevel", "currentBombRange", "reqSkullCount" }) Label(n, m.levelUpPanel);
-		foreach (string n in new[] { "currentBombImg", "currentLevelGuage", "bombImg_1", "bombImg_2", "bombImg_3", "bombImg_4", "bombImg_5" }) Add<UISprite>(n, m.levelUpPanel);
-		Obj("bomb_ani", m.levelUpPanel, 0, 0, typeof(UISprite), typeof(bombAni));
+		m.shopPanel = ShopPanel(root);
+		m.levelUpPanel = LevelUpPanel(root);
+		m.optionPanel = OptionPanel(root);
 		m.savePanel = Panel("Panel_SaveData", root, 1000, -3000, typeof(Panel_SaveData));
 		Panel_SaveData sd = m.savePanel.GetComponent<Panel_SaveData>();
 		sd.saveBtn = Button("saveBtn", m.savePanel, m.savePanel, "saveData", -100, -100);
@@ -91,21 +83,5 @@ public static partial class Scenes
 		Button("yesBtn", quit, quit, "exitGame", -100, -100);
 		Button("noBtn", quit, quit, "closeExitPanel", 100, -100);
 		Button("moreGamesBtn", quit, quit, "moreGames", 0, -200);
-	}
-
-	// A Panel_stageSelect popup: level, best score, mission, the three keys, play and close.
-	static GameObject StagePopup(string name, GameObject root)
-	{
-		Panel_stageSelect ss = Panel(name, root, 1000, 0, typeof(Panel_stageSelect)).GetComponent<Panel_stageSelect>();
-		ss.stage = Label("stage", ss.gameObject, 0, 250);
-		ss.bestScore = Label("bestScore", ss.gameObject, 0, 100);
-		ss.mission = Add<UISprite>("mission", ss.gameObject, 0, 0);
-		ss.star_1 = Add<UISprite>("star_1", ss.gameObject, -80, 180);
-		ss.star_2 = Add<UISprite>("star_2", ss.gameObject, 0, 180);
-		ss.star_3 = Add<UISprite>("star_3", ss.gameObject, 80, 180);
-		ss.labels = Labels(ss.gameObject, "label_", 3);
-		Button("playBtn", ss.gameObject, ss.gameObject, "startPlay", 0, -200);
-		Button("closeBtn", ss.gameObject, ss.gameObject, "close", 200, 280);
-		return ss.gameObject;
 	}
 }

@@ -1,5 +1,6 @@
 // levelSelect's popups that MenuManager parks off screen: the shops, the cat's level-up, the roulette, the book,
-// the rewards, the key shop, the options with help and synopsis, and the free gold offer.
+// the rewards, the key shop, the options with help and synopsis, and the free gold offer; the stage popup, the shop,
+// the cat and the options serve the Dungeon too.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -15,46 +16,8 @@ public static partial class Scenes
 
 	static void LevelSelectPanels(GameObject root, GameObject hud, MenuManager m)
 	{
-		// Items for money, skulls for gold; the two tabs slide one list in and the other out.
-		m.shopPanel = Panel("Panel_Shop", root, -1000, -1500, typeof(Panel_Shop));
-		Panel_Shop sh = m.shopPanel.GetComponent<Panel_Shop>();
-		sh.labels = Labels(m.shopPanel, "label_", 6);
-		sh.bg = Add<UISprite>("bg", m.shopPanel).gameObject;
-		sh.itemShopBtn = Button("itemShopBtn", m.shopPanel, m.shopPanel, "itemShop", -100, 300).GetComponent<UISprite>();
-		sh.skullShopBtn = Button("skullShopBtn", m.shopPanel, m.shopPanel, "skullShop", 100, 300).GetComponent<UISprite>();
-		sh.exitBtn = Button("exitBtn", m.shopPanel, m.shopPanel, "cloae", 220, 350);
-		sh.btns = Obj("btns", m.shopPanel, 0, -15);
-		sh.btns_skull = Obj("btns_skull", m.shopPanel, -1000, -15);
-		sh.hasItemCount_labels = new UILabel[4];
-		for (int i = 1; i <= 4; i++)
-		{
-			sh.hasItemCount_labels[i - 1] = Label("count", Button("buyItem" + i, sh.btns, m.shopPanel, "buyItem", 0, 250 - 100 * i));
-			Button("buySkul" + i, sh.btns_skull, m.shopPanel, "buyItem_skull", 0, 250 - 100 * i);
-		}
-		sh.confirm = Obj("confirm", m.shopPanel);
-		Button("okBtn", sh.confirm, m.shopPanel, "confirmOk", 0, -100);
-
-		// The cat: skulls buy levels; every fifth level unlocks a bomb, flown in by bomb_ani.
-		m.levelUpPanel = Panel("Panel_LevelUp", root, -2000, 0, typeof(Panel_LevelUp));
-		Panel_LevelUp lu = m.levelUpPanel.GetComponent<Panel_LevelUp>();
-		lu.skull = Obj("skull", m.levelUpPanel, 0, 300);
-		Label("Label", lu.skull);
-		foreach (string n in new[] { "currentCatLevel", "currentBombRange", "reqSkullCount" }) Label(n, m.levelUpPanel);
-		foreach (string n in new[] { "currentBombImg", "currentLevelGuage", "checkBox2", "checkBox3", "checkBox4", "checkBox5" }) Add<UISprite>(n, m.levelUpPanel);
-		for (int i = 1; i <= 5; i++) Obj("bombImg_" + i, m.levelUpPanel, -290 + 145 * (i - 1), -314, typeof(UISprite), typeof(Animation));
-		bombAni ba = Obj("bomb_ani", m.levelUpPanel, -561, -424, typeof(UISprite), typeof(bombAni)).GetComponent<bombAni>();
-		ba.effect = Obj("effect", ba.gameObject, 0, 0, typeof(UISprite));
-		ba.bomb = Obj("bomb", ba.gameObject, 0, 0, typeof(UISprite));
-		lu.bgBlack = Obj("bgBlack", m.levelUpPanel, 0, 0, typeof(UISprite), typeof(TweenAlpha));
-		lu.bgBlack.GetComponent<TweenAlpha>().enabled = false;
-		lu.levelUpBtn = Button("levelUpBtn", m.levelUpPanel, m.levelUpPanel, "levelUpCheck", 0, -150);
-		lu.levelUpEnable = Add<UISprite>("levelUpEnable", lu.levelUpBtn);
-		lu.levelUpEnableSkullTween = Add<TweenScale>("skullTween", lu.levelUpBtn);
-		lu.levelUpEnableSkullTween.enabled = false;
-		lu.exitBtn = Button("exitBtn", m.levelUpPanel, m.levelUpPanel, "close", 220, 350);
-		lu.notEnoughSkull = Panel("notEnoughSkull", m.levelUpPanel, -1200, -30);
-		Button("buySkullBtn", lu.notEnoughSkull, m.levelUpPanel, "buySkull", 0, -100);
-		Button("closeBtn", lu.notEnoughSkull, m.levelUpPanel, "closeNotEnoughSkullPanel", 200, 150);
+		m.shopPanel = ShopPanel(root);
+		m.levelUpPanel = LevelUpPanel(root);
 
 		// The daily roulette: spin, stop, and the sector under the pointer is the prize.
 		m.roulletPanel = Panel("Panel_Roullet", root, 0, -1500, typeof(Panel_Roullet));
@@ -124,27 +87,7 @@ public static partial class Scenes
 		ks.reselectBtn = Button("reselectBtn", ks.resultPanel, m.keyShopPanel, "set", 0, -150);
 		ks.labels = new[] { Label("Label", ks.reselectBtn) };
 
-		// Options: switches, the synopsis, the help pages, the tutorial, the reset and the test mode.
-		m.optionPanel = Panel("Panel_option", root, 1000, -1500, typeof(Panel_option));
-		Panel_option o = m.optionPanel.GetComponent<Panel_option>();
-		o.mainPanel = Panel("mainPanel", m.optionPanel);
-		o.soundBtn = Button("soundBtn", o.mainPanel, m.optionPanel, "setSound", 100, 200).GetComponent<UISprite>();
-		o.bgmBtn = Button("bgmBtn", o.mainPanel, m.optionPanel, "setBgm", 100, 130).GetComponent<UISprite>();
-		o.notifyBtn = Button("notifyBtn", o.mainPanel, m.optionPanel, "setNotify", 100, 60).GetComponent<UISprite>();
-		Button("synopsisBtn", o.mainPanel, m.optionPanel, "synopsis", -100, -30);
-		Button("helpBtn", o.mainPanel, m.optionPanel, "help", 100, -30);
-		Button("tutorialBtn", o.mainPanel, m.optionPanel, "tutorial", -100, -110);
-		Button("resetBtn", o.mainPanel, m.optionPanel, "reset", 100, -110);
-		o.testModeBtn = Button("testModeBtn", o.mainPanel, m.optionPanel, "testMode", 0, -190).GetComponent<UISprite>();
-		Button("closeBtn", o.mainPanel, m.optionPanel, "close", 220, 350);
-		o.version = Label("version", o.mainPanel, 0, -300);
-		o.helpPanel = Panel("helpPanel", m.optionPanel, 1000, 0, typeof(Panel_help));
-		Panel_help h = o.helpPanel.GetComponent<Panel_help>();
-		h.nextBtn = Button("nextBtn", o.helpPanel, o.helpPanel, "helpNext", 200, -300);
-		h.prevBtn = Button("prevBtn", o.helpPanel, o.helpPanel, "helpPrev", -200, -300);
-		Button("closeBtn", o.helpPanel, m.optionPanel, "close_help", 220, 350);
-		GameObject synop = Panel("Panel_synop", root, 5000, 5000, typeof(Panel_synop));
-		synop.GetComponent<Panel_synop>().exitBtn = Button("exitBtn", synop, synop, "closePanel", 220, 350);
+		m.optionPanel = OptionPanel(root);
 
 		// Free gold: the map's button opens the offer of the other games' store pages, 30 gold each, once.
 		GameObject free = hud.transform.FindChild("freeGold").gameObject;
@@ -154,5 +97,96 @@ public static partial class Scenes
 		fg.puzzleDownBtn = TextureButton("puzzleDownBtn", fg.getFreeGoldPanel, free, "getFree1", 0, 0).GetComponent<UITexture>();
 		fg.brickDownBtn = TextureButton("brickDownBtn", fg.getFreeGoldPanel, free, "getFree2", 288, 0).GetComponent<UITexture>();
 		Button("closeBtn", fg.getFreeGoldPanel, free, "close", 300, 100);
+	}
+
+	// Items for money, skulls for gold; the two tabs slide one list in and the other out.
+	static GameObject ShopPanel(GameObject root)
+	{
+		GameObject shop = Panel("Panel_Shop", root, -1000, -1500, typeof(Panel_Shop));
+		Panel_Shop sh = shop.GetComponent<Panel_Shop>();
+		sh.labels = Labels(shop, "label_", 6);
+		sh.bg = Add<UISprite>("bg", shop).gameObject;
+		sh.itemShopBtn = Button("itemShopBtn", shop, shop, "itemShop", -100, 300).GetComponent<UISprite>();
+		sh.skullShopBtn = Button("skullShopBtn", shop, shop, "skullShop", 100, 300).GetComponent<UISprite>();
+		sh.exitBtn = Button("exitBtn", shop, shop, "cloae", 220, 350);
+		sh.btns = Obj("btns", shop, 0, -15);
+		sh.btns_skull = Obj("btns_skull", shop, -1000, -15);
+		sh.hasItemCount_labels = new UILabel[4];
+		for (int i = 1; i <= 4; i++)
+		{
+			sh.hasItemCount_labels[i - 1] = Label("count", Button("buyItem" + i, sh.btns, shop, "buyItem", 0, 250 - 100 * i));
+			Button("buySkul" + i, sh.btns_skull, shop, "buyItem_skull", 0, 250 - 100 * i);
+		}
+		sh.confirm = Obj("confirm", shop);
+		Button("okBtn", sh.confirm, shop, "confirmOk", 0, -100);
+		return shop;
+	}
+
+	// The cat: skulls buy levels; every fifth level unlocks a bomb, flown in by bomb_ani.
+	static GameObject LevelUpPanel(GameObject root)
+	{
+		GameObject cat = Panel("Panel_LevelUp", root, -2000, 0, typeof(Panel_LevelUp));
+		Panel_LevelUp lu = cat.GetComponent<Panel_LevelUp>();
+		lu.skull = Obj("skull", cat, 0, 300);
+		Label("Label", lu.skull);
+		foreach (string n in new[] { "currentCatLevel", "currentBombRange", "reqSkullCount" }) Label(n, cat);
+		foreach (string n in new[] { "currentBombImg", "currentLevelGuage", "checkBox2", "checkBox3", "checkBox4", "checkBox5" }) Add<UISprite>(n, cat);
+		for (int i = 1; i <= 5; i++) Obj("bombImg_" + i, cat, -290 + 145 * (i - 1), -314, typeof(UISprite), typeof(Animation));
+		bombAni ba = Obj("bomb_ani", cat, -561, -424, typeof(UISprite), typeof(bombAni)).GetComponent<bombAni>();
+		ba.effect = Obj("effect", ba.gameObject, 0, 0, typeof(UISprite));
+		ba.bomb = Obj("bomb", ba.gameObject, 0, 0, typeof(UISprite));
+		lu.bgBlack = Obj("bgBlack", cat, 0, 0, typeof(UISprite), typeof(TweenAlpha));
+		lu.bgBlack.GetComponent<TweenAlpha>().enabled = false;
+		lu.levelUpBtn = Button("levelUpBtn", cat, cat, "levelUpCheck", 0, -150);
+		lu.levelUpEnable = Add<UISprite>("levelUpEnable", lu.levelUpBtn);
+		lu.levelUpEnableSkullTween = Add<TweenScale>("skullTween", lu.levelUpBtn);
+		lu.levelUpEnableSkullTween.enabled = false;
+		lu.exitBtn = Button("exitBtn", cat, cat, "close", 220, 350);
+		lu.notEnoughSkull = Panel("notEnoughSkull", cat, -1200, -30);
+		Button("buySkullBtn", lu.notEnoughSkull, cat, "buySkull", 0, -100);
+		Button("closeBtn", lu.notEnoughSkull, cat, "closeNotEnoughSkullPanel", 200, 150);
+		return cat;
+	}
+
+	// Options: switches, the synopsis, the help pages, the tutorial, the reset and the test mode.
+	static GameObject OptionPanel(GameObject root)
+	{
+		GameObject option = Panel("Panel_option", root, 1000, -1500, typeof(Panel_option));
+		Panel_option o = option.GetComponent<Panel_option>();
+		o.mainPanel = Panel("mainPanel", option);
+		o.soundBtn = Button("soundBtn", o.mainPanel, option, "setSound", 100, 200).GetComponent<UISprite>();
+		o.bgmBtn = Button("bgmBtn", o.mainPanel, option, "setBgm", 100, 130).GetComponent<UISprite>();
+		o.notifyBtn = Button("notifyBtn", o.mainPanel, option, "setNotify", 100, 60).GetComponent<UISprite>();
+		Button("synopsisBtn", o.mainPanel, option, "synopsis", -100, -30);
+		Button("helpBtn", o.mainPanel, option, "help", 100, -30);
+		Button("tutorialBtn", o.mainPanel, option, "tutorial", -100, -110);
+		Button("resetBtn", o.mainPanel, option, "reset", 100, -110);
+		o.testModeBtn = Button("testModeBtn", o.mainPanel, option, "testMode", 0, -190).GetComponent<UISprite>();
+		Button("closeBtn", o.mainPanel, option, "close", 220, 350);
+		o.version = Label("version", o.mainPanel, 0, -300);
+		o.helpPanel = Panel("helpPanel", option, 1000, 0, typeof(Panel_help));
+		Panel_help h = o.helpPanel.GetComponent<Panel_help>();
+		h.nextBtn = Button("nextBtn", o.helpPanel, o.helpPanel, "helpNext", 200, -300);
+		h.prevBtn = Button("prevBtn", o.helpPanel, o.helpPanel, "helpPrev", -200, -300);
+		Button("closeBtn", o.helpPanel, option, "close_help", 220, 350);
+		GameObject synop = Panel("Panel_synop", root, 5000, 5000, typeof(Panel_synop));
+		synop.GetComponent<Panel_synop>().exitBtn = Button("exitBtn", synop, synop, "closePanel", 220, 350);
+		return option;
+	}
+
+	// A Panel_stageSelect popup: level, best score, mission, the three keys, play and close.
+	static GameObject StagePopup(string name, GameObject root)
+	{
+		Panel_stageSelect ss = Panel(name, root, 1000, 0, typeof(Panel_stageSelect)).GetComponent<Panel_stageSelect>();
+		ss.stage = Label("stage", ss.gameObject, 0, 250);
+		ss.bestScore = Label("bestScore", ss.gameObject, 0, 100);
+		ss.mission = Add<UISprite>("mission", ss.gameObject, 0, 0);
+		ss.star_1 = Add<UISprite>("star_1", ss.gameObject, -80, 180);
+		ss.star_2 = Add<UISprite>("star_2", ss.gameObject, 0, 180);
+		ss.star_3 = Add<UISprite>("star_3", ss.gameObject, 80, 180);
+		ss.labels = Labels(ss.gameObject, "label_", 3);
+		Button("playBtn", ss.gameObject, ss.gameObject, "startPlay", 0, -200);
+		Button("closeBtn", ss.gameObject, ss.gameObject, "close", 200, 280);
+		return ss.gameObject;
 	}
 }
