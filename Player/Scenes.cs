@@ -14,6 +14,7 @@ public static partial class Scenes
 		{ "TutorialScene", () => { } },
 		{ "levelSelect", LevelSelect },
 		{ "MainPlayScene", MainPlayScene },
+		{ "multyPlayScene", MultyPlayScene },
 	};
 
 	public static void Build(string scene)
@@ -100,7 +101,8 @@ public static partial class Scenes
 		{ "Panel_UI.notEnough_labels", 3 }, { "Panel_Win.shareItem", 5 }, { "Panel_Win.labels", 3 }, { "Panel_buyHeart.labels", 4 },
 		{ "Panel_buyItem.labels", 2 }, { "Panel_dungeonKey.labels", 2 }, { "Panel_help.labels", 4 }, { "Panel_keyShop.labels", 1 },
 		{ "Panel_option.labels", 8 }, { "Panel_quit.labels", 3 }, { "Panel_reward.labels", 1 }, { "Panel_stageSelect.labels", 3 },
-		{ "Panel_tutorial.sprites", 3 }, { "Cat_Animation.tails", 1 }, { "Panel_Book.pages", 6 },
+		{ "Panel_tutorial.sprites", 3 }, { "Cat_Animation.tails", 11 }, { "Panel_Book.pages", 6 },
+		{ "RTMManager.ranIcons", 23 },
 	};
 	static void Fill(GameObject g, int depth)
 	{

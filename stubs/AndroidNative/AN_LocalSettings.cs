@@ -36,6 +36,16 @@ public static class AN_LocalSettings
 		get { return Setting("GAME_PLAYER_ID", "g0000000001"); }
 	}
 
+	/// <summary>GAME_BATTLE_PORT: the port on 127.0.0.1 where two copies meet for a battle; 0, none, by default.</summary>
+	public static int BattlePort
+	{
+		get
+		{
+			int port;
+			return int.TryParse(Setting("GAME_BATTLE_PORT", "0"), out port) ? port : 0;
+		}
+	}
+
 	public static bool IsValidPlayerId(string id)
 	{
 		if (string.IsNullOrEmpty(id) || id.Length < 6)

@@ -88,6 +88,8 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 		GooglePlayManager.instance.SetLocalPlayer(new GooglePlayerTemplate(id, name));
 		_state = GPConnectionState.STATE_CONNECTED;
 		Console.WriteLine("[google play] signed in as " + name);
+		// A signed-in player can be matched and invited to a battle.
+		GooglePlayRTM.instance.Open();
 
 		GooglePlayConnectionResult result = new GooglePlayConnectionResult(GP_ConnectionResultCode.SUCCESS);
 		dispatch(CONNECTION_RESULT_RECEIVED, result);

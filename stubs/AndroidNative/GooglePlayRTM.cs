@@ -1,6 +1,11 @@
-// Stand-in for the Android native plugin's Google Play real-time multiplayer: the room, its status and participants, and the room events (no network yet).
+// Stand-in for the Android native plugin's Google Play real-time multiplayer: the room, its status and participants, and the room events, between two copies of the game on this machine.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 
 public enum GP_RTM_RoomStatus
 {
@@ -150,6 +155,8 @@ public class GooglePlayRTM : SA_Singleton<GooglePlayRTM>
 		}
 		_invitations.Remove(invitationId);
 		OpenRoom(GP_RTM_RoomStatus.ROOM_STATUS_CONNECTING);
+		Send("JOINED", invitationId);
+		PeerJoined(_peerId, _peerName, 2);
 	}
 
 	public void ShowWaitingRoomIntent()
@@ -169,6 +176,7 @@ public class GooglePlayRTM : SA_Singleton<GooglePlayRTM>
 			return;
 		}
 		string roomId = _currentRoom.id;
+		LeavePeer();
 		_currentRoom.status = GP_RTM_RoomStatus.ROOM_STATUS_DELETED;
 		_currentRoom = new GP_RTM_Room();
 		Console.WriteLine("[google play] left the room");
@@ -189,10 +197,13 @@ public class GooglePlayRTM : SA_Singleton<GooglePlayRTM>
 	// ------------------------------------------------------------------ room changes
 	// A transport between devices reaches the room through the methods below.
 
-	/// <summary>Carries the bytes to the other participants. Nothing connects the devices yet.</summary>
+	/// <summary>Carries the bytes to the other copy.</summary>
 	protected virtual void SendToPeers(byte[] data, GP_RTM_PackageType sendType)
 	{
-		Console.Error.WriteLine("[google play] SendDataToAll: no connection to the other participants; " + (data == null ? 0 : data.Length) + " bytes dropped");
+		if (!Send("DATA", Convert.ToBase64String(data)))
+		{
+			Console.Error.WriteLine("[google play] SendDataToAll: no connection to the other participants; " + data.Length + " bytes dropped");
+		}
 	}
 
 	/// <summary>Opens a new room holding the local player, leaving any room the player was in.</summary>
@@ -200,6 +211,7 @@ public class GooglePlayRTM : SA_Singleton<GooglePlayRTM>
 	{
 		if (_currentRoom.status != GP_RTM_RoomStatus.ROOM_STATUS_NONE)
 		{
+			LeavePeer();
 			_currentRoom.status = GP_RTM_RoomStatus.ROOM_STATUS_DELETED;
 		}
 		GooglePlayerTemplate me = GooglePlayManager.instance.player;
@@ -212,12 +224,14 @@ public class GooglePlayRTM : SA_Singleton<GooglePlayRTM>
 		_currentRoom = room;
 		ActionRoomCreated(GP_GamesStatusCodes.STATUS_OK);
 		ActionRoomUpdated(_currentRoom);
+		Announce();
 	}
 
 	/// <summary>An invitation from another player arrived.</summary>
 	internal void InvitationReceived(string invitationId, string fromName)
 	{
 		_invitations[invitationId] = fromName;
+		Console.WriteLine("[google play] invitation from " + fromName);
 		ActionInvitationReceived(invitationId);
 	}
 
@@ -226,6 +240,7 @@ public class GooglePlayRTM : SA_Singleton<GooglePlayRTM>
 	{
 		GooglePlayManager.instance.RememberPlayer(new GooglePlayerTemplate(playerId, name));
 		_currentRoom.partisipants.Add(new GP_Partisipant(ParticipantIdOf(playerId), playerId, name, GP_RTM_ParticipantStatus.STATUS_JOINED));
+		Console.WriteLine("[google play] " + name + " joined the room");
 		_currentRoom.status = GP_RTM_RoomStatus.ROOM_STATUS_CONNECTING;
 		ActionRoomUpdated(_currentRoom);
 		if (_currentRoom.partisipants.Count >= roomSize)
@@ -251,6 +266,7 @@ public class GooglePlayRTM : SA_Singleton<GooglePlayRTM>
 		}
 		p.status = GP_RTM_ParticipantStatus.STATUS_LEFT;
 		_currentRoom.partisipants.Remove(p);
+		Console.WriteLine("[google play] " + p.DisplayName + " left the room");
 		if (disconnected)
 		{
 			ActionPeersDisconnected(new string[] { participantId });
@@ -264,5 +280,202 @@ public class GooglePlayRTM : SA_Singleton<GooglePlayRTM>
 	internal static string ParticipantIdOf(string playerId)
 	{
 		return "p_" + playerId;
+	}
+
+	// ------------------------------------------------------------------ the other copy
+	// Two copies of the game meet on 127.0.0.1 at the port GAME_BATTLE_PORT: the first to come listens, the other
+	// connects. They send lines of tab-separated words: HELLO id name, FIND, INVITE id, JOINED [id], LEAVE,
+	// DATA base64. The socket's thread only queues what arrives; Update raises it during the game's frames.
+
+	private readonly ConcurrentQueue<string[]> _arrived = new ConcurrentQueue<string[]>();
+	private readonly object _lock = new object();
+	private StreamWriter _writer;
+	private Thread _link;
+	private string _peerId;
+	private string _peerName;
+	private string _invitationSent;
+
+	/// <summary>Signed in, the player can be matched and invited: the link to the other copy opens.</summary>
+	internal void Open()
+	{
+		int port = AN_LocalSettings.BattlePort;
+		if (_link != null || port == 0)
+		{
+			return;
+		}
+		_link = new Thread(() => Link(port));
+		_link.IsBackground = true;
+		_link.Start();
+	}
+
+	private void Link(int port)
+	{
+		while (true)
+		{
+			TcpClient client = new TcpClient();
+			try
+			{
+				client.Connect(IPAddress.Loopback, port);
+				// A connection to itself, which the system makes when no one listens on a port it also hands out.
+				if (((IPEndPoint)client.Client.LocalEndPoint).Port == port)
+				{
+					throw new SocketException();
+				}
+			}
+			catch (SocketException)
+			{
+				client.Dispose();
+				TcpListener listener = new TcpListener(IPAddress.Loopback, port);
+				try
+				{
+					listener.Start();
+					client = listener.AcceptTcpClient();
+				}
+				catch (SocketException)
+				{
+					Thread.Sleep(100);
+					continue;
+				}
+				finally
+				{
+					listener.Stop();
+				}
+			}
+			using (client)
+			{
+				StreamReader reader = new StreamReader(client.GetStream());
+				lock (_lock)
+				{
+					_writer = new StreamWriter(client.GetStream());
+					_writer.AutoFlush = true;
+				}
+				_arrived.Enqueue(new string[] { "LINK" });
+				try
+				{
+					string line;
+					while ((line = reader.ReadLine()) != null)
+					{
+						_arrived.Enqueue(line.Split('\t'));
+					}
+				}
+				catch (IOException)
+				{
+				}
+				lock (_lock)
+				{
+					_writer = null;
+				}
+				_arrived.Enqueue(new string[] { "GONE" });
+			}
+		}
+	}
+
+	private bool Send(params string[] words)
+	{
+		lock (_lock)
+		{
+			if (_writer == null)
+			{
+				return false;
+			}
+			try
+			{
+				_writer.WriteLine(string.Join("\t", words));
+				return true;
+			}
+			catch (IOException)
+			{
+				return false;
+			}
+		}
+	}
+
+	/// <summary>Tells the other copy what the room waits for: an automatic match or the invited player.</summary>
+	private void Announce()
+	{
+		if (_currentRoom.status == GP_RTM_RoomStatus.ROOM_STATUS_AUTO_MATCHING)
+		{
+			Send("FIND");
+		}
+		else if (_currentRoom.status == GP_RTM_RoomStatus.ROOM_STATUS_INVITING)
+		{
+			_invitationSent = "inv_" + _currentRoom.id;
+			Send("INVITE", _invitationSent);
+		}
+	}
+
+	/// <summary>Tells the other copy this player leaves, when it is in the room or invited to it.</summary>
+	private void LeavePeer()
+	{
+		if (_currentRoom.status == GP_RTM_RoomStatus.ROOM_STATUS_INVITING || PeerInRoom)
+		{
+			Send("LEAVE");
+		}
+	}
+
+	private bool PeerInRoom
+	{
+		get { return _peerId != null && _currentRoom.GetPartisipantById(ParticipantIdOf(_peerId)) != null; }
+	}
+
+	// The room holds the player alone, and another copy is there to join it.
+	private bool Waiting
+	{
+		get { return _currentRoom.partisipants.Count == 1 && _peerId != null; }
+	}
+
+	void Update()
+	{
+		string[] m;
+		while (_arrived.TryDequeue(out m))
+		{
+			switch (m[0])
+			{
+				case "LINK":
+					GooglePlayerTemplate me = GooglePlayManager.instance.player;
+					Send("HELLO", me.playerId, me.name);
+					break;
+				case "HELLO":
+					_peerId = m[1];
+					_peerName = m[2];
+					Announce();
+					break;
+				case "FIND":
+					if (Waiting && _currentRoom.status == GP_RTM_RoomStatus.ROOM_STATUS_AUTO_MATCHING)
+					{
+						Send("JOINED");
+						PeerJoined(_peerId, _peerName, 2);
+					}
+					break;
+				case "INVITE":
+					InvitationReceived(m[1], _peerName);
+					break;
+				case "JOINED":
+					if (Waiting && (m.Length == 1 ? _currentRoom.status == GP_RTM_RoomStatus.ROOM_STATUS_AUTO_MATCHING
+						: _currentRoom.status == GP_RTM_RoomStatus.ROOM_STATUS_INVITING && m[1] == _invitationSent))
+					{
+						PeerJoined(_peerId, _peerName, 2);
+					}
+					break;
+				case "DATA":
+					if (PeerInRoom)
+					{
+						DataReceived(ParticipantIdOf(_peerId), Convert.FromBase64String(m[1]));
+					}
+					break;
+				case "LEAVE":
+				case "GONE":
+					_invitations.Clear();
+					if (_peerId != null)
+					{
+						PeerLeft(ParticipantIdOf(_peerId), false);
+					}
+					if (m[0] == "GONE")
+					{
+						_peerId = null;
+					}
+					break;
+			}
+		}
 	}
 }
