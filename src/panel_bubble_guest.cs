@@ -223,7 +223,7 @@ public class Panel_bubble_guest : MonoBehaviour {
 	
 	bool IsIndexValid (Index index)
 	{		
-		return index.row >= 0 && index.row < G.rows && index.col >= 0 && index.col < G.cols;
+		return index.row >= 0 && index.row < rows && index.col >= 0 && index.col < cols;
 	}
 	
 	
