@@ -1210,7 +1210,7 @@ public class MultyManager : MonoBehaviour {
 		_next.gameObject.GetComponent<UISprite>().enabled = false;
 
 		gameEnd = true;
-		isGameStart = true;
+		isGameStart = false;
 		Singleton<AudioManager>.Instance.StopMusic();
 
 		if(Vars.sound == 1) {
