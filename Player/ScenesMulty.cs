@@ -55,6 +55,9 @@ public static partial class Scenes
 		l.battleRank = Button("battleRank", rtm, rank, "viewRank", 200, 350);
 		br.myList = Obj("myList", rank, 0, -300, typeof(UISprite), typeof(BattleRankList)).GetComponent<BattleRankList>();
 		br.grid = Obj("grid", rank, 0, 250, typeof(UIGrid));
+		UIGrid rows = br.grid.GetComponent<UIGrid>();
+		rows.arrangement = UIGrid.Arrangement.Vertical;
+		rows.cellHeight = 80;
 		br.listPrefabs = Prefab(Obj("BattleRankList", null, 0, 0, typeof(UISprite), typeof(BattleRankList)));
 
 		// "START" for two seconds when the match begins.

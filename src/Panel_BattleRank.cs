@@ -89,9 +89,9 @@ public class Panel_BattleRank : MonoBehaviour {
 		if(isRankLoaded == true){
 			return;	
 		} else {
-			// Rows are built only once at least 50 scores have arrived; a smaller list returns
-			// without touching the loader, so a board with fewer entries keeps the loader showing.
-			if(list.Count >= 50){
+			// Rows are built once scores have arrived; an empty list returns without touching the
+			// loader, so the loader keeps showing.
+			if(list.Count > 0){
 				isRankLoaded = true;	
 				loader.SetActive (false);
 			} else {
