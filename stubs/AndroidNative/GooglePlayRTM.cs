@@ -390,9 +390,14 @@ public class GooglePlayRTM : SA_Singleton<GooglePlayRTM>
 		}
 	}
 
-	/// <summary>Tells the other copy what the room waits for: an automatic match or the invited player.</summary>
+	/// <summary>Tells the other copy, once it has said who it is, what the room waits for: an automatic match or the
+	/// invited player.</summary>
 	private void Announce()
 	{
+		if (_peerId == null)
+		{
+			return;
+		}
 		if (_currentRoom.status == GP_RTM_RoomStatus.ROOM_STATUS_AUTO_MATCHING)
 		{
 			Send("FIND");
