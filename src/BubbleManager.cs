@@ -2836,7 +2836,7 @@ public class BubbleManager : MonoBehaviour
 	
 	void editMap()
 	{
-		Vars.editMap = Vars.curStage;
+		Vars.editMap = Vars.dungeon ? Vars.curStage + 800 : Vars.curStage;
 		Vars.curStage = 0;
 		Application.LoadLevel ("mapTool");
 	}

@@ -618,7 +618,7 @@ public class ToolManager : MonoBehaviour {
 
 	void gamePlay(){
 		// The file name doubles as the stage number, e.g. "0023" plays stage 23.
-		Vars.curStage = int.Parse(savefileNameTxt.text);
+		Vars.curStage = int.Parse(savefileNameTxt.text) - (Vars.dungeon ? 800 : 0);
 		Singleton<Levels>.Instance.Load();
 		Application.LoadLevel("MainPlayScene");
 	}
