@@ -11,7 +11,7 @@ public static partial class Scenes
 	static readonly Dictionary<string, Action> table = new Dictionary<string, Action>
 	{
 		{ "Title", Title },
-		{ "TutorialScene", () => { } },
+		{ "TutorialScene", TutorialScene },
 		{ "levelSelect", LevelSelect },
 		{ "MainPlayScene", MainPlayScene },
 	};

@@ -89,6 +89,16 @@ public static partial class Scenes
 		Button("cancelBtn", bm.Panel_ItemScript, controller, "itemUseCancel", -100, -80);
 		bm.Panel_ItemScript.SetActive(false);
 
+		PlayPanels(root);
+		bm.bugImg = root.transform.Find("Panel_Mission/targetImg").gameObject;
+		bm.winPanel = root.transform.Find("Panel_Win").gameObject;
+		bm.losePanel = root.transform.Find("Panel_Lose").gameObject;
+		PlayPrefabs(bm);
+	}
+
+	// The panels every play scene has: score and stars, the mission bar, the goal card, pause, item purchase, win and lose.
+	static void PlayPanels(GameObject root)
+	{
 		// Score and star thresholds.
 		GameObject top = Panel("Panel_UI_Top", root, 0, 560, typeof(Panel_UI_Top));
 		Panel_UI_Top pt = top.GetComponent<Panel_UI_Top>();
@@ -112,7 +122,6 @@ public static partial class Scenes
 		pm.shootCircleBack.GetComponent<TweenColor>().enabled = false;
 		pm.boss = Obj("boss", mission, 0, 450);
 		pm.bossHp = SpriteObj("bossHp", pm.boss);
-		bm.bugImg = pm.targetImg.gameObject;
 
 		// The goal card shown as the stage starts.
 		GameObject show = Panel("Panel_ShowMode", root, 0, 0, typeof(Panel_ShowMode));
@@ -160,7 +169,6 @@ public static partial class Scenes
 		// The win panel: the win picture, then the panel with stars, score, share and continue; the key for three stars.
 		GameObject win = Panel("Panel_Win", root, 0, 1500, typeof(Panel_Win));
 		Panel_Win pw = win.GetComponent<Panel_Win>();
-		bm.winPanel = win;
 		pw.bg = SpriteObj("bg", win).gameObject;
 		pw.blackBG = SpriteObj("blackBG", win);
 		pw.winImg = Obj("winImg", win, 0, 67, typeof(UISprite), typeof(Animation));
@@ -197,7 +205,6 @@ public static partial class Scenes
 		// The lose panel: the paid continue with its countdown, then the failure picture and panel.
 		GameObject lose = Panel("Panel_Lose", root, 0, -1500, typeof(Panel_Lose));
 		Panel_Lose pl = lose.GetComponent<Panel_Lose>();
-		bm.losePanel = lose;
 		pl.bg = SpriteObj("bg", lose).gameObject;
 		pl.labels = Labels(lose, "label_", 5);
 		pl.continuePanel = Panel("continuePanel", lose, 1000, 0);
@@ -219,6 +226,10 @@ public static partial class Scenes
 		pl.star_3 = SpriteObj("star_3", pl.losePanel, 148, 321);
 		Button("replayBtn", pl.losePanel, lose, "replayGame", 0, -250);
 
+	}
+
+	static void PlayPrefabs(BubbleManager bm)
+	{
 		// The prefabs: the bubble, and the effects each made at its moment.
 		GameObject ball = Obj("ball", null, 0, 0, typeof(UISprite), typeof(Animation), typeof(Bubble));
 		bm.ball = Prefab(ball);

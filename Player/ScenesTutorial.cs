@@ -1,0 +1,120 @@
+// The scene table's TutorialScene: MainPlayScene's board, HUD and panels driven by BubbleManager_tutorail, and the
+// guide Panel_tutorial over them (the dimming bg with its hole, the hand, the text box, the two item cards, exit).
+using System;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static void TutorialScene()
+	{
+		GameObject root = Obj("UI Root");
+		TopBar(root);
+
+		GameObject controller = Obj("Controller", root, 0, 0, typeof(BubbleManager_tutorail), typeof(BubbleGrid));
+		BubbleManager_tutorail bm = controller.GetComponent<BubbleManager_tutorail>();
+		// As in MainPlayScene: with the script's 0.45 a shot can stop on a taken cell.
+		bm.collisionEpsilon = 0.8f;
+		bm.bg = SpriteObj("bg", root).gameObject;
+		bm.rect = SpriteObj("rect", root);
+		bm.label = Label("label", root, 0, -600);
+
+		// The board and the shooter, as in MainPlayScene.
+		bm.parent = Obj("parent", root);
+		bm.bubblePanel = Panel("bubblePanel", root);
+		bm.bubblePanel_large = Obj("bubblePanel_large", root);
+		GameObject shooter = Panel("Panel_shooter", root);
+		bm.compressor = SpriteObj("compressor", root).gameObject;
+		bm.effect_change = Obj("effect_change", shooter, 199, -407, typeof(UITexture), typeof(changeEffect));
+		bm.effect_change.GetComponent<changeEffect>().tex = FrameTextures("eff_change", 4);
+		Button("changeBtn", shooter, controller, "changeBubble", 199, -407);
+		GameObject cannonObj = Obj("cannon", shooter, 0, -320, typeof(CannonScript));
+		bm.cannon = cannonObj.GetComponent<CannonScript>();
+		bm.cannon._grid = controller.GetComponent<BubbleGrid>();
+		bm.cannon.points = new UISprite[14];
+		for (int i = 0; i < bm.cannon.points.Length; i++) bm.cannon.points[i] = SpriteObj("point_" + i, cannonObj);
+
+		// The HUD: no pause button (the back key pauses), the exit button is the guide's.
+		UISprite gauge = SpriteObj("CatGuageBar", root, -300, -560);
+		Label("Label_MyLevel", root, -300, 590);
+		SpriteObj("isUsed", root, 30, -585).enabled = false;
+		bm.comboTxt = Label("comboTxt", root, -1000, -221);
+		bm.GameEndObjLabel = Obj("GameEndObjLabel", root, 0, -300, typeof(UILabel), typeof(Animation)).GetComponent<UILabel>();
+		bm.GameEndObjAtTime = SpriteObj("GameEndObjAtTime", root, 0, -400, typeof(Animation));
+		Cat_Animation cat = Obj("cat", root, -250, -480, typeof(Cat_Animation)).GetComponent<Cat_Animation>();
+		cat.tails = new Sprite[11];
+		for (int i = 0; i < 11; i++) cat.tails[i] = new Sprite { name = "tail_" + i };
+		cat.eye = Add<SpriteRenderer>("eye", cat.gameObject);
+		cat.tail = Add<SpriteRenderer>("tail", cat.gameObject);
+		char_Animation hero = Obj("char", root, 250, -480, typeof(char_Animation)).GetComponent<char_Animation>();
+		hero.eye = Add<SpriteRenderer>("eye", hero.gameObject);
+		GameObject items = Panel("Panel_item", root, 0, -585);
+		string[] itemNames = { "Guide", "rainbow", "FireBall", "Thunder" };
+		string[] itemCalls = { "Guide", "Rainbow", "Fireball", "Thunder" };
+		for (int i = 0; i < 4; i++)
+		{
+			GameObject b = Button(itemNames[i], items, controller, itemCalls[i], 28 + 95 * i, 0);
+			Label("Label", SpriteObj("itemCountBg", b, 30, 30).gameObject);
+		}
+
+		PlayPanels(root);
+		bm.winPanel = root.transform.Find("Panel_Win").gameObject;
+		bm.losePanel = root.transform.Find("Panel_Lose").gameObject;
+
+		// The guide: bg dims the screen but for its hole (a tap on it is handClick), the hand points into the hole.
+		GameObject guide = Panel("Panel_tutorial", root, 0, 0, typeof(Panel_tutorial));
+		Panel_tutorial pt = guide.GetComponent<Panel_tutorial>();
+		pt.charImg = new[] { hero.eye };
+		pt.catImg = new[] { cat.eye, cat.tail };
+		pt.catGuage = new[] { gauge };
+		pt.shooterPanel = shooter.GetComponent<UIPanel>();
+		pt.bubblePanel = bm.bubblePanel.GetComponent<UIPanel>();
+		pt.bg = Button("bg", guide, guide, "handClick");
+		pt.hand = SpriteObj("hand", pt.bg).gameObject;
+		pt.handBtn = Button("handBtn", pt.bg, guide, "handClick");
+		pt.box = SpriteObj("box", guide, -66, -186);
+		pt.boxTxt = Label("boxTxt", pt.box.gameObject);
+		// The Guide and Rainbow slots as the guide shows them, with their counts.
+		pt.item = SpriteObj("item", guide, 28, -585);
+		pt.item_count = SpriteObj("itemCountBg", pt.item.gameObject, 30, 30).gameObject;
+		Label("Label", pt.item_count);
+		pt.item2 = SpriteObj("item2", guide, 123, -585);
+		pt.item_count2 = SpriteObj("itemCountBg", pt.item2.gameObject, 30, 30).gameObject;
+		Label("Label", pt.item_count2);
+		// The item's card, then the card that gives it.
+		pt.itembg = Obj("itembg", guide);
+		pt.itemImg_1 = SpriteObj("itemImg", pt.itembg, 0, 100);
+		pt.itemName_1 = Label("itemName", pt.itembg, 0, 40);
+		pt.itemText_1 = Label("itemText", pt.itembg);
+		pt.itemBuybg = Obj("itemBuybg", guide);
+		pt.itemImg_2 = SpriteObj("itemImg", pt.itemBuybg, 0, 100);
+		pt.itemName_2 = Label("itemName", pt.itemBuybg, 0, 40);
+		pt.itemText_2 = Label("itemText", pt.itemBuybg);
+		pt.arrow = SpriteObj("arrow", pt.itemBuybg, 26, -128);
+		pt.buyBtn = Label("buyBtn", pt.itemBuybg, 0, -100);
+		pt.exitBtnObj = Button("exitBtn", guide, controller, "backToMenu", 300, 590);
+		pt.exitBtn = Label("Label", pt.exitBtnObj);
+
+		// The prefabs the tutorial makes, as in MainPlayScene.
+		bm.ball = Prefab(Obj("ball", null, 0, 0, typeof(UISprite), typeof(Animation), typeof(Bubble)));
+		GameObject clear = Obj("clearEffect", null, 0, 0, typeof(UITexture), typeof(clearEffect));
+		clear.GetComponent<clearEffect>().tex = FrameTextures("eff_clear", 4);
+		clear.GetComponent<clearEffect>().txt = Label("txt", clear);
+		bm.effect = Prefab(clear);
+		GameObject bomb = Obj("bombEffect", null, 0, 0, typeof(UITexture), typeof(clearEffect));
+		bomb.GetComponent<clearEffect>().tex = FrameTextures("eff_bomb", 4);
+		bomb.GetComponent<clearEffect>().txt = Label("txt", bomb);
+		bm.effect_bomb = Prefab(bomb);
+		bm.thunderEffect = Prefab(Obj("Eff_Thunder", null, 0, 0, typeof(UISprite), typeof(Eff_Thunder)));
+		string[] overlays = { "fireball", "bubble_item_2", "thunder", "bubble_item_1", "rainbow", "bubble_item_4" };
+		GameObject[] item = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+		{
+			item[i] = Obj(overlays[2 * i], null, 0, 0, typeof(UISprite));
+			item[i].GetComponent<UISprite>().spriteName = overlays[2 * i + 1];
+			Prefab(item[i]);
+		}
+		bm.fireball = item[0];
+		bm.thunder = item[1];
+		bm.rainbow = item[2];
+	}
+}
