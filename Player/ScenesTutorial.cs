@@ -91,7 +91,7 @@ public static partial class Scenes
 		pt.itemText_2 = Label("itemText", pt.itemBuybg);
 		pt.arrow = SpriteObj("arrow", pt.itemBuybg, 26, -128);
 		pt.buyBtn = Label("buyBtn", pt.itemBuybg, 0, -100);
-		pt.exitBtnObj = Button("exitBtn", guide, controller, "backToMenu", 300, 590);
+		pt.exitBtnObj = Button("exitBtnObj", guide, controller, "backToMenu", 300, 590);
 		pt.exitBtn = Label("Label", pt.exitBtnObj);
 
 		// The prefabs the tutorial makes, as in MainPlayScene.

@@ -803,7 +803,7 @@ public class BubbleManager_tutorail : MonoBehaviour
 	
     /// <summary>
     /// Tutorial steps pick a fixed next colour so the scripted lesson always matches the board;
-    /// step 11 keeps whatever next bubble was left, and steps past 11 get Color2.
+    /// steps past 10 get Color2.
     /// </summary>
     public void LoadShooterBubble()
     {
@@ -897,7 +897,7 @@ public class BubbleManager_tutorail : MonoBehaviour
 					_next = GetOneBubbleAtPosition(GetNextPosition(), Bubble.Type.Color2);	
 				}
 				
-				if(Vars_tutorial.step > 11){
+				if(Vars_tutorial.step > 10){
 					_next = GetOneBubbleAtPosition(GetNextPosition(), Bubble.Type.Color2);	
 				}
             }

@@ -154,7 +154,8 @@ public class Panel_Lose : MonoBehaviour {
 
 	void replayGame(){
 		Singleton<AudioManager>.Instance.Play(Vars.snd.getSnd("snd_btn"), 0.3f);
-		Vars.retryLevel = Vars.curStage;
+		if(!Vars.isTutorial) Vars.retryLevel = Vars.curStage;
+		Vars.isTutorial = false;
 		if(Vars.dungeon){		
 			Application.LoadLevel("Dungeon");
 		}else{

@@ -149,6 +149,7 @@ public class Panel_Pause : MonoBehaviour {
 		gameObject.transform.localPosition = new Vector3(0,2000,0);
 		
 		if(menuNum==2){	//Menu
+			Vars.isTutorial = false;
 			if(Vars.dungeon){
 				Application.LoadLevel("Dungeon");
 			}else{
