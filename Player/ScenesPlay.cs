@@ -20,7 +20,9 @@ public static partial class Scenes
 
 	static void MainPlayScene()
 	{
+		// NGUI's root scale: the 1280-high UI is 2 world units high (LastBubbleEffect moves in world units).
 		GameObject root = Obj("UI Root");
+		root.transform.localScale = Vector3.one * (2f / 1280f);
 		TopBar(root);
 
 		GameObject controller = Obj("Controller", root, 0, 0, typeof(BubbleManager), typeof(BubbleGrid));

@@ -553,6 +553,7 @@ public class BubbleManager : MonoBehaviour
 					else if(_shooter.type == Bubble.Type.RAIN)
 					{
 						Debug.Log("bbbbbbbbbbbbbbbb");
+						ParkBubbleBeforeBling(_shooter.transform.localPosition);
 						_fired = false;
 					}
 					else if(_shooter.type == Bubble.Type.BOMB_1)
@@ -1075,6 +1076,7 @@ public class BubbleManager : MonoBehaviour
 			
 			if(_shooter.type == Bubble.Type.RAIN && !_shooter.isNull)
 			{
+				LoadShooterBubble ();
 				WinOrLose();
 			}
 			
@@ -2216,7 +2218,6 @@ public class BubbleManager : MonoBehaviour
 		{
 			if(MissionData.m_type == MissionData.MissionType.SHOOT)
 			{
-				Vars.score += 1000;
 				_shooter = GetOneBubbleAtPosition(GetShooterPosition(), Bubble.GetRandomColor());
 				_shooter.name = "ball_fall";
 				

@@ -142,9 +142,9 @@ public class PlayTests
 		string win = After(output, "[panel] + Panel_Win");
 		Assert.Contains("[panel] + Panel_GetKey", win);
 		Assert.Contains("[panel] - Panel_GetKey", win);
-		Assert.Contains("score at 0,200 text \"37100\"", win);
+		Assert.Contains("score at 0,200 text \"19100\"", win);
 		Assert.Equal(3, Regex.Matches(win, @"star_\d at .* sprite star_bg_fill played starAni").Count);
-		foreach (string saved in new[] { "clearLevel = 1", "getScore = 37100,0,", "getStar = 0,3,0,", "key = 1", "skull = 1" })
+		foreach (string saved in new[] { "clearLevel = 1", "getScore = 19100,0,", "getStar = 0,3,0,", "key = 1", "skull = 1" })
 			Assert.Contains(saved, win);
 		MatchCollection hearts = Regex.Matches(output, @"myHeart = (\d+)");
 		Assert.Equal(int.Parse(hearts[0].Groups[1].Value) + 1, int.Parse(hearts[1].Groups[1].Value));
@@ -153,7 +153,7 @@ public class PlayTests
 		Assert.Contains("stage at 0,250 text \"LEVEL 2\"", next);
 
 		string again = PlayerRun.Run("tap startBtn\nwait 1.5\ntap singleBtn1\nshow bestScore\nquit\n", data, "en_US", resources);
-		Assert.Contains("bestScore at 0,100 text \"37100\"", again);
+		Assert.Contains("bestScore at 0,100 text \"19100\"", again);
 	}
 
 	// Out of shots: 9 gold buys 5 more; out of them again, the offer's countdown runs out into the lose panel and retry leads
