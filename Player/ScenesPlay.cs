@@ -123,13 +123,27 @@ public static partial class Scenes
 		sm.labels = Labels(sm.bg, "label_", 3);
 		sm.modeImg = SpriteObj("modeImg", sm.bg, 0, 100);
 		sm.targetImg = SpriteObj("targetImg", sm.bg, 0, -50);
+		// Stages 3 and 9: the tutorial card. Stages 4, 10, 20 and 23: the item's card, its free one, then a tap on it; the hand
+		// points at each step and stays over the board until the first shot.
 		sm.tuto = Obj("tuto", show);
+		sm.count = Label("count", sm.tuto, 0, 100);
+		sm.tuto_img_1 = SpriteObj("tuto_img_1", sm.tuto, -100, 0);
+		sm.tuto_img_2 = SpriteObj("tuto_img_2", sm.tuto, 100, 0);
 		sm.itemTuto = Obj("itemTuto", show);
 		sm.itemBg = Obj("itemBg", sm.itemTuto);
+		sm.itemImg = SpriteObj("itemImg", sm.itemBg, 0, 100);
+		sm.itemName = Label("itemName", sm.itemBg, 0, 50);
+		sm.itemScript = Label("itemScript", sm.itemBg);
+		sm.okbtnTxt = Label("okbtnTxt", Button("itemCheckBtn", sm.itemBg, show, "itemCheck", 0, -200));
 		sm.itemBuy = Obj("itemBuy", sm.itemTuto);
-		Button("itemCheckBtn", sm.itemBg, show, "itemCheck", 0, -200);
+		sm.itemImg2 = SpriteObj("itemImg2", sm.itemBuy, 0, 100);
+		sm.itemName2 = Label("itemName2", sm.itemBuy, 0, 50);
+		sm.itemScript2 = Label("itemScript2", sm.itemBuy);
+		sm.arrow = SpriteObj("arrow", sm.itemBuy);
 		Button("itemBuyBtn", sm.itemBuy, show, "buyItem", 0, -200);
+		sm.curItem = SpriteObj("curItem", sm.itemTuto);
 		Button("itemUseBtn", sm.itemTuto, show, "useItem", 0, -580);
+		sm.hand = SpriteObj("tutorial_hand", root, -1000, 0).gameObject;
 
 		// The pause menu: its page of buttons, the retry and exit questions, and the sound options.
 		GameObject pause = Panel("Panel_Pause", root, 0, 2000, typeof(Panel_Pause));

@@ -269,6 +269,7 @@ public class BubbleManager : MonoBehaviour
 		GameEndObjLabel.enabled = false;
 		Vars.lineOut = false;
 		Vars.isContinueNotGold = false;
+		Vars.gameEnd_boom = false;
 		catGuage = GameObject.Find ("CatGuageBar").GetComponent<UISprite> ();
 		// The gauge fraction is divided by 100 here, while LoadShooterBubble multiplies it by 100.
 		catGuage.width = (int)(((float)catAction / (float)getCatAction() )/100);
