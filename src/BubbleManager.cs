@@ -269,6 +269,7 @@ public class BubbleManager : MonoBehaviour
 		GameEndObjLabel.enabled = false;
 		Vars.lineOut = false;
 		Vars.isContinueNotGold = false;
+		Vars.gameEnd_boom = false;
 		catGuage = GameObject.Find ("CatGuageBar").GetComponent<UISprite> ();
 		// The gauge fraction is divided by 100 here, while LoadShooterBubble multiplies it by 100.
 		catGuage.width = (int)(((float)catAction / (float)getCatAction() )/100);
@@ -553,6 +554,7 @@ public class BubbleManager : MonoBehaviour
 					else if(_shooter.type == Bubble.Type.RAIN)
 					{
 						Debug.Log("bbbbbbbbbbbbbbbb");
+						ParkBubbleBeforeBling(_shooter.transform.localPosition);
 						_fired = false;
 					}
 					else if(_shooter.type == Bubble.Type.BOMB_1)
@@ -1075,6 +1077,7 @@ public class BubbleManager : MonoBehaviour
 			
 			if(_shooter.type == Bubble.Type.RAIN && !_shooter.isNull)
 			{
+				LoadShooterBubble ();
 				WinOrLose();
 			}
 			
@@ -2216,7 +2219,6 @@ public class BubbleManager : MonoBehaviour
 		{
 			if(MissionData.m_type == MissionData.MissionType.SHOOT)
 			{
-				Vars.score += 1000;
 				_shooter = GetOneBubbleAtPosition(GetShooterPosition(), Bubble.GetRandomColor());
 				_shooter.name = "ball_fall";
 				
