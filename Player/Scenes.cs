@@ -11,9 +11,12 @@ public static partial class Scenes
 	static readonly Dictionary<string, Action> table = new Dictionary<string, Action>
 	{
 		{ "Title", Title },
-		{ "TutorialScene", () => { } },
+		{ "TutorialScene", TutorialScene },
 		{ "levelSelect", LevelSelect },
 		{ "MainPlayScene", MainPlayScene },
+		{ "multyPlayScene", MultyPlayScene },
+		{ "mapTool", MapTool },
+		{ "Dungeon", Dungeon },
 	};
 
 	public static void Build(string scene)
@@ -100,8 +103,9 @@ public static partial class Scenes
 		{ "Panel_UI.notEnough_labels", 3 }, { "Panel_Win.shareItem", 5 }, { "Panel_Win.labels", 3 }, { "Panel_buyHeart.labels", 4 },
 		{ "Panel_buyItem.labels", 2 }, { "Panel_dungeonKey.labels", 2 }, { "Panel_help.labels", 4 }, { "Panel_keyShop.labels", 1 },
 		{ "Panel_option.labels", 8 }, { "Panel_quit.labels", 3 }, { "Panel_reward.labels", 1 }, { "Panel_stageSelect.labels", 3 },
-		{ "Panel_tutorial.sprites", 3 }, { "Cat_Animation.tails", 1 }, { "Panel_Book.pages", 6 },
+		{ "Panel_tutorial.sprites", 3 }, { "Cat_Animation.tails", 11 }, { "Panel_Book.pages", 6 },
 		{ "Panel_help.helpPage", 4 },
+		{ "RTMManager.ranIcons", 23 },
 	};
 	static void Fill(GameObject g, int depth)
 	{
@@ -224,6 +228,7 @@ public static partial class Scenes
 		Button("keyShopBtn", hud, mm, "openKeyShop", 200, 150);
 		Button("optionMenuBtn", hud, mm, "optionClick", -353, -603);
 		Button("catBtn", hud, mm, "openLevelUp", 0, -520);
+		Button("mapToolBtn", hud, mm, "openMapTool", 0, 250);
 		m.rewardBtn = Button("rewardBtn", hud, mm, "openReward", 620, 315);
 		m.collection_totalStar = Label("totalStar", hud, -200, 120);
 		m.catLevelTxt = Label("catLevel", hud, 0, -550);
@@ -243,17 +248,7 @@ public static partial class Scenes
 		m.cloudBtn = Button("cloudBtn", m.Btns, mm, "cloudSaveOpen", 0, 120);
 
 		// The popups MenuManager parks.
-		m.selectStagePanel = Panel("Panel_stageSelect", root, 1000, 0, typeof(Panel_stageSelect));
-		Panel_stageSelect ss = m.selectStagePanel.GetComponent<Panel_stageSelect>();
-		ss.stage = Label("stage", ss.gameObject, 0, 250);
-		ss.bestScore = Label("bestScore", ss.gameObject, 0, 100);
-		ss.mission = Add<UISprite>("mission", ss.gameObject, 0, 0);
-		ss.star_1 = Add<UISprite>("star_1", ss.gameObject, -80, 180);
-		ss.star_2 = Add<UISprite>("star_2", ss.gameObject, 0, 180);
-		ss.star_3 = Add<UISprite>("star_3", ss.gameObject, 80, 180);
-		ss.labels = Labels(ss.gameObject, "label_", 3);
-		Button("playBtn", ss.gameObject, ss.gameObject, "startPlay", 0, -200);
-		Button("closeBtn", ss.gameObject, ss.gameObject, "close", 200, 280);
+		m.selectStagePanel = StagePopup("Panel_stageSelect", root);
 
 		LevelSelectPanels(root, hud, m);
 		m.savePanel = Panel("Panel_SaveData", root, 1000, -3000, typeof(Panel_SaveData));

@@ -19,7 +19,7 @@ public class GooglePlayTests
 	[Fact]
 	public void SignInShowsThePlayerOnTheRingAndSigningOutFromAGooglePlayScreenBringsTheShortRing()
 	{
-		string output = PlayerRun.Run(Enter + "tap optionMenuBtn\nshow Btns\nshow curPoint\ntap achievementBtn\ndialog no\nshow Btns\ntap googlePlayBtn\nwait 0.1\nshow Btns\nprefs\nquit\n", Map(3, ""), "en_US", Alice);
+		string output = PlayerRun.Run(Enter + "tap optionMenuBtn\nshow Btns\nshow curPoint\ntap achievementBtn\ndialog no\nshow Btns\ntap googlePlayBtn\nwait 0.1\nshow Btns\nprefs\nquit\n", Map(3, ""), "en_US", null, Alice);
 		Assert.Contains("[google play] signed in as Alice", output.Split("[scene] levelSelect")[0]);
 		string[] steps = output.Split("Btns at");
 		Assert.Contains("googlePlayBtn at 0,0", steps[1]);
@@ -35,7 +35,7 @@ public class GooglePlayTests
 		Assert.Contains("googlePlayAuth = connected", steps[3]);
 
 		// An id that does not end in six digits cannot sign in: the ring keeps its short form.
-		string refused = PlayerRun.Run(Enter + "tap optionMenuBtn\nshow Btns\nprefs\nquit\n", Map(3, ""), "en_US", "--id", "alice");
+		string refused = PlayerRun.Run(Enter + "tap optionMenuBtn\nshow Btns\nprefs\nquit\n", Map(3, ""), "en_US", null, "--id", "alice");
 		Assert.DoesNotContain("signed in", refused);
 		Assert.DoesNotContain("ACHIEVEMENT", refused);
 		Assert.Contains("googlePlayBtn at 329,87", refused);
@@ -70,7 +70,7 @@ public class GooglePlayTests
 				{ ""playerId"": ""p4000000444444"", ""playerName"": ""Dan"", ""timeSpan"": ""ALL_TIME"", ""score"": 12, ""time"": 0 } ],
 			""YOUR_LEADERBOARD_RANKING_ID"": [
 				{ ""playerId"": ""p2000000222222"", ""playerName"": ""Bob"", ""timeSpan"": ""ALL_TIME"", ""score"": 40, ""time"": 0 } ] }");
-		string output = PlayerRun.Run(Enter + "tap optionMenuBtn\ntap leaderBoardBtn\ndialog yes\nshow FriendIcon_5\nshow curPoint\ntap FriendIcon_5\nshow Panel_players\ntap exitBtn\nquit\n", data, "en_US", Alice);
+		string output = PlayerRun.Run(Enter + "tap optionMenuBtn\ntap leaderBoardBtn\ndialog yes\nshow FriendIcon_5\nshow curPoint\ntap FriendIcon_5\nshow Panel_players\ntap exitBtn\nquit\n", data, "en_US", null, Alice);
 		Assert.Contains("[google play] leaderboard YOUR_LEADERBOARD_RANKING_ID: 1. Bob 40, 2. Alice 6", output);
 		Assert.Contains("FriendIcon_5 at -198,406", output);
 		Assert.Contains("countLabel at 0,0 text \"2\"", output);
@@ -90,13 +90,13 @@ public class GooglePlayTests
 		string saves = PlayerRun.NewData();
 		string data = PlayerRun.Prefs(("tutorialClear", 1), ("clearLevel", 12), ("getStar", "0,3,2,1,"), ("myGold", 777), ("maxHeart", 7));
 		string save = "tap optionMenuBtn\ntap cloudBtn\nwait 0.5\ntap saveBtn\nwait 0.1\nshow date\n";
-		string first = PlayerRun.Run(Enter + save + "tap loadBtn\ndialog no\nshow loading\nprefs\nquit\n", data, "en_US", "--saves", saves);
+		string first = PlayerRun.Run(Enter + save + "tap loadBtn\ndialog no\nshow loading\nprefs\nquit\n", data, "en_US", null, "--saves", saves);
 		Assert.Matches("date at 0,100 text \"Last backup : [0-9.]+ [0-9:]+\"", first);
 		Assert.Contains("LEVEL : 12", first);
 		Assert.Contains("loading (inactive)", Section(first, "[dialog] No"));
 		Assert.Contains("myGold = 777", Section(first, "[dialog] No"));
 
-		string second = PlayerRun.Run("wait 0.1\ndialog yes\nwait 0.1\nshow totalStar\nprefs\nquit\n", PlayerRun.NewData(), "en_US", "--saves", saves);
+		string second = PlayerRun.Run("wait 0.1\ndialog yes\nwait 0.1\nshow totalStar\nprefs\nquit\n", PlayerRun.NewData(), "en_US", null, "--saves", saves);
 		Assert.Contains("[dialog] Continue", second);
 		string restored = Section(second, "[dialog] Yes");
 		Assert.Contains("[scene] levelSelect", restored);
@@ -111,8 +111,8 @@ public class GooglePlayTests
 	public void RestoringASaveWithoutStarsEmptiesTheStarCount()
 	{
 		string saves = PlayerRun.NewData();
-		PlayerRun.Run(Enter + "tap optionMenuBtn\ntap cloudBtn\nwait 0.5\ntap saveBtn\nwait 0.1\nquit\n", Map(12, ""), "en_US", "--saves", saves);
-		string output = PlayerRun.Run("wait 0.1\ndialog no\n" + Enter + "show totalStar\ntap optionMenuBtn\ntap cloudBtn\nwait 0.5\ntap loadBtn\ndialog yes\nwait 0.1\nshow totalStar\nquit\n", Map(3, "0,3,3,3,"), "en_US", "--saves", saves);
+		PlayerRun.Run(Enter + "tap optionMenuBtn\ntap cloudBtn\nwait 0.5\ntap saveBtn\nwait 0.1\nquit\n", Map(12, ""), "en_US", null, "--saves", saves);
+		string output = PlayerRun.Run("wait 0.1\ndialog no\n" + Enter + "show totalStar\ntap optionMenuBtn\ntap cloudBtn\nwait 0.5\ntap loadBtn\ndialog yes\nwait 0.1\nshow totalStar\nquit\n", Map(3, "0,3,3,3,"), "en_US", null, "--saves", saves);
 		Assert.Contains("totalStar at -200,120 text \"9\"", output);
 		Assert.Contains("totalStar at -200,120 text \"0\"", Section(output, "[dialog] Yes"));
 	}

@@ -24,8 +24,9 @@ public static class PlayerRun
 	// The game's clock for hearts: seconds since its fixed base.
 	public static int Now() { return (int)(DateTime.UtcNow - new DateTime(2014, 10, 30, 8, 0, 0, DateTimeKind.Utc)).TotalSeconds; }
 
-	// args: further settings, e.g. "--saves", DIR.
-	public static string Run(string script, string data = null, string locale = "en_US", params string[] args)
+	// resources: a Resources folder of the test's own (GAME_RESOURCES) instead of the game's; args: further
+	// settings, e.g. "--saves", DIR.
+	public static string Run(string script, string data = null, string locale = "en_US", string resources = null, params string[] args)
 	{
 		data = data ?? NewData();
 		ProcessStartInfo start = new ProcessStartInfo("dotnet")
@@ -37,6 +38,7 @@ public static class PlayerRun
 		start.ArgumentList.Add("--locale"); start.ArgumentList.Add(locale);
 		foreach (string a in args) start.ArgumentList.Add(a);
 		start.Environment["GAME_SEED"] = "1";
+		if (resources != null) start.Environment["GAME_RESOURCES"] = resources;
 		using (Process p = Process.Start(start))
 		{
 			p.ErrorDataReceived += (s, e) => { };
