@@ -1,5 +1,5 @@
-// The scene table's Google Play parts of levelSelect: the cloud-save panel, the friends' icons on the map and the
-// list of the players on one stage.
+// The scene table's Google Play parts: levelSelect's cloud-save panel, the friends' icons on the map and the list of
+// the players on one stage; MainPlayScene's review prompt.
 using System;
 using UnityEngine;
 
@@ -38,6 +38,15 @@ public static partial class Scenes
 		f.countBg = Add<UISprite>("countBg", g, 30, 30);
 		f.countLabel = Label("countLabel", f.countBg.gameObject);
 		if (onTap != null) Message(g, null, onTap);
+		return g;
+	}
+
+	// The review prompt Panel_Win opens over the play scene once it has moved itself away.
+	static GameObject ReviewPanel(GameObject root)
+	{
+		GameObject g = Panel("Panel_Review", root, 0, 0, typeof(Panel_Review));
+		Button("writeReviewBtn", g, g, "writeReview", 0, -100);
+		Button("closeBtn", g, g, "close", 200, 250);
 		return g;
 	}
 }

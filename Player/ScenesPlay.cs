@@ -210,7 +210,7 @@ public static partial class Scenes
 		pw.shareBtn.AddComponent<UIButtonScale>();
 		pw.continueBtn = Button("continueBtn", pw.winPanel, win, "continueGame", 120, -250);
 		pw.continueBtn.AddComponent<UIButtonScale>();
-		pw.reviewPanel = Panel("reviewPanel", win);
+		pw.reviewPanel = ReviewPanel(root);
 		pw.keyAniPanel = Panel("Panel_GetKey", root, 1000, 0, typeof(Panel_GetKey));
 		Panel_GetKey gk = pw.keyAniPanel.GetComponent<Panel_GetKey>();
 		gk.star = SpriteObj("star", pw.keyAniPanel, 0, 0, typeof(Animation));

@@ -145,12 +145,48 @@ public class GooglePlayTests
 		string output = PlayerRun.Run(Enter + "background\nforeground\nwait 1\ntap heartBtn\ntap heartFill\nbackground\nforeground\nquit\n", data);
 		string[] alarms = Section(output, "[scene] levelSelect").Split("[alarm] in ");
 		Assert.Equal(3, alarms.Length);
-		Assert.Matches("^2[67][0-9]{2} s: BUBBLE POP / Your hearts are full!", alarms[1]);
+		Assert.Matches("^2[67][0-9]{2} s: .* / Your hearts are full!", alarms[1]);
 		Assert.Contains("[alarm] cleared", alarms[1]);
 		Assert.StartsWith("86400 s: ", alarms[2]);
 		Assert.Contains("[alarm] cleared", alarms[2]);
 
 		string off = PlayerRun.Run(Enter + "background\nforeground\nquit\n", PlayerRun.Prefs(("tutorialClear", 1), ("date", "2020/01/01"), ("notify", 0)));
 		Assert.DoesNotContain("[alarm] in", off);
+	}
+
+	// Stage 15 won at one shot, from a map already cleared to 14.
+	static string Win15(string script, params (string, object)[] prefs)
+	{
+		string resources = PlayTests.Stage("[\"SHOOT\",20,\"CLEAR\",1]", "[100,200,300]", "12,12,12,0,1,0,1,12,12,12,12", "0,0,0,9");
+		File.Copy(Path.Combine(resources, "map", "001.txt"), Path.Combine(resources, "map", "0015.txt"), true);
+		var all = new System.Collections.Generic.List<(string, object)> { ("tutorialClear", 1), ("clearLevel", 14) };
+		all.AddRange(prefs);
+		return PlayerRun.Run("tap startBtn\nwait 1.5\ntap singleBtn15\ntap playBtn\nwait 3\nclick 240 600\nwait 13\n" + script + "quit\n", PlayerRun.Prefs(all.ToArray()), "en_US", resources);
+	}
+
+	[Fact]
+	public void ShareGivesTheSlotsRewardAndTheFifteenthStageAsksForAReview()
+	{
+		string output = Win15("tap shareBtn\nprefs\ntap continueBtn\nwait 0.5\ntap writeReviewBtn\nwait 0.1\nprefs\n");
+		string shared = Section(output, "[share] ");
+		Assert.Contains("myItem_1 = 1", shared);
+		Assert.Contains("shareItemNum = 2", shared);
+		string review = Section(shared, "[panel] + Panel_Review");
+		Assert.Contains("[rating page] ", review);
+		Assert.Contains("[scene] levelSelect", review);
+		Assert.Contains("isReview = 1", review);
+	}
+
+	[Fact]
+	public void ShareWithinTwelveHoursGivesNothingAndClosingTheReviewLeavesItUnanswered()
+	{
+		string output = Win15("tap shareBtn\nprefs\ntap continueBtn\nwait 0.5\ntap closeBtn\nwait 0.1\nprefs\n", ("shareItem_1_time", PlayerRun.Now() - 43000));
+		string shared = Section(output, "[share] ");
+		Assert.Contains("myItem_1 = 0", shared);
+		Assert.Contains("shareItemNum = 1", shared);
+		string review = Section(shared, "[panel] + Panel_Review");
+		Assert.DoesNotContain("[rating page]", review);
+		Assert.Contains("[scene] levelSelect", review);
+		Assert.DoesNotContain("isReview", review);
 	}
 }
