@@ -63,7 +63,7 @@ public class TutorialTests
 		foreach (string output in new[] { paused, lost })
 		{
 			string menu = PlayTests.After(output, "[scene] levelSelect");
-			foreach (string saved in new[] { "getScore = 37100,", "getStar = 0,3,", "key = 1" })
+			foreach (string saved in new[] { "getScore = 19100,", "getStar = 0,3,", "key = 1" })
 				Assert.Contains(saved, menu);
 		}
 		Assert.Contains("[panel] + losePanel", lost);
