@@ -76,6 +76,7 @@ public static partial class Scenes
 		Panel_SaveData sd = m.savePanel.GetComponent<Panel_SaveData>();
 		sd.saveBtn = Button("saveBtn", m.savePanel, m.savePanel, "saveData", -100, -100);
 		sd.loadBtn = Button("loadBtn", m.savePanel, m.savePanel, "loadData", 100, -100);
+		SavePanelParts(m.savePanel);
 
 		GameObject quit = Panel("Panel_quit", root, 5000, 0, typeof(Panel_quit));
 		m.exitPanel = quit;

@@ -1,16 +1,12 @@
-// The scene table's Google Play parts: levelSelect's cloud-save panel, the friends' icons on the map and the list of
-// the players on one stage; MainPlayScene's review prompt.
-using System;
+// The scene table's Google Play parts: the cloud-save panel (levelSelect and Dungeon), the friends' icons on
+// levelSelect's map and the list of the players on one stage, MainPlayScene's review prompt.
 using UnityEngine;
 
 public static partial class Scenes
 {
 	static void LevelSelectGooglePlay(MenuManager m, GameObject root)
 	{
-		Panel_SaveData sd = m.savePanel.GetComponent<Panel_SaveData>();
-		sd.date = Label("date", m.savePanel, 0, 100);
-		sd.loading = Obj("loading", m.savePanel, 0, 0, typeof(UISprite), typeof(Animation));
-		Button("closeBtn", m.savePanel, m.savePanel, "close", 200, 250);
+		SavePanelParts(m.savePanel);
 
 		// A friend's icon on the map; a tap lists the players on its stage.
 		m.friendPrefab = Prefab(FriendIcon("friendIcon", "onClick"));
@@ -25,6 +21,15 @@ public static partial class Scenes
 		pp.grid.arrangement = UIGrid.Arrangement.Vertical;
 		pp.grid.cellHeight = 100;
 		pp.prefab = Prefab(FriendIcon("player", null));
+	}
+
+	// The cloud-save panel's backup date, spinner and close button (levelSelect and Dungeon).
+	static void SavePanelParts(GameObject panel)
+	{
+		Panel_SaveData sd = panel.GetComponent<Panel_SaveData>();
+		sd.date = Label("date", panel, 0, 100);
+		sd.loading = Obj("loading", panel, 0, 0, typeof(UISprite), typeof(Animation));
+		Button("closeBtn", panel, panel, "close", 200, 250);
 	}
 
 	// An icon with the player's picture and name (the label "name"), as the map and the players list show it.
