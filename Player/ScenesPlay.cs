@@ -18,19 +18,12 @@ public static partial class Scenes
 		return g.GetComponent<UISprite>();
 	}
 
-	static void MainPlayScene()
+	// The board, the shooter with its cannon, and the HUD every single-player scene has, for the scene's manager bm.
+	static GameObject Board(dynamic bm, GameObject root, GameObject controller)
 	{
-		// NGUI's root scale: the 1280-high UI is 2 world units high (LastBubbleEffect moves in world units).
-		GameObject root = Obj("UI Root");
-		root.transform.localScale = Vector3.one * (2f / 1280f);
-		TopBar(root);
-
-		GameObject controller = Obj("Controller", root, 0, 0, typeof(BubbleManager), typeof(BubbleGrid));
-		BubbleManager bm = controller.GetComponent<BubbleManager>();
 		// The scene's value: a shot touches a bubble within 0.8 of a diameter, so where it stops always maps to a free cell
 		// (the script's default, 0.45, lets it slip into the gap between two bubbles and stop on a taken cell).
 		bm.collisionEpsilon = 0.8f;
-		bm.bg = SpriteObj("bg", root);
 		bm.rect = SpriteObj("rect", root);
 		bm.label = Label("label", root, 0, -600);
 
@@ -40,48 +33,61 @@ public static partial class Scenes
 		bm.bubblePanel_large = Obj("bubblePanel_large", root);
 		GameObject shooter = Panel("Panel_shooter", root);
 		bm.compressor = SpriteObj("compressor", root).gameObject;
-		bm.effect_change = Obj("effect_change", shooter, 199, -407, typeof(UITexture), typeof(changeEffect));
-		bm.effect_change.GetComponent<changeEffect>().tex = FrameTextures("eff_change", 4);
-		bm.nextTimeBomb = SpriteObj("nextTimeBomb", shooter, 199, -407).gameObject;
+		GameObject change = Obj("effect_change", shooter, 199, -407, typeof(UITexture), typeof(changeEffect));
+		change.GetComponent<changeEffect>().tex = FrameTextures("eff_change", 4);
+		bm.effect_change = change;
 		Button("changeBtn", shooter, controller, "changeBubble", 199, -407);
 
 		// The cannon: its aiming dots, checked against the grid.
 		GameObject cannonObj = Obj("cannon", shooter, 0, -320, typeof(CannonScript));
-		bm.cannon = cannonObj.GetComponent<CannonScript>();
-		bm.cannon._grid = controller.GetComponent<BubbleGrid>();
-		bm.cannon.points = new UISprite[14];
-		for (int i = 0; i < bm.cannon.points.Length; i++) bm.cannon.points[i] = SpriteObj("point_" + i, cannonObj);
+		CannonScript cannon = cannonObj.GetComponent<CannonScript>();
+		cannon._grid = controller.GetComponent<BubbleGrid>();
+		cannon.points = new UISprite[14];
+		for (int i = 0; i < cannon.points.Length; i++) cannon.points[i] = SpriteObj("point_" + i, cannonObj);
+		bm.cannon = cannon;
 
-		// The play HUD.
-		Button("btn_back", root, controller, "OnPause", -330, 590);
-		Button("Sprite_mapBtn", root, controller, "editMap", -71, -1500);
 		SpriteObj("CatGuageBar", root, -300, -560);
 		Label("Label_MyLevel", root, -300, 590);
 		SpriteObj("isUsed", root, 30, -585).enabled = false;
-		Obj("TimeModeAni", root, -250, -520, typeof(UISprite), typeof(TimeModeAni));
-		bm.TimeMoveAni = Obj("TimeMoveAni", root);
 		bm.comboTxt = Label("comboTxt", root, -1000, -221);
-		bm.skullLabel = Label("skullLabel", root, 300, 520);
 		bm.GameEndObjLabel = Obj("GameEndObjLabel", root, 0, -300, typeof(UILabel), typeof(Animation)).GetComponent<UILabel>();
 		bm.GameEndObjAtTime = SpriteObj("GameEndObjAtTime", root, 0, -400, typeof(Animation));
+		Obj("cat", root, -250, -480, typeof(Cat_Animation));
 
-		Obj("MainChar", root);
-		GameObject cat = Obj("cat", root, -250, -480, typeof(Cat_Animation));
-		cat.GetComponent<Cat_Animation>().tails = new Sprite[11];
-		for (int i = 0; i < 11; i++) cat.GetComponent<Cat_Animation>().tails[i] = new Sprite { name = "tail_" + i };
-		Obj("char", root, 250, -480, typeof(char_Animation));
-		Obj("CharHead", root, 250, -440, typeof(Animation));
-
-		// Items: each button shows its count in itemCountBg/Label; the using panel explains the item.
+		// Items: each button shows its count in itemCountBg/Label.
 		GameObject items = Panel("Panel_item", root, 0, -585);
 		string[] itemNames = { "Guide", "rainbow", "FireBall", "Thunder" };
 		string[] itemCalls = { "Guide", "Rainbow", "Fireball", "Thunder" };
 		for (int i = 0; i < 4; i++)
 		{
 			GameObject b = Button(itemNames[i], items, controller, itemCalls[i], 28 + 95 * i, 0);
-			GameObject bgCount = SpriteObj("itemCountBg", b, 30, 30).gameObject;
-			Label("Label", bgCount);
+			Label("Label", SpriteObj("itemCountBg", b, 30, 30).gameObject);
 		}
+		return shooter;
+	}
+
+	static void MainPlayScene()
+	{
+		// NGUI's root scale: the 1280-high UI is 2 world units high (LastBubbleEffect moves in world units).
+		GameObject root = Obj("UI Root");
+		root.transform.localScale = Vector3.one * (2f / 1280f);
+		TopBar(root);
+
+		GameObject controller = Obj("Controller", root, 0, 0, typeof(BubbleManager), typeof(BubbleGrid));
+		BubbleManager bm = controller.GetComponent<BubbleManager>();
+		bm.bg = SpriteObj("bg", root);
+		GameObject shooter = Board(bm, root, controller);
+		bm.nextTimeBomb = SpriteObj("nextTimeBomb", shooter, 199, -407).gameObject;
+
+		// The play HUD.
+		Button("btn_back", root, controller, "OnPause", -330, 590);
+		Button("Sprite_mapBtn", root, controller, "editMap", -71, -1500);
+		Obj("TimeModeAni", root, -250, -520, typeof(UISprite), typeof(TimeModeAni));
+		bm.TimeMoveAni = Obj("TimeMoveAni", root);
+		bm.skullLabel = Label("skullLabel", root, 300, 520);
+		Obj("MainChar", root);
+		Obj("char", root, 250, -480, typeof(char_Animation));
+		Obj("CharHead", root, 250, -440, typeof(Animation));
 		bm.Panel_ItemScript = Panel("Panel_ItemScript", root, 0, -300);
 		SpriteObj("item", bm.Panel_ItemScript);
 		Label("Label_name", bm.Panel_ItemScript, 0, 60);

@@ -12,49 +12,15 @@ public static partial class Scenes
 
 		GameObject controller = Obj("Controller", root, 0, 0, typeof(BubbleManager_tutorail), typeof(BubbleGrid));
 		BubbleManager_tutorail bm = controller.GetComponent<BubbleManager_tutorail>();
-		// As in MainPlayScene: with the script's 0.45 a shot can stop on a taken cell.
-		bm.collisionEpsilon = 0.8f;
 		bm.bg = SpriteObj("bg", root).gameObject;
-		bm.rect = SpriteObj("rect", root);
-		bm.label = Label("label", root, 0, -600);
-
-		// The board and the shooter, as in MainPlayScene.
-		bm.parent = Obj("parent", root);
-		bm.bubblePanel = Panel("bubblePanel", root);
-		bm.bubblePanel_large = Obj("bubblePanel_large", root);
-		GameObject shooter = Panel("Panel_shooter", root);
-		bm.compressor = SpriteObj("compressor", root).gameObject;
-		bm.effect_change = Obj("effect_change", shooter, 199, -407, typeof(UITexture), typeof(changeEffect));
-		bm.effect_change.GetComponent<changeEffect>().tex = FrameTextures("eff_change", 4);
-		Button("changeBtn", shooter, controller, "changeBubble", 199, -407);
-		GameObject cannonObj = Obj("cannon", shooter, 0, -320, typeof(CannonScript));
-		bm.cannon = cannonObj.GetComponent<CannonScript>();
-		bm.cannon._grid = controller.GetComponent<BubbleGrid>();
-		bm.cannon.points = new UISprite[14];
-		for (int i = 0; i < bm.cannon.points.Length; i++) bm.cannon.points[i] = SpriteObj("point_" + i, cannonObj);
-
-		// The HUD: no pause button (the back key pauses), the exit button is the guide's.
-		UISprite gauge = SpriteObj("CatGuageBar", root, -300, -560);
-		Label("Label_MyLevel", root, -300, 590);
-		SpriteObj("isUsed", root, 30, -585).enabled = false;
-		bm.comboTxt = Label("comboTxt", root, -1000, -221);
-		bm.GameEndObjLabel = Obj("GameEndObjLabel", root, 0, -300, typeof(UILabel), typeof(Animation)).GetComponent<UILabel>();
-		bm.GameEndObjAtTime = SpriteObj("GameEndObjAtTime", root, 0, -400, typeof(Animation));
-		Cat_Animation cat = Obj("cat", root, -250, -480, typeof(Cat_Animation)).GetComponent<Cat_Animation>();
-		cat.tails = new Sprite[11];
-		for (int i = 0; i < 11; i++) cat.tails[i] = new Sprite { name = "tail_" + i };
+		GameObject shooter = Board(bm, root, controller);
+		// No pause button (the back key pauses); the exit button is the guide's.
+		UISprite gauge = root.transform.Find("CatGuageBar").GetComponent<UISprite>();
+		Cat_Animation cat = root.transform.Find("cat").GetComponent<Cat_Animation>();
 		cat.eye = Add<SpriteRenderer>("eye", cat.gameObject);
 		cat.tail = Add<SpriteRenderer>("tail", cat.gameObject);
 		char_Animation hero = Obj("char", root, 250, -480, typeof(char_Animation)).GetComponent<char_Animation>();
 		hero.eye = Add<SpriteRenderer>("eye", hero.gameObject);
-		GameObject items = Panel("Panel_item", root, 0, -585);
-		string[] itemNames = { "Guide", "rainbow", "FireBall", "Thunder" };
-		string[] itemCalls = { "Guide", "Rainbow", "Fireball", "Thunder" };
-		for (int i = 0; i < 4; i++)
-		{
-			GameObject b = Button(itemNames[i], items, controller, itemCalls[i], 28 + 95 * i, 0);
-			Label("Label", SpriteObj("itemCountBg", b, 30, 30).gameObject);
-		}
 
 		PlayPanels(root);
 		bm.winPanel = root.transform.Find("Panel_Win").gameObject;
