@@ -237,32 +237,43 @@ public static partial class Scenes
 		m.velrovo = Obj("velrovo", hud, 0, 0, typeof(UISprite), typeof(velrovoMoreGames)).GetComponent<UISprite>();
 
 		// The option ring: option, more games, sign-in, leaderboard, achievements, and the cloud save.
-		m.Btns = Obj("Btns", hud, -353, -603, typeof(Animation));
-		m.BtnsBg = Obj("BtnsBg", hud, -353, -603, typeof(UISprite), typeof(Animation));
-		m.optionMenus = new[]
-		{
-			Button("optionBtn", m.Btns, mm, "openOption"), Button("moreGamesBtn", m.Btns, mm, "moreGames"),
-			Button("googlePlayBtn", m.Btns, mm, "googlePlay"), Button("leaderBoardBtn", m.Btns, mm, "leaderBoard"),
-			Button("achievementBtn", m.Btns, mm, "achivement"),
-		};
-		m.cloudBtn = Button("cloudBtn", m.Btns, mm, "cloudSaveOpen", 0, 120);
+		OptionRing(m, hud, mm);
 
 		// The popups MenuManager parks.
 		m.selectStagePanel = StagePopup("Panel_stageSelect", root);
 
 		LevelSelectPanels(root, hud, m);
-		m.savePanel = Panel("Panel_SaveData", root, 1000, -3000, typeof(Panel_SaveData));
-		Panel_SaveData sd = m.savePanel.GetComponent<Panel_SaveData>();
-		sd.saveBtn = Button("saveBtn", m.savePanel, m.savePanel, "saveData", -100, -100);
-		sd.loadBtn = Button("loadBtn", m.savePanel, m.savePanel, "loadData", 100, -100);
+		m.savePanel = SavePanel(root);
 		LevelSelectGooglePlay(m, root);
 
+		m.exitPanel = QuitPanel(root);
+	}
+
+	// The option ring of levelSelect and the Dungeon (for their manager m): option, more games, sign-in, leaderboard,
+	// achievements, and the cloud save.
+	static void OptionRing(dynamic m, GameObject hud, GameObject mm)
+	{
+		GameObject ring = Obj("Btns", hud, -353, -603, typeof(Animation));
+		m.Btns = ring;
+		m.BtnsBg = Obj("BtnsBg", hud, -353, -603, typeof(UISprite), typeof(Animation));
+		m.optionMenus = new[]
+		{
+			Button("optionBtn", ring, mm, "openOption"), Button("moreGamesBtn", ring, mm, "moreGames"),
+			Button("googlePlayBtn", ring, mm, "googlePlay"), Button("leaderBoardBtn", ring, mm, "leaderBoard"),
+			Button("achievementBtn", ring, mm, "achivement"),
+		};
+		m.cloudBtn = Button("cloudBtn", ring, mm, "cloudSaveOpen", 0, 120);
+	}
+
+	// The exit dialog of the menu scenes.
+	static GameObject QuitPanel(GameObject root)
+	{
 		GameObject quit = Panel("Panel_quit", root, 5000, 0, typeof(Panel_quit));
-		m.exitPanel = quit;
 		quit.GetComponent<Panel_quit>().brickDownBtn = Button("brickDownBtn", quit, quit, "openBrickPage", 0, -300);
 		Button("yesBtn", quit, quit, "exitGame", -100, -100);
 		Button("noBtn", quit, quit, "closeExitPanel", 100, -100);
 		Button("moreGamesBtn", quit, quit, "moreGames", 0, -200);
+		return quit;
 	}
 
 	// Title ----------------------------------------------------------------------------------------------------

@@ -52,15 +52,7 @@ public static partial class Scenes
 		m.catLevelTxt = Label("catLevel", hud, 0, -550);
 		m.velrovo = Obj("velrovo", hud, 0, 0, typeof(UISprite), typeof(velrovoMoreGames)).GetComponent<UISprite>();
 
-		m.Btns = Obj("Btns", hud, -353, -603, typeof(Animation));
-		m.BtnsBg = Obj("BtnsBg", hud, -353, -603, typeof(UISprite), typeof(Animation));
-		m.optionMenus = new[]
-		{
-			Button("optionBtn", m.Btns, mm, "openOption"), Button("moreGamesBtn", m.Btns, mm, "moreGames"),
-			Button("googlePlayBtn", m.Btns, mm, "googlePlay"), Button("leaderBoardBtn", m.Btns, mm, "leaderBoard"),
-			Button("achievementBtn", m.Btns, mm, "achivement"),
-		};
-		m.cloudBtn = Button("cloudBtn", m.Btns, mm, "cloudSaveOpen", 0, 120);
+		OptionRing(m, hud, mm);
 
 		// The stage popup, and the boss popup with its three difficulties (the digit its name starts with).
 		m.selectStagePanel = StagePopup("Panel_stageSelect", root);
@@ -72,17 +64,8 @@ public static partial class Scenes
 		m.shopPanel = ShopPanel(root);
 		m.levelUpPanel = LevelUpPanel(root);
 		m.optionPanel = OptionPanel(root);
-		m.savePanel = Panel("Panel_SaveData", root, 1000, -3000, typeof(Panel_SaveData));
-		Panel_SaveData sd = m.savePanel.GetComponent<Panel_SaveData>();
-		sd.saveBtn = Button("saveBtn", m.savePanel, m.savePanel, "saveData", -100, -100);
-		sd.loadBtn = Button("loadBtn", m.savePanel, m.savePanel, "loadData", 100, -100);
-		SavePanelParts(m.savePanel);
+		m.savePanel = SavePanel(root);
 
-		GameObject quit = Panel("Panel_quit", root, 5000, 0, typeof(Panel_quit));
-		m.exitPanel = quit;
-		quit.GetComponent<Panel_quit>().brickDownBtn = Button("brickDownBtn", quit, quit, "openBrickPage", 0, -300);
-		Button("yesBtn", quit, quit, "exitGame", -100, -100);
-		Button("noBtn", quit, quit, "closeExitPanel", 100, -100);
-		Button("moreGamesBtn", quit, quit, "moreGames", 0, -200);
+		m.exitPanel = QuitPanel(root);
 	}
 }

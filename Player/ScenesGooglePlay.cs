@@ -6,8 +6,6 @@ public static partial class Scenes
 {
 	static void LevelSelectGooglePlay(MenuManager m, GameObject root)
 	{
-		SavePanelParts(m.savePanel);
-
 		// A friend's icon on the map; a tap lists the players on its stage.
 		m.friendPrefab = Prefab(FriendIcon("friendIcon", "onClick"));
 
@@ -23,13 +21,17 @@ public static partial class Scenes
 		pp.prefab = Prefab(FriendIcon("player", null));
 	}
 
-	// The cloud-save panel's backup date, spinner and close button (levelSelect and Dungeon).
-	static void SavePanelParts(GameObject panel)
+	// The cloud-save panel with its buttons, backup date, spinner and close button (levelSelect and Dungeon).
+	static GameObject SavePanel(GameObject root)
 	{
+		GameObject panel = Panel("Panel_SaveData", root, 1000, -3000, typeof(Panel_SaveData));
 		Panel_SaveData sd = panel.GetComponent<Panel_SaveData>();
+		sd.saveBtn = Button("saveBtn", panel, panel, "saveData", -100, -100);
+		sd.loadBtn = Button("loadBtn", panel, panel, "loadData", 100, -100);
 		sd.date = Label("date", panel, 0, 100);
 		sd.loading = Obj("loading", panel, 0, 0, typeof(UISprite), typeof(Animation));
 		Button("closeBtn", panel, panel, "close", 200, 250);
+		return panel;
 	}
 
 	// An icon with the player's picture and name (the label "name"), as the map and the players list show it.
