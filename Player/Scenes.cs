@@ -205,13 +205,7 @@ public static partial class Scenes
 		m.spring.enabled = false;
 		m.map = Obj("map", m.scrollMap.gameObject);
 		m.btns = Obj("btns", m.map).transform;
-		m.curPoint = Add<UISprite>("curPoint", m.map);
-		Label("name", m.curPoint.gameObject, 0, 40);
-		Add<UISprite>("frame", m.curPoint.gameObject);
-		Add<UITexture>("Texture", m.curPoint.gameObject);
-		m.curPointAni = Obj("curPointAni", m.map, 0, 0, typeof(UISprite), typeof(Animation)).GetComponent<UISprite>();
-		m.atlas = Add<UIAtlas>("atlas", mm);
-		m.label = Label("label", mm);
+		Marker(m, m.map, mm);
 
 		GameObject stageBtn = Obj("stageBtn", null, 0, 0, typeof(UISprite), typeof(BoxCollider), typeof(UIDragScrollView), typeof(Animation));
 		Message(stageBtn, null, "singleGame");
@@ -247,6 +241,19 @@ public static partial class Scenes
 		LevelSelectGooglePlay(m, root);
 
 		m.exitPanel = QuitPanel(root);
+	}
+
+	// The marker on the current stage (with the player's name, frame and picture) of levelSelect and the Dungeon.
+	static void Marker(dynamic m, GameObject map, GameObject mm)
+	{
+		UISprite point = Add<UISprite>("curPoint", map);
+		Label("name", point.gameObject, 0, 40);
+		Add<UISprite>("frame", point.gameObject);
+		Add<UITexture>("Texture", point.gameObject);
+		m.curPoint = point;
+		m.curPointAni = Obj("curPointAni", map, 0, 0, typeof(UISprite), typeof(Animation)).GetComponent<UISprite>();
+		m.atlas = Add<UIAtlas>("atlas", mm);
+		m.label = Label("label", mm);
 	}
 
 	// The option ring of levelSelect and the Dungeon (for their manager m): option, more games, sign-in, leaderboard,

@@ -32,13 +32,7 @@ public static partial class Scenes
 		m.btns = Obj("btns", m.map).transform;
 		for (int i = 1; i <= 15; i++)
 			Message(Obj("singleBtn" + i, m.btns.gameObject, i % 2 == 0 ? 120 : -120, -400 + 110 * (i - 1), typeof(UISprite), typeof(BoxCollider), typeof(Animation)), null, "singleGame");
-		m.curPoint = Add<UISprite>("curPoint", m.map);
-		Label("name", m.curPoint.gameObject, 0, 40);
-		Add<UISprite>("frame", m.curPoint.gameObject);
-		Add<UITexture>("Texture", m.curPoint.gameObject);
-		m.curPointAni = Obj("curPointAni", m.map, 0, 0, typeof(UISprite), typeof(Animation)).GetComponent<UISprite>();
-		m.atlas = Add<UIAtlas>("atlas", mm);
-		m.label = Label("label", mm);
+		Marker(m, m.map, mm);
 
 		// The HUD buttons checkSize finds by name, and the way back to the stage map.
 		GameObject hud = Obj("hud", root);

@@ -272,6 +272,12 @@ public static partial class Scenes
 		bug.GetComponent<TweenScale>().duration = 0.2f;
 		bug.GetComponent<TweenScale>().enabled = false;
 		bm.bug = Prefab(bug);
+		ItemOverlays(bm);
+	}
+
+	// The pictures an item puts on the shooter, for the scene's manager bm.
+	static void ItemOverlays(dynamic bm)
+	{
 		string[] overlays = { "fireball", "bubble_item_2", "thunder", "bubble_item_1", "rainbow", "bubble_item_4" };
 		GameObject[] item = new GameObject[3];
 		for (int i = 0; i < 3; i++)

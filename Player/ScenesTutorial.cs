@@ -71,16 +71,6 @@ public static partial class Scenes
 		bomb.GetComponent<clearEffect>().txt = Label("txt", bomb);
 		bm.effect_bomb = Prefab(bomb);
 		bm.thunderEffect = Prefab(Obj("Eff_Thunder", null, 0, 0, typeof(UISprite), typeof(Eff_Thunder)));
-		string[] overlays = { "fireball", "bubble_item_2", "thunder", "bubble_item_1", "rainbow", "bubble_item_4" };
-		GameObject[] item = new GameObject[3];
-		for (int i = 0; i < 3; i++)
-		{
-			item[i] = Obj(overlays[2 * i], null, 0, 0, typeof(UISprite));
-			item[i].GetComponent<UISprite>().spriteName = overlays[2 * i + 1];
-			Prefab(item[i]);
-		}
-		bm.fireball = item[0];
-		bm.thunder = item[1];
-		bm.rainbow = item[2];
+		ItemOverlays(bm);
 	}
 }
