@@ -1,18 +1,12 @@
 using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerRun;
 
 public class GooglePlayTests
 {
 	const string Enter = "wait 0.1\ntap startBtn\nwait 1.5\n";
 	static readonly string[] Alice = { "--name", "Alice", "--id", "p1000000123456" };
-
-	static string Section(string output, string from)
-	{
-		int at = output.IndexOf(from);
-		Assert.True(at >= 0, from + " not in:\n" + output);
-		return output.Substring(at);
-	}
 
 	static string Map(int clearLevel, string stars) { return PlayerRun.Prefs(("tutorialClear", 1), ("clearLevel", clearLevel), ("getStar", stars)); }
 

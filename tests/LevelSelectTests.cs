@@ -1,17 +1,11 @@
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerRun;
 
 public class LevelSelectTests
 {
 	const string Enter = "tap startBtn\nwait 1.5\n";
-
-	static string Section(string output, string from)
-	{
-		int at = output.IndexOf(from);
-		Assert.True(at >= 0, from + " not in:\n" + output);
-		return output.Substring(at);
-	}
 
 	[Fact]
 	public void MapDrawsClearedStagesWithStarsTheMarkerAndScrollsToIt()

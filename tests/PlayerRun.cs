@@ -21,6 +21,14 @@ public static class PlayerRun
 		return data;
 	}
 
+	// The output from the first place that shows the given text.
+	public static string Section(string output, string from)
+	{
+		int at = output.IndexOf(from);
+		Xunit.Assert.True(at >= 0, from + " not in:\n" + output);
+		return output.Substring(at);
+	}
+
 	// The game's clock for hearts: seconds since its fixed base.
 	public static int Now() { return (int)(DateTime.UtcNow - new DateTime(2014, 10, 30, 8, 0, 0, DateTimeKind.Utc)).TotalSeconds; }
 

@@ -3,18 +3,13 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static PlayerRun;
 
 public class ShopTests
 {
 	const string Enter = "tap startBtn\nwait 1.5\n";
 	const string Options = "tap optionMenuBtn\ntap optionBtn\nwait 0.5\n";
 
-	static string After(string output, string from)
-	{
-		int at = output.IndexOf(from);
-		Assert.True(at >= 0, from + " not in:\n" + output);
-		return output.Substring(at);
-	}
 	// The n-th "prefs" listing from its catLevel value on, up to the next listing.
 	static string Prefs(string output, int n) { return output.Split("\ncatLevel = ")[n]; }
 	static string Stars(int stages) { return "0," + string.Concat(Enumerable.Repeat("3,", stages)); }
@@ -24,10 +19,10 @@ public class ShopTests
 	{
 		string output = PlayerRun.Run(Enter + "tap goldBtn\nshow Panel_gold\ntap buyGold1\nshow Panel_buyComplete\ntap okBtn\ntap Panel_gold/closeBtn\nwait 1\n"
 			+ "tap shopBtn\nwait 0.5\ntap itemShopBtn\nshow Panel_Shop\ntap buyItem3\nprefs\nquit\n", PlayerRun.Prefs(("tutorialClear", 1), ("myGold", 7)));
-		Assert.Contains("label_6 at 0,0 text \"1.00\"", After(output, "Panel_gold at"));
+		Assert.Contains("label_6 at 0,0 text \"1.00\"", Section(output, "Panel_gold at"));
 		Assert.Contains("[purchase] gold_22: not paid", output);
-		Assert.Contains("label_0 at 0,0 text \"Purchase failed.\"", After(output, "Panel_buyComplete at"));
-		Assert.Contains("label_4 at 0,0 text \"1.00\"", After(output, "Panel_Shop at"));
+		Assert.Contains("label_0 at 0,0 text \"Purchase failed.\"", Section(output, "Panel_buyComplete at"));
+		Assert.Contains("label_4 at 0,0 text \"1.00\"", Section(output, "Panel_Shop at"));
 		Assert.Contains("[purchase] thunder_10: not paid", output);
 		Assert.Contains("myGold = 7", Prefs(output, 1));
 		Assert.DoesNotContain("myItem_3", Prefs(output, 1));
@@ -38,13 +33,13 @@ public class ShopTests
 	{
 		string output = PlayerRun.Run(Enter + "tap shopBtn\nwait 0.5\ntap skullShopBtn\nshow Panel_Shop\ntap buySkul3\nshow confirm\ntap Panel_Shop/confirm/okBtn\n"
 			+ "tap itemShopBtn\nshow skullShopBtn\ntap exitBtn\nwait 0.5\nprefs\ntap shopBtn\nwait 0.5\ntap skullShopBtn\ntap buySkul2\nprefs\nquit\n", PlayerRun.Prefs(("tutorialClear", 1), ("myGold", 35)));
-		string shop = After(output, "Panel_Shop at");
+		string shop = Section(output, "Panel_Shop at");
 		Assert.Contains("skullShopBtn at 100,300 sprite but_shop_tab_2", shop);
 		Assert.Contains("btns at -1000,-15", shop);
 		Assert.Contains("btns_skull at 0,-15", shop);
-		Assert.StartsWith("confirm at 0,0\n", After(output, "confirm at"));
+		Assert.StartsWith("confirm at 0,0\n", Section(output, "confirm at"));
 		Assert.Contains("skullShopBtn at 100,300 sprite but_shop_tab_1", output);
-		Assert.Contains("[panel] - Panel_Shop", After(output, "sprite but_shop_tab_1"));
+		Assert.Contains("[panel] - Panel_Shop", Section(output, "sprite but_shop_tab_1"));
 		Assert.Contains("myGold = 5", Prefs(output, 1));
 		Assert.Contains("skull = 8", Prefs(output, 1));
 		Assert.Contains("[panel] + Panel_notEnoughGold", Prefs(output, 1));
@@ -56,7 +51,7 @@ public class ShopTests
 	{
 		string output = PlayerRun.Run(Enter + "tap catBtn\nwait 0.5\ntap levelUpBtn\nwait 0.6\ntap levelUpBtn\nwait 4\nshow Panel_LevelUp\nprefs\n"
 			+ "tap levelUpBtn\nwait 0.1\ntap buySkullBtn\nwait 0.5\nshow skullShopBtn\nquit\n", PlayerRun.Prefs(("tutorialClear", 1), ("skull", 17), ("catLevel", 3)));
-		string panel = After(output, "Panel_LevelUp at");
+		string panel = Section(output, "Panel_LevelUp at");
 		Assert.Contains("currentCatLevel at 0,0 text \"Lv.5\"", panel);
 		Assert.Contains("reqSkullCount at 0,0 text \"10\"", panel);
 		Assert.Contains("bombImg_1 at -290,-314 played bomb_shake", panel);
@@ -74,7 +69,7 @@ public class ShopTests
 	{
 		string output = PlayerRun.Run(Enter + "tap roulletBtn\nwait 0.5\ntap btn\nwait 2\ntap btn\nwait 5\nshow Panel_Roullet\nprefs\ntap Panel_Roullet/exitBtn\nwait 1\nshow roulletBtn\nquit\n",
 			PlayerRun.Prefs(("tutorialClear", 1), ("date", "2000/01/01"), ("dailyEvent", 3)));
-		string wheel = After(output, "Panel_Roullet at");
+		string wheel = Section(output, "Panel_Roullet at");
 		Assert.Contains("itemImg at 0,0 sprite roullette_item_6", wheel);
 		Assert.Contains("itemTxt at 0,-60 text \"+ 1\"", wheel);
 		Assert.Contains("btn (inactive)", wheel);
@@ -95,8 +90,8 @@ public class ShopTests
 	{
 		string output = PlayerRun.Run(Enter + "show newImg\ntap StarCollection\nwait 1\nshow Panel_Book\ntap Panel_Book/getPanel/okBtn\nwait 0.1\nprefs\n"
 			+ "tap nextBtn\nwait 1\nshow Panel_Book\ntap prevBtn\nwait 1\ntap Panel_Book/closeBtn\nwait 1\nshow newImg\nprefs\nquit\n", PlayerRun.Prefs(("tutorialClear", 1), ("clearLevel", 14), ("getStar", Stars(14))));
-		Assert.StartsWith("newImg at 30,30\n", After(output, "newImg at"));
-		string page = After(output, "Panel_Book at");
+		Assert.StartsWith("newImg at 30,30\n", Section(output, "newImg at"));
+		string page = Section(output, "Panel_Book at");
 		Assert.Contains("collection_3 at -150,0 sprite book_collection_window_3", page);
 		Assert.Contains("collection_4 at 0,0 sprite book_collection_window_4", page);
 		Assert.Contains("getCount at 0,-50 text \"x1\"", page);
@@ -104,7 +99,7 @@ public class ShopTests
 		Assert.Contains("checkedStar = 36", Prefs(output, 1));
 		Assert.Contains("myItem_0 = 1", Prefs(output, 1));
 		Assert.Contains("pageLabel at 0,-300 text \"2/6\"", Prefs(output, 1));
-		Assert.Contains("text \"81\"", After(Prefs(output, 1), "collection_0"));
+		Assert.Contains("text \"81\"", Section(Prefs(output, 1), "collection_0"));
 		Assert.Contains("newImg (inactive)", Prefs(output, 1));
 		Assert.Contains("myItem_0 = 1", Prefs(output, 2));
 	}
@@ -125,7 +120,7 @@ public class ShopTests
 			PlayerRun.Prefs(("tutorialClear", 1), ("myGold", 2), ("achievementComplete", "ACHIEVEMENT_ID_03,ACHIEVEMENT_ID_20,")), "en_US", null, "--id", "none");
 		// Signed out: signing in would add an achievement of its own to the list.
 		Assert.Contains("rewardBtn at 320,315", output);
-		string rows = After(output, "grid at");
+		string rows = Section(output, "grid at");
 		Assert.Contains("img at -150,0 sprite bubble_item_gold", rows.Split("list_1")[0]);
 		Assert.Contains("name at 0,15 text \"ACHIEVEMENT_ID_20\"", rows.Split("list_1")[1]);
 		Assert.Contains("achievementComplete = ACHIEVEMENT_ID_20,", output);
@@ -139,7 +134,7 @@ public class ShopTests
 	{
 		string output = PlayerRun.Run(Enter + "tap keyShopBtn\nwait 0.5\ntap btn_2\nwait 2\nshow Panel_keyShop\nprefs\ntap reselectBtn\nwait 1\ntap keyShopBtn\nwait 0.5\ntap btn_1\nshow keyCountObj\nquit\n",
 			PlayerRun.Prefs(("tutorialClear", 1), ("key", 1)));
-		string shop = After(output, "Panel_keyShop at");
+		string shop = Section(output, "Panel_keyShop at");
 		Assert.Contains("keyCount at 0,0 text \"x 0\"", shop);
 		Assert.Matches("getItem at 0,101 sprite bubble_item_\\w+ played keyShopItem", shop);
 		Assert.Contains("[panel] + resultPanel", output);
@@ -165,7 +160,7 @@ public class ShopTests
 		Assert.Contains("sound = 0", output);
 		string after = Prefs(output, 1);
 		Assert.Contains("[panel] + Panel_synop\n[panel] - Panel_synop", after);
-		Assert.Contains("helpPage_1 at 0,0", After(after, "helpPanel at 0,0"));
+		Assert.Contains("helpPage_1 at 0,0", Section(after, "helpPanel at 0,0"));
 		Assert.Contains("[panel] - helpPanel\n[panel] + mainPanel", after);
 		Assert.Contains("[panel] - Panel_option", after);
 	}
