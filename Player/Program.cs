@@ -46,11 +46,12 @@ public static class Program
 public class Host
 {
 	HashSet<string> shown = new HashSet<string>();
+	bool loaded;
 
 	public void Start()
 	{
 		Engine.sceneBuilder = Scenes.Build;
-		Engine.sceneLoaded = level => Console.WriteLine("[scene] " + level);
+		Engine.sceneLoaded = level => { Console.WriteLine("[scene] " + level); loaded = true; };
 		Engine.Load("Title");
 		Frames(10);
 	}
@@ -58,6 +59,8 @@ public class Host
 	public void Frames(int count)
 	{
 		for (int i = 0; i < count && !Engine.quitRequested; i++) Engine.Frame();
+		// A scene loaded at the end of the last frame is first seen after its own first frame.
+		while (loaded && !Engine.quitRequested) { loaded = false; Engine.Frame(); }
 		Report();
 	}
 
