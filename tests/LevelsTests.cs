@@ -1,6 +1,7 @@
 using UnityEngine;
 using Xunit;
 
+[Collection("game in this process")]
 public class LevelsTests
 {
 	[Fact]
