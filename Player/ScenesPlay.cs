@@ -250,19 +250,22 @@ public static partial class Scenes
 
 	}
 
+	// A pop's effect prefab: its frames and the score it shows.
+	static GameObject PopEffect(string name, string frames)
+	{
+		GameObject g = Obj(name, null, 0, 0, typeof(UITexture), typeof(clearEffect));
+		g.GetComponent<clearEffect>().tex = FrameTextures(frames, 4);
+		g.GetComponent<clearEffect>().txt = Label("txt", g);
+		return Prefab(g);
+	}
+
 	static void PlayPrefabs(BubbleManager bm)
 	{
 		// The prefabs: the bubble, and the effects each made at its moment.
 		GameObject ball = Obj("ball", null, 0, 0, typeof(UISprite), typeof(Animation), typeof(Bubble));
 		bm.ball = Prefab(ball);
-		GameObject clear = Obj("clearEffect", null, 0, 0, typeof(UITexture), typeof(clearEffect));
-		clear.GetComponent<clearEffect>().tex = FrameTextures("eff_clear", 4);
-		clear.GetComponent<clearEffect>().txt = Label("txt", clear);
-		bm.effect = Prefab(clear);
-		GameObject bomb = Obj("bombEffect", null, 0, 0, typeof(UITexture), typeof(clearEffect));
-		bomb.GetComponent<clearEffect>().tex = FrameTextures("eff_bomb", 4);
-		bomb.GetComponent<clearEffect>().txt = Label("txt", bomb);
-		bm.effect_bomb = Prefab(bomb);
+		bm.effect = PopEffect("clearEffect", "eff_clear");
+		bm.effect_bomb = PopEffect("bombEffect", "eff_bomb");
 		bm.effect_ice = Prefab(Obj("Effect_Ice", null, 0, 0, typeof(UISprite), typeof(Effect_Ice)));
 		bm.effect_boom = Prefab(Obj("BoomEffect", null, 0, 0, typeof(UISprite), typeof(BoomEffect)));
 		bm.effect_TimeLeft = Prefab(Obj("TimeLectEffect", null, 0, 0, typeof(UISprite), typeof(Animation), typeof(TimeLectEffect)));

@@ -62,14 +62,8 @@ public static partial class Scenes
 
 		// The prefabs the tutorial makes, as in MainPlayScene.
 		bm.ball = Prefab(Obj("ball", null, 0, 0, typeof(UISprite), typeof(Animation), typeof(Bubble)));
-		GameObject clear = Obj("clearEffect", null, 0, 0, typeof(UITexture), typeof(clearEffect));
-		clear.GetComponent<clearEffect>().tex = FrameTextures("eff_clear", 4);
-		clear.GetComponent<clearEffect>().txt = Label("txt", clear);
-		bm.effect = Prefab(clear);
-		GameObject bomb = Obj("bombEffect", null, 0, 0, typeof(UITexture), typeof(clearEffect));
-		bomb.GetComponent<clearEffect>().tex = FrameTextures("eff_bomb", 4);
-		bomb.GetComponent<clearEffect>().txt = Label("txt", bomb);
-		bm.effect_bomb = Prefab(bomb);
+		bm.effect = PopEffect("clearEffect", "eff_clear");
+		bm.effect_bomb = PopEffect("bombEffect", "eff_bomb");
 		bm.thunderEffect = Prefab(Obj("Eff_Thunder", null, 0, 0, typeof(UISprite), typeof(Eff_Thunder)));
 		ItemOverlays(bm);
 	}
