@@ -22,9 +22,13 @@ public static class Program
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (settings.ContainsKey(args[i]) && i + 1 < args.Length) Environment.SetEnvironmentVariable(settings[args[i]], args[++i]);
-			else if (args[i].StartsWith("--")) { Console.Error.WriteLine("usage: Player [--data DIR] [--locale ll_CC] [--name N] [--id ID] [--saves DIR] [--port P] [SCRIPT]"); return 2; }
+			else if (args[i].StartsWith("--")) { Console.Error.WriteLine("usage: Player [--data DIR] [--locale ll_CC] [--name N] [--id ID] [--saves DIR] [--port P] [--seed N] [SCRIPT]"); return 2; }
 			else script = args[i];
 		}
+		// The game runs in its data folder, so the folders it is given are made whole first.
+		Environment.SetEnvironmentVariable("GAME_DATA", Path.GetFullPath(Environment.GetEnvironmentVariable("GAME_DATA") ?? "data"));
+		foreach (string folder in new[] { "GAME_SAVES", "GAME_RESOURCES" })
+			if (Environment.GetEnvironmentVariable(folder) != null) Environment.SetEnvironmentVariable(folder, Path.GetFullPath(Environment.GetEnvironmentVariable(folder)));
 		Console.OutputEncoding = System.Text.Encoding.UTF8;
 		TextReader input = script == null ? Console.In : new StreamReader(script);
 		Host host = new Host();
@@ -50,6 +54,9 @@ public class Host
 
 	public void Start()
 	{
+		// What the game writes by a relative path stays in the data folder, as an app's stays in its own.
+		Directory.CreateDirectory(Application.dataFolder);
+		Directory.SetCurrentDirectory(Application.dataFolder);
 		Engine.sceneBuilder = Scenes.Build;
 		Engine.sceneLoaded = level => { Console.WriteLine("[scene] " + level); loaded = true; };
 		Engine.Load("Title");
@@ -109,20 +116,28 @@ public class Host
 
 	void Tap(string name)
 	{
-		// Of the buttons so named, the player taps the one on screen.
-		GameObject go = name == null ? null : GameObject.Find(name);
-		foreach (GameObject g in Engine.LiveObjects())
-			if (Named(g, name) && g.GetComponent<UIButtonMessage>() != null && OnScreen(g)) { go = g; break; }
-		UIButtonMessage[] buttons = go == null ? new UIButtonMessage[0] : go.GetComponents<UIButtonMessage>();
-		if (buttons.Length == 0) { Console.WriteLine("no button " + name); return; }
-		// The finger is where the button is.
-		Vector3 at = Vector3.zero;
-		for (Transform t = go.transform; t != null; t = t.parent) at += t.localPosition;
-		Input.MouseMove(Screen.width / 2f + at.x, Screen.height / 2f + at.y);
+		// A finger reaches only a button on screen whose collider and widget are switched on.
+		GameObject go = name == null ? null : Engine.LiveObjects().FirstOrDefault(g => Named(g, name) && Reachable(g));
+		if (go == null) { Console.WriteLine("no button " + name); return; }
+		// The finger is where the button is: its UI position (768 x 1280, the screen's height) in pixels.
+		Vector3 at = UIPosition(go);
+		Input.MouseMove(Screen.width / 2f + at.x * Screen.height / 1280f, Screen.height / 2f + at.y * Screen.height / 1280f);
+		// NGUI hands the tap on during a frame, so what it destroys is gone when the next frame starts.
 		bool took = false;
-		foreach (UIButtonMessage b in buttons) took |= b.Tap();
+		Engine.Frame(() => { foreach (UIButtonMessage b in go.GetComponents<UIButtonMessage>()) took |= b.Tap(); });
 		if (!took) Console.WriteLine("button " + name + " does not answer");
 		Frames(1);
+	}
+
+	// A button is reachable while it is active, its collider and widget are switched on and the widget overlaps the
+	// screen of the 768 x 1280 UI (a dimming overlay reaches past its centre).
+	static bool Reachable(GameObject g)
+	{
+		Collider collider = g.GetComponent<Collider>();
+		UIWidget widget = g.GetComponent<UIWidget>();
+		if (g.GetComponent<UIButtonMessage>() == null || !g.activeInHierarchy || collider != null && !collider.enabled || widget != null && !widget.enabled) return false;
+		Vector3 at = UIPosition(g);
+		return Math.Abs(at.x) < 640f * Screen.width / Screen.height + (widget == null ? 0 : widget.width / 2f) && Math.Abs(at.y) < 640f + (widget == null ? 0 : widget.height / 2f);
 	}
 
 	// Whether the object's name, and its parents' for an "a/b" path, are the ones asked for.
@@ -139,9 +154,14 @@ public class Host
 	static bool OnScreen(GameObject g)
 	{
 		if (!g.activeInHierarchy) return false;
+		Vector3 p = UIPosition(g);
+		return Math.Abs(p.x) < Screen.width && Math.Abs(p.y) < Screen.height;
+	}
+	static Vector3 UIPosition(GameObject g)
+	{
 		Vector3 p = Vector3.zero;
 		for (Transform t = g.transform; t != null; t = t.parent) p += t.localPosition;
-		return Math.Abs(p.x) < Screen.width && Math.Abs(p.y) < Screen.height;
+		return p;
 	}
 	static IEnumerable<GameObject> Panels()
 	{
@@ -171,7 +191,8 @@ public class Host
 	static void Print(Transform t, string indent)
 	{
 		GameObject g = t.gameObject;
-		string line = indent + g.name + (g.activeSelf ? "" : " (inactive)") + " at " + t.localPosition.x.ToString("0.#", CultureInfo.InvariantCulture) + "," + t.localPosition.y.ToString("0.#", CultureInfo.InvariantCulture);
+		UIWidget widget = g.GetComponent<UIWidget>();
+		string line = indent + g.name + (g.activeSelf ? "" : " (inactive)") + (widget == null || widget.enabled ? "" : " (hidden)") + " at " + t.localPosition.x.ToString("0.#", CultureInfo.InvariantCulture) + "," + t.localPosition.y.ToString("0.#", CultureInfo.InvariantCulture);
 		UILabel label = g.GetComponent<UILabel>();
 		if (label != null) line += " text \"" + label.text + "\"";
 		UISprite sprite = g.GetComponent<UISprite>();

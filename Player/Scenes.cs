@@ -213,7 +213,7 @@ public static partial class Scenes
 
 		// The HUD buttons checkSize finds by name.
 		GameObject hud = Obj("hud", root);
-		Button("shopBtn", hud, mm, "itemShop", -200, -520);
+		Button("shopBtn", hud, mm, "openItemShop", -200, -520);
 		Button("battleBtn", hud, mm, "gotoBattle", 200, -520);
 		Button("roulletBtn", hud, mm, "openRoullet", -200, 250);
 		Button("dungeonBtn", hud, mm, "openDongeon", 200, -420);

@@ -36,12 +36,13 @@ public static partial class Scenes
 
 		// The HUD buttons checkSize finds by name, and the way back to the stage map.
 		GameObject hud = Obj("hud", root);
-		Button("shopBtn", hud, mm, "itemShop", -200, -520);
+		Button("shopBtn", hud, mm, "openItemShop", -200, -520);
 		Button("battleBtn", hud, mm, "gotoBattle", 200, -520);
 		Button("keyShopBtn", hud, mm, "openKeyShop", 200, 150);
 		Button("optionMenuBtn", hud, mm, "optionClick", -353, -603);
 		Button("catBtn", hud, mm, "openLevelUp", 0, -520);
 		Button("dungeonBtn", hud, mm, "openDongeon", 200, -420);
+		Button("mapToolBtn", hud, mm, "openMapTool", 0, 250);
 		m.totalKey = Label("totalKey", hud, 200, 120);
 		m.catLevelTxt = Label("catLevel", hud, 0, -550);
 		m.velrovo = Obj("velrovo", hud, 0, 0, typeof(UISprite), typeof(velrovoMoreGames)).GetComponent<UISprite>();

@@ -161,7 +161,8 @@ public static partial class Scenes
 		Button("helpBtn", o.mainPanel, option, "help", 100, -30);
 		Button("tutorialBtn", o.mainPanel, option, "tutorial", -100, -110);
 		Button("resetBtn", o.mainPanel, option, "reset", 100, -110);
-		o.testModeBtn = Button("testModeBtn", o.mainPanel, option, "testMode", 0, -190).GetComponent<UISprite>();
+		// The developer's test mode switch: a sprite Panel_option colours, no button in the shipped game.
+		o.testModeBtn = SpriteObj("testModeBtn", o.mainPanel, 0, -190);
 		Button("closeBtn", o.mainPanel, option, "close", 220, 350);
 		o.version = Label("version", o.mainPanel, 0, -300);
 		o.helpPanel = Panel("helpPanel", option, 1000, 0, typeof(Panel_help));

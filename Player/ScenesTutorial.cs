@@ -21,6 +21,7 @@ public static partial class Scenes
 		cat.tail = Add<SpriteRenderer>("tail", cat.gameObject);
 		char_Animation hero = Obj("char", root, 250, -480, typeof(char_Animation)).GetComponent<char_Animation>();
 		hero.eye = Add<SpriteRenderer>("eye", hero.gameObject);
+		Obj("CharHead", root, 250, -440, typeof(Animation));
 
 		PlayPanels(root);
 		bm.winPanel = root.transform.Find("Panel_Win").gameObject;
@@ -35,6 +36,7 @@ public static partial class Scenes
 		pt.shooterPanel = shooter.GetComponent<UIPanel>();
 		pt.bubblePanel = bm.bubblePanel.GetComponent<UIPanel>();
 		pt.bg = Button("bg", guide, guide, "handClick");
+		pt.bg.GetComponent<UISprite>().width = pt.bg.GetComponent<UISprite>().height = 4000;
 		pt.hand = SpriteObj("hand", pt.bg).gameObject;
 		pt.handBtn = Button("handBtn", pt.bg, guide, "handClick");
 		pt.box = SpriteObj("box", guide, -66, -186);

@@ -118,7 +118,7 @@ public class PlayTests
 		Assert.Contains("curCount at 350,593 text \"1\"", shots[4]);
 		Assert.Contains("[panel] + Panel_Win", shots[4]);
 
-		string timer = Run("wait 3\nshow shootCount\nwait 1\nshow TimeLectEffect(Clone)\nwait 30\nshow TimeLectEffect(Clone)\nwait 20\nshow TimeLectEffect(Clone)\n" + Up + "show Panel_Mission\n",
+		string timer = Run("wait 2.9\nshow shootCount\nwait 1\nshow TimeLectEffect(Clone)\nwait 30\nshow TimeLectEffect(Clone)\nwait 20\nshow TimeLectEffect(Clone)\n" + Up + "show Panel_Mission\n",
 			Stage("[\"TIMER\",61,\"STAR\",2]", "[100,200,300]", "12,12,12,12,1,0,1,12,12,12,12"));
 		Assert.Contains("shootCount at 0,-400 text \"61\"", timer);
 		Assert.Contains("TimeLectEffect(Clone) at 0,300 sprite 60s", timer);

@@ -29,6 +29,32 @@ public static class PlayerRun
 		return output.Substring(at);
 	}
 
+	// Plays the script inside this process, where a test's own call may switch on what no player can (test mode, a store
+	// that pays); the saved values as for Prefs. The game's state stays in the process: such tests share one collection.
+	public static string Here(string script, string data, params (string key, object value)[] prefs)
+	{
+		string folder = Environment.CurrentDirectory;
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Environment.SetEnvironmentVariable("GAME_DATA", data);
+		UnityEngine.PlayerPrefs.DeleteAll();
+		foreach (var v in prefs)
+			if (v.value is int) UnityEngine.PlayerPrefs.SetInt(v.key, (int)v.value); else UnityEngine.PlayerPrefs.SetString(v.key, (string)v.value);
+		Console.SetOut(output);
+		try
+		{
+			Host host = new Host();
+			host.Start();
+			foreach (string command in script.Split('\n', StringSplitOptions.RemoveEmptyEntries)) host.Command(command);
+		}
+		finally
+		{
+			Console.SetOut(console);
+			Directory.SetCurrentDirectory(folder);
+		}
+		return output.ToString();
+	}
+
 	// The game's clock for hearts: seconds since its fixed base.
 	public static int Now() { return (int)(DateTime.UtcNow - new DateTime(2014, 10, 30, 8, 0, 0, DateTimeKind.Utc)).TotalSeconds; }
 

@@ -18,7 +18,7 @@ public class ShopTests
 	public void PacksForMoneyShowTheStorePricesAndAnUnpaidPurchaseSaysItFailed()
 	{
 		string output = PlayerRun.Run(Enter + "tap goldBtn\nshow Panel_gold\ntap buyGold1\nshow Panel_buyComplete\ntap okBtn\ntap Panel_gold/closeBtn\nwait 1\n"
-			+ "tap shopBtn\nwait 0.5\ntap itemShopBtn\nshow Panel_Shop\ntap buyItem3\nprefs\nquit\n", PlayerRun.Prefs(("tutorialClear", 1), ("myGold", 7)));
+			+ "tap shopBtn\nwait 0.5\nshow Panel_Shop\ntap buyItem3\nprefs\nkey Escape\nwait 0.5\nquit\n", PlayerRun.Prefs(("tutorialClear", 1), ("myGold", 7)));
 		Assert.Contains("label_6 at 0,0 text \"1.00\"", Section(output, "Panel_gold at"));
 		Assert.Contains("[purchase] gold_22: not paid", output);
 		Assert.Contains("label_0 at 0,0 text \"Purchase failed.\"", Section(output, "Panel_buyComplete at"));
@@ -26,6 +26,8 @@ public class ShopTests
 		Assert.Contains("[purchase] thunder_10: not paid", output);
 		Assert.Contains("myGold = 7", Prefs(output, 1));
 		Assert.DoesNotContain("myItem_3", Prefs(output, 1));
+		Assert.Contains("[panel] - Panel_Shop", Prefs(output, 1));
+		Assert.DoesNotContain("Panel_quit", output);
 	}
 
 	[Fact]
@@ -78,11 +80,10 @@ public class ShopTests
 		Assert.Contains("date = " + DateTime.Now.ToString("yyyy/MM/dd"), Prefs(output, 1));
 		Assert.Contains("roulletBtn at -1000,0", output);
 
-		string again = PlayerRun.Run(Enter + "show roulletBtn\ntap roulletBtn\nwait 0.5\nshow Panel_Roullet\nquit\n",
+		string again = PlayerRun.Run(Enter + "show roulletBtn\ntap roulletBtn\nquit\n",
 			PlayerRun.Prefs(("tutorialClear", 1), ("date", DateTime.Now.ToString("yyyy/MM/dd")), ("dailyEvent", 8)));
 		Assert.Contains("roulletBtn at -1000,0", again);
-		Assert.Contains("itemImg at 0,0 sprite roullette_item_6", again);
-		Assert.Contains("btn (inactive)", again);
+		Assert.Contains("no button roulletBtn", again);
 	}
 
 	[Fact]
@@ -116,7 +117,7 @@ public class ShopTests
 	[Fact]
 	public void RewardRowsAreTakenOneByOne()
 	{
-		string output = PlayerRun.Run(Enter + "show rewardBtn\ntap rewardBtn\nwait 0.5\nshow grid\ntap list_0\nwait 0.5\nprefs\ntap list_0\nwait 0.5\nshow rewardBtn\nprefs\nquit\n",
+		string output = PlayerRun.Run(Enter + "show rewardBtn\ntap rewardBtn\nwait 0.5\nshow grid\ntap list_0\nwait 0.5\nprefs\nshow grid\ntap list_0\nwait 0.5\nshow rewardBtn\nprefs\nquit\n",
 			PlayerRun.Prefs(("tutorialClear", 1), ("myGold", 2), ("achievementComplete", "ACHIEVEMENT_ID_03,ACHIEVEMENT_ID_20,")), "en_US", null, "--id", "none");
 		// Signed out: signing in would add an achievement of its own to the list.
 		Assert.Contains("rewardBtn at 320,315", output);
@@ -126,6 +127,7 @@ public class ShopTests
 		Assert.Contains("achievementComplete = ACHIEVEMENT_ID_20,", output);
 		Assert.Contains("myGold = 3", Prefs(output, 1));
 		Assert.Contains("rewardBtn at 620,315", Prefs(output, 1));
+		Assert.Contains("grid at 0,0\n  list_0 at 0,0\n", Prefs(output, 1));
 		Assert.Contains("myItem_3 = 1", Prefs(output, 2));
 	}
 
@@ -166,27 +168,29 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void ResetWipesProgressTestModeOpensEveryStageAndTutorialStarts()
+	public void ResetWipesProgressTestModeIsNoButtonAndTutorialStarts()
 	{
-		string output = PlayerRun.Run(Enter + Options + "tap resetBtn\nwait 1.5\nprefs\n" + Options + "tap testModeBtn\nwait 1.5\nshow singleBtn300\n" + Options + "tap tutorialBtn\nwait 0.1\nquit\n",
+		string output = PlayerRun.Run(Enter + Options + "tap resetBtn\nwait 1.5\nprefs\n" + Options + "tap testModeBtn\n" + Options + "tap tutorialBtn\nwait 0.1\nquit\n",
 			PlayerRun.Prefs(("tutorialClear", 1), ("myGold", 50), ("clearLevel", 5), ("skull", 9), ("catLevel", 4), ("key", 2), ("myItem_2", 3)));
-		Assert.Equal(3, output.Split("[scene] levelSelect").Length - 1);
+		Assert.Equal(2, output.Split("[scene] levelSelect").Length - 1);
+		Assert.Contains("no button testModeBtn", output);
 		string prefs = Prefs(output, 1);
 		Assert.StartsWith("1\n", prefs);
 		foreach (string v in new[] { "myGold = 0", "clearLevel = 0", "skull = 0", "key = 0", "myItem_2 = 0", "getStar = 0,0,0," })
 			Assert.Contains(v, prefs);
-		Assert.Contains("singleBtn300 at", output);
 		Assert.Contains("[scene] TutorialScene", output);
 	}
 
 	[Fact]
 	public void FreeGoldPaysThirtyOncePerGameAndTheExitPanelOffersTheSameAndMoreGames()
 	{
-		string output = PlayerRun.Run(Enter + "tap freeGold\ntap puzzleDownBtn\nprefs\ntap freeGold\nshow Panel_freeGold\ntap brickDownBtn\nshow freeGold\nprefs\nquit\n",
+		string output = PlayerRun.Run(Enter + "tap freeGold\ntap puzzleDownBtn\nprefs\ntap freeGold\nshow Panel_freeGold\ntap puzzleDownBtn\ntap brickDownBtn\nshow freeGold\nprefs\nquit\n",
 			PlayerRun.Prefs(("tutorialClear", 1), ("myGold", 1)));
 		Assert.Contains("[rating page] market://details?id=com.example.block_pop", output);
 		Assert.Contains("myGold = 31", Prefs(output, 1));
 		Assert.Contains("brickDownBtn at 144,0", Prefs(output, 1));
+		Assert.Contains("puzzleDownBtn (hidden)", Prefs(output, 1));
+		Assert.Contains("no button puzzleDownBtn", Prefs(output, 1));
 		Assert.Contains("[rating page] market://details?id=com.example.bb", output);
 		Assert.Contains("freeGold (inactive)", output);
 		Assert.Contains("myGold = 61", Prefs(output, 2));

@@ -39,7 +39,8 @@ public class TitleTests
 	[Fact]
 	public void BackKeyTogglesTheExitDialogWithTheBannerAndExitSendsTheAlarmAndQuits()
 	{
-		string output = PlayerRun.Run("key Escape\nkey Escape\nkey Escape\ntap noBtn\nkey Escape\ntap yesBtn\nprefs\n");
+		string data = PlayerRun.NewData();
+		string output = PlayerRun.Run("key Escape\nkey Escape\nkey Escape\ntap noBtn\nkey Escape\ntap yesBtn\nprefs\n", data);
 		string[] steps = output.Split("[panel] + Panel_quit");
 		Assert.Equal(4, steps.Length);
 		Assert.Contains("[panel] - Panel_quit", steps[1]);
@@ -48,5 +49,6 @@ public class TitleTests
 		Assert.Contains("[alarm] in ", steps[3]);
 		Assert.Contains("[quit]", steps[3]);
 		Assert.DoesNotContain("maxHeart", steps[3]);
+		Assert.Single(Directory.GetFiles(Path.Combine(data, "saves")));
 	}
 }

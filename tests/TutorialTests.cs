@@ -59,7 +59,7 @@ public class TutorialTests
 		string paused = PlayerRun.Run("tap startBtn\nwait 3\nkey Escape\nwait 0.5\ntap menuBtn\ntap exitObj/exitBtn\nwait 2\n" + Win, null, "en_US", resources);
 		string map = Path.Combine(resources, "map", "00-1.txt");
 		File.WriteAllText(map, File.ReadAllText(map).Replace("[\"SHOOT\",20,", "[\"SHOOT\",1,"));
-		string lost = PlayerRun.Run("tap startBtn\nwait 3\n" + Tap + "click 240 436.25\nwait 15\ntap replayBtn\nwait 3\n" + Win, null, "en_US", resources);
+		string lost = PlayerRun.Run("tap startBtn\nwait 3\n" + Tap + "click 240 436.25\nwait 18\nshow CharHead\ntap replayBtn\nwait 3\n" + Win, null, "en_US", resources);
 		foreach (string output in new[] { paused, lost })
 		{
 			string menu = PlayTests.After(output, "[scene] levelSelect");
@@ -67,5 +67,6 @@ public class TutorialTests
 				Assert.Contains(saved, menu);
 		}
 		Assert.Contains("[panel] + losePanel", lost);
+		Assert.Contains("CharHead at 250,-440 played loseBookAni", lost);
 	}
 }

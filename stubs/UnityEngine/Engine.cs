@@ -343,8 +343,9 @@ namespace UnityEngine
 			return list;
 		}
 
-		// One frame of game time: Start, Update, coroutines and invokes, LateUpdate, then the end of the frame.
-		public static void Frame()
+		// One frame of game time: Start, Update and then the player's input (a tap, as NGUI's camera sends it in its
+		// Update), coroutines and invokes, LateUpdate, then the end of the frame.
+		public static void Frame(Action input = null)
 		{
 			Time.Advance(frameTime);
 			DeliverPosted();
@@ -353,6 +354,7 @@ namespace UnityEngine
 				if (!m.started && m.isEnabled && m.awoken && !m.destroyed && m.owner.activeInHierarchy) { m.started = true; Call(m, "Start"); }
 			foreach (MonoBehaviour m in scripts)
 				if (m.started && m.isEnabled && !m.destroyed && m.owner.activeInHierarchy) { Call(m, "FixedUpdate"); Call(m, "Update"); }
+			if (input != null) input();
 			foreach (MonoBehaviour m in Scripts())
 			{
 				foreach (Invocation i in m.invokes.ToArray())
