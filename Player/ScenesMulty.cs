@@ -10,9 +10,6 @@ public static partial class Scenes
 		GameObject root = Obj("UI Root");
 		GameObject ctl = Obj("Controller", root, 0, 0, typeof(BubbleGrid), typeof(MultyManager));
 		MultyManager m = ctl.GetComponent<MultyManager>();
-		// The scene's value, as in MainPlayScene: with the script's 0.45 a shot slips between two bubbles and stops on a
-		// taken cell, where it stays and no new shooter comes.
-		m.collisionEpsilon = 0.8f;
 		m.bg = Add<UISprite>("bg", root);
 		m.bubblePanel = m.parent = Obj("Panel_bubble", root);
 		m.rect = Add<UISprite>("rect", m.bubblePanel);

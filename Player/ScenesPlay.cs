@@ -21,9 +21,6 @@ public static partial class Scenes
 	// The board, the shooter with its cannon, and the HUD every single-player scene has, for the scene's manager bm.
 	static GameObject Board(dynamic bm, GameObject root, GameObject controller)
 	{
-		// The scene's value: a shot touches a bubble within 0.8 of a diameter, so where it stops always maps to a free cell
-		// (the script's default, 0.45, lets it slip into the gap between two bubbles and stop on a taken cell).
-		bm.collisionEpsilon = 0.8f;
 		bm.rect = SpriteObj("rect", root);
 		bm.label = Label("label", root, 0, -600);
 

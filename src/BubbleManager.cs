@@ -1852,9 +1852,6 @@ public class BubbleManager : MonoBehaviour
 	{
 		bool final = false;
 		
-		float old_x = x;
-		float old_y = y;
-		
 		x += dx * speed;
 		y += dy * speed;
 		
@@ -1898,17 +1895,11 @@ public class BubbleManager : MonoBehaviour
 			if(_grid.Get(properIndex) != null)
 			{
 				// When the snapped cell is already taken, the bubble steps back along its path two
-				// units at a time until it no longer touches any bubble or returns to the start
-				// point, and then snaps again. With speed s per step, at most about s/2 back-steps
-				// can happen before it reaches old_x/old_y.
-				while(!Mathf.Approximately(x, old_x) || !Mathf.Approximately(y, old_y) )
+				// units at a time until the cell it snaps to is free, and then snaps there.
+				while(_grid.Get(Misc.PositionToIndex(_boundRect, new Vector3(x, y))) != null)
 				{
 					x -= dx * 2f;
 					y -= dy * 2f;
-					if(!IsCollidingOthers(new Vector3(x, y), epsilon)) 
-					{
-						break;
-					}
 				}
 				properIndex = Misc.PositionToIndex(_boundRect, new Vector3(x, y));
 				Vector3 p = Misc.IndexToPosition(_boundRect, properIndex, -1f);
@@ -1923,7 +1914,7 @@ public class BubbleManager : MonoBehaviour
 	/// <summary>
 	/// The squared distances are compared, which avoids a square root. Two bubbles touch when their
 	/// centres are within 2 * radius * epsilon; with epsilon 0.45 that is 0.9 radius, so a shot can
-	/// slip slightly between neighbours.
+	/// stop inside a taken cell, which IsFinalParkingIndex then steps it back out of.
 	/// </summary>
 	bool IsCloseEnough(Vector3 pos1, Vector3 pos2, float collisionEpsilon)
 	{

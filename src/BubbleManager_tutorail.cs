@@ -1055,10 +1055,6 @@ public class BubbleManager_tutorail : MonoBehaviour
     {
         bool final = false;
 
-        // Save the position so that we can use it when the final position is calculated
-        float checkX = x;
-        float checkY = y;
-
         // Check the future position based on the speed of the bubble
         x += dx * speed;
         y += dy * speed;
@@ -1102,18 +1098,12 @@ public class BubbleManager_tutorail : MonoBehaviour
             Index destIdx = Misc.PositionToIndex(_boundRect, new Vector3(x, y));
             if (_grid.Get(destIdx) != null)
             {
-                // If the snapped cell is occupied, walk back two steps at a time toward the
-                // position at the start of this frame until clear of other bubbles, then snap to
-                // that cell; the loop ends at the start position if no clear point is found,
-                // because Approximately compares floats with a tolerance.
-                while (!(Mathf.Approximately(x, checkX) && Mathf.Approximately(y, checkY)))
+                // If the snapped cell is occupied, walk back two steps at a time along the path
+                // until the cell it snaps to is free, then snap to that cell.
+                while (_grid.Get(Misc.PositionToIndex(_boundRect, new Vector3(x, y))) != null)
                 {
                     x -= dx * 2;
                     y -= dy * 2;
-					if (!IsCollidingOthers(new Vector3(x, y), epsilon))
-                	{
-                    	break;
-					}
                 }
                 destIdx = Misc.PositionToIndex(_boundRect, new Vector3(x, y));
                 Vector3 delta = Misc.IndexToPosition(_boundRect, destIdx);
@@ -1601,8 +1591,8 @@ public class BubbleManager_tutorail : MonoBehaviour
 
 
         // Squared threshold compared against squared distance to avoid a square root: with radius
-        // r and epsilon 0.45, bubbles collide when closer than 2*r*0.45 = 0.9r, so shots may pass
-        // slightly overlapping neighbours.
+        // r and epsilon 0.45, bubbles collide when closer than 2*r*0.45 = 0.9r, so a shot may stop
+        // inside a taken cell, which IsFinalParkingIndex then walks it back out of.
         float totalEp = 2 * G.radius * collisionEpsilon * 2 * G.radius * collisionEpsilon;
         return distSqr <= totalEp;
     }

@@ -414,7 +414,6 @@ public class MultyManager : MonoBehaviour {
 	private ParkingStateInfo IsFinalParkingIndex(float speed, float epsilon, float x, float y,
 	                                             float dx, float dy, bool playSound = false) {
 		bool final = false;
-		float oldX = x, oldY = y;
 		x += dx * speed;
 		y += dy * speed;
 		// Side walls reflect the horizontal direction and clamp the bubble one radius inside the
@@ -450,13 +449,11 @@ public class MultyManager : MonoBehaviour {
 		if (final) {
 			Index idx = Misc.PositionToIndex(_boundRect, new Vector3 (x, y));
 			// When the cell under the stop point is taken, back up by two steps at a time until
-			// clear of others or back at the start of this step, then snap to the cell found.
+			// the cell under it is free, then snap to that cell.
 			if (_grid.Get(idx) != null) {
-				while (!Mathf.Approximately(x, oldX) || !Mathf.Approximately(y, oldY)) {
+				while (_grid.Get(Misc.PositionToIndex(_boundRect, new Vector3 (x, y))) != null) {
 					x -= dx * 2;
 					y -= dy * 2;
-					if (!IsCollidingOthers(new Vector3 (x, y), epsilon))
-						break;
 				}
 
 				idx = Misc.PositionToIndex(_boundRect, new Vector3 (x, y));

@@ -83,7 +83,7 @@ public class PlayTests
 	[Fact]
 	public void ShotFliesParksPopsThreeDropsTheUnlinkedBringsTheNextAndChangeSwaps()
 	{
-		string output = Run("wait 3\nshow Panel_shooter\nshow parent\nclick 240 600\nwait 0.2\nshow shooter\nwait 0.6\nshow bubblePanel\nwait 0.2\nshow parent\n" +
+		string output = Run("wait 3\nshow Panel_shooter\nshow parent\nclick 240 600\nwait 0.2\nshow shooter\nwait 0.64\nshow bubblePanel\nwait 0.2\nshow parent\n" +
 			"wait 2\nshow parent\nshow scoreLabel\nshow Panel_shooter\ntap changeBtn\nshow Panel_shooter\n",
 			Stage("[\"SHOOT\",20,\"CLEAR\",1]", "[100,200,300]", "12,12,12,12,1,12,2,12,12,12,12", "0,0,0,0,1,2", "0,0,0,3,3,0,4,4", "0,0,12,0,0,0,0,12"));
 		string[] parents = Regex.Split(output, "\nparent at 0,0");
@@ -98,6 +98,14 @@ public class PlayTests
 		Assert.Equal(3, shooter.Count);
 		Assert.Equal(shooter[1].Groups[1].Value, next[2].Groups[1].Value);
 		Assert.Equal(next[1].Groups[1].Value, shooter[2].Groups[1].Value);
+	}
+
+	// On the game's own stage 1, ten shots in a row each park and bring the next shooter.
+	[Fact]
+	public void TenShotsOnStage1EachParkAndBringTheNext()
+	{
+		string output = Run("wait 3\n" + string.Concat(new[] { 20, 460, 70, 410, 120, 360, 170, 310, 220, 270 }.Select(x => "click " + x + " 600\nwait 1.5\n")) + "show shootCount\n", null);
+		Assert.Contains("shootCount at 0,-400 text \"19\"", output);
 	}
 
 	// NONE: the ceiling comes down a row every timeBeforeNewRoot + 1 shots (here 1: every second shot); the BUG goal is won once
