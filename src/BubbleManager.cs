@@ -2043,6 +2043,7 @@ public class BubbleManager : MonoBehaviour
 				}
 				else
 				{
+					Vars.lineOut = true;
 					loseCallback();
 				}
 			}
@@ -2054,6 +2055,7 @@ public class BubbleManager : MonoBehaviour
 				}
 				else
 				{
+					Vars.lineOut = true;
 					loseCallback();
 				}
 			}

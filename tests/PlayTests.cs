@@ -284,17 +284,22 @@ public class PlayRulesTests
 	}
 
 	// The board left with obstacles only: STAR wins with the asked stars and loses short of them, BUG loses with a ladybug
-	// still owed; bubbles past the line lose at once, without the offer to continue.
+	// still owed, both without the offer to continue; bubbles past the line lose at once, without it too.
 	[Fact]
 	public void WinOrLoseByStarsBugsOwedAndTheLine()
 	{
 		Assert.Contains("[panel] + Panel_Win", Play(Up, "[\"SHOOT\",20,\"STAR\",2]", "[100,200,500]", "12,12,12,12,1,0,1,12,12,12,12"));
-		string shortOfStars = Play(Up, "[\"SHOOT\",20,\"STAR\",2]", "[100,400,500]", "12,12,12,12,1,0,1,12,12,12,12");
+		string shortOfStars = Play(Up + "wait 5\n", "[\"SHOOT\",20,\"STAR\",2]", "[100,400,500]", "12,12,12,12,1,0,1,12,12,12,12");
 		Assert.Contains("[panel] + Panel_Lose", shortOfStars);
 		Assert.DoesNotContain("Panel_Win", shortOfStars);
-		string owed = Play(Up + "show Panel_Mission\n", "[\"SHOOT\",20,\"BUG\",2]", "[100,200,300]", "12,12,12,12,1,12,12,12,12,12,12", "0,0,0,0,1,12", "0,0,0,0,11");
+		string owed = Play(Up + "show Panel_Mission\nwait 5\n", "[\"SHOOT\",20,\"BUG\",2]", "[100,200,300]", "12,12,12,12,1,12,12,12,12,12,12", "0,0,0,0,1,12", "0,0,0,0,11");
 		Assert.Contains("[panel] + Panel_Lose", owed);
 		Assert.Contains("curCount at 350,593 text \"1\"", owed);
+		foreach (string lost in new[] { shortOfStars, owed })
+		{
+			Assert.Contains("[panel] + losePanel", lost);
+			Assert.DoesNotContain("continuePanel", lost);
+		}
 
 		string rocks = "12,12,12,12,12,12,12,12,12,12,12";
 		string line = Play(string.Concat(Enumerable.Repeat(Up, 14)) + "wait 3\nshow Panel_Lose\n", "[\"NONE\",1,\"CLEAR\",1]", "[100,200,300]",
