@@ -1847,7 +1847,6 @@ public class BubbleManager_tutorail : MonoBehaviour
         if (MissionData.mCount > 0)
         {
             if(MissionData.m_type == MissionData.MissionType.SHOOT){
-                Vars.score += 1000;
                 _shooter = GetOneBubbleAtPosition(GetShooterPosition(),Bubble.GetRandomColor());
                 _shooter.name = "ball_fall";
                 _shooter.transform.parent = GameObject.Find("Panel_shooter").transform;

@@ -20,7 +20,7 @@ public class TutorialTests
 	public void NewPlayerIsGuidedThroughTheStepsToTheWinThenStartsAtTheMap()
 	{
 		string data = PlayerRun.NewData();
-		string output = PlayerRun.Run(ToItems + Tap + Tap + Tap + Rainbow + Tap + Tap + Tap + "click 440.6 533.1\nwait 8\nshow curStage\n" +
+		string output = PlayerRun.Run(ToItems + Tap + Tap + Tap + Rainbow + Tap + Tap + Tap + "click 440.6 533.1\nwait 8\nshow curStage\nshow scoreLabel\n" +
 			"tap continueBtn\nwait 1\nprefs\nquit\n", data);
 		string play = PlayTests.After(output, "[scene] TutorialScene");
 		Assert.Contains("boxTxt at 0,0 text \"Aim and shoot! Match 3 or more bubbles of the same color to pop them.\"", play);
@@ -29,6 +29,7 @@ public class TutorialTests
 		Assert.Contains("count at 0,0 text \"20\"", play);
 		Assert.Equal(3, Balls(play));
 		Assert.Contains("curStage at 0,420 text \"TUTORIAL\"", play);
+		Assert.Contains("scoreLabel at -250,0 text \"19300\"", play);
 		string after = PlayTests.After(play, "[scene] levelSelect");
 		Assert.Contains("isTutorial = 1", after);
 		Assert.Contains("tutorialClear = 1", after);
