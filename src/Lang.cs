@@ -14,7 +14,7 @@ public static class Lang {
 		switch (idx) {
 		case 1:
 			// Country codes: 1 Korean, 2 English, 3 Russian, 4 French, 5 Spanish, 6 German, 7
-			// Japanese, 8 and 9 Chinese, 10 Italian.
+			// Japanese, 8 and 9 Chinese, 10 Italian, 11 Vietnamese, 12 Portuguese, 13 Indonesian.
 			switch (Vars.country) {
 			case 1:
 				_lang = "한국어";
@@ -45,6 +45,15 @@ public static class Lang {
 				break;
 			case 10:
 				_lang = "Italiano";
+				break;
+			case 11:
+				_lang = "Tiếng Việt";
+				break;
+			case 12:
+				_lang = "Português";
+				break;
+			case 13:
+				_lang = "Bahasa Indonesia";
 				break;
 		}	
 			break;
@@ -81,6 +90,15 @@ public static class Lang {
 			case 10:
 				_lang = "inizio";
 				break;
+			case 11:
+				_lang = "bắt đầu";
+				break;
+			case 12:
+				_lang = "começar";
+				break;
+			case 13:
+				_lang = "mulai";
+				break;
 		}	
 			break;
 
@@ -114,6 +132,15 @@ public static class Lang {
 				_lang = "结束";
 				break;
 			case 10:
+				_lang = "EXIT";
+				break;
+			case 11:
+				_lang = "EXIT";
+				break;
+			case 12:
+				_lang = "EXIT";
+				break;
+			case 13:
 				_lang = "EXIT";
 				break;
 			}	

@@ -24,7 +24,10 @@ public class TitleTests
 	public void ChosenLanguageChangesCaptionsMovesTheCheckAndIsKeptForTheNextStart()
 	{
 		string data = PlayerRun.NewData();
-		string output = PlayerRun.Run("tap langBtn\ntap countryBtn_01\ntap closeBtn\nshow langBtn\nshow checkImg\nshow Panel_quit\nquit\n", data);
+		string output = PlayerRun.Run("tap langBtn\ntap countryBtn_11\nshow langBtn\ntap countryBtn_12\nshow langBtn\ntap countryBtn_13\nshow langBtn\n" +
+			"tap countryBtn_01\ntap closeBtn\nshow langBtn\nshow checkImg\nshow Panel_quit\nquit\n", data);
+		foreach (string name in new[] { "Tiếng Việt", "Português", "Bahasa Indonesia" })
+			Assert.Contains("langBtn at 0,-300\n  Label at 0,0 text \"" + name + "\"", output);
 		Assert.Contains("[panel] + countryPanel", output);
 		Assert.Contains("[panel] - countryPanel", output);
 		Assert.Contains("text \"한국어\"", output);
