@@ -77,8 +77,6 @@ public class Title_Script : MonoBehaviour {
 
 		version.transform.localPosition = new Vector3(verPos.x*Vars.screenWid,verPos.y,verPos.z);
 	
-		startBtn.text = Screen.height +"*"+ Screen.width + "     "+Vars.screenWid;
-		
 		if (Input.GetKeyDown(KeyCode.Escape)) {
 			// Escape closes the language panel first. Otherwise it toggles the exit dialog
 			// together with the banner.

@@ -25,9 +25,10 @@ public class TitleTests
 	{
 		string data = PlayerRun.NewData();
 		string output = PlayerRun.Run("tap langBtn\ntap countryBtn_11\nshow langBtn\ntap countryBtn_12\nshow langBtn\ntap countryBtn_13\nshow langBtn\n" +
-			"tap countryBtn_01\ntap closeBtn\nshow langBtn\nshow checkImg\nshow Panel_quit\nquit\n", data);
+			"tap countryBtn_01\ntap closeBtn\nshow langBtn\nshow startBtn\nshow checkImg\nshow Panel_quit\nquit\n", data);
 		foreach (string name in new[] { "Tiếng Việt", "Português", "Bahasa Indonesia" })
 			Assert.Contains("langBtn at 0,-300\n  Label at 0,0 text \"" + name + "\"", output);
+		Assert.Contains("startBtn at 0,-200\n  Label at 0,0 text \"게임을 시작합니다\"", output);
 		Assert.Contains("[panel] + countryPanel", output);
 		Assert.Contains("[panel] - countryPanel", output);
 		Assert.Contains("text \"한국어\"", output);
