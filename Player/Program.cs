@@ -178,6 +178,7 @@ public class Host
 		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) line += " sprite " + sprite.spriteName;
 		Animation anim = g.GetComponent<Animation>();
 		if (anim != null && anim.lastPlayed != null) line += " played " + anim.lastPlayed;
+		foreach (AudioSource a in g.GetComponents<AudioSource>()) line += " audio " + (a.clip == null ? "none" : a.clip.name + " " + a.volume.ToString("0.#", CultureInfo.InvariantCulture)) + (a.loop ? " loop" : "") + (a.isPlaying ? " playing" : a.isPaused ? " paused" : "");
 		Console.WriteLine(line);
 		foreach (Transform c in t) Print(c, indent + "  ");
 	}

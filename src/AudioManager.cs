@@ -1,44 +1,49 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays the game's sounds and its one music track. This host makes no sound: it keeps a record
-/// of the last sound played and of the music playing or paused.
+/// Plays the game's sounds through one AudioSource and its one music track, looping, through a
+/// second. With sound off (Vars.sound) no sound is played; music started with music off
+/// (Vars.bgm) stays paused until UnpauseMusic.
 /// </summary>
 public class AudioManager : Singleton<AudioManager>
 {
-	public AudioClip lastSound;
-	public float lastPrecedence;
-	public AudioClip music;
-	public float musicVolume;
-	public bool musicPaused;
+	AudioSource sound;
+	AudioSource music;
 	
+	void Awake()
+	{
+		sound = gameObject.AddComponent<AudioSource>();
+		music = gameObject.AddComponent<AudioSource>();
+		music.loop = true;
+	}
+	
+	/// <summary>Plays clip once, at precedence as its volume.</summary>
 	public void Play(AudioClip clip, float precedence = 1f)
 	{
-		lastSound = clip;
-		lastPrecedence = precedence;
+		if(Vars.sound == 1) sound.PlayOneShot(clip, precedence);
 	}
 	
 	/// <summary>Starts clip as the music, replacing any music playing or paused.</summary>
 	public void PlayMusic(AudioClip clip, float volume)
 	{
-		music = clip;
-		musicVolume = volume;
-		musicPaused = false;
+		music.clip = clip;
+		music.volume = volume;
+		music.Play();
+		if(Vars.bgm == 0) music.Pause();
 	}
 	
 	public void StopMusic()
 	{
-		music = null;
-		musicPaused = false;
+		music.Stop();
 	}
 	
 	public void PauseMusic()
 	{
-		if(music != null) musicPaused = true;
+		music.Pause();
 	}
 	
 	public void UnpauseMusic()
 	{
-		musicPaused = false;
+		music.UnPause();
 	}
 }

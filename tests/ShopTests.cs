@@ -146,9 +146,10 @@ public class ShopTests
 	[Fact]
 	public void OptionsSwitchAndSaveShowSynopsisAndHelpAndTheRingClosesItself()
 	{
+		string data = PlayerRun.Prefs(("tutorialClear", 1)), audio = "show (singleton) AudioManager\n";
 		string output = PlayerRun.Run(Enter + "tap optionMenuBtn\nshow Btns\ntap optionMenuBtn\nshow Btns\ntap optionMenuBtn\nwait 5.1\nshow Btns\n" + Options
-			+ "tap soundBtn\ntap bgmBtn\ntap notifyBtn\nshow mainPanel\nprefs\ntap synopsisBtn\ntap Panel_synop/exitBtn\ntap helpBtn\nwait 0.1\ntap helpPanel/nextBtn\ntap helpPanel/nextBtn\n"
-			+ "tap helpPanel/prevBtn\nshow helpPanel\ntap helpPanel/closeBtn\ntap mainPanel/closeBtn\nwait 1\nquit\n", PlayerRun.Prefs(("tutorialClear", 1)));
+			+ "tap soundBtn\ntap bgmBtn\ntap notifyBtn\nshow mainPanel\nprefs\n" + audio + "tap synopsisBtn\ntap Panel_synop/exitBtn\ntap helpBtn\nwait 0.1\ntap helpPanel/nextBtn\n"
+			+ "tap helpPanel/nextBtn\ntap helpPanel/prevBtn\nshow helpPanel\ntap helpPanel/closeBtn\ntap mainPanel/closeBtn\nwait 1\nquit\n", data);
 		string[] ring = output.Split("Btns at -353,-603 played ");
 		Assert.StartsWith("OPTION_OPEN", ring[1]);
 		Assert.StartsWith("OPTION_CLOSE", ring[2]);
@@ -163,6 +164,11 @@ public class ShopTests
 		Assert.Contains("helpPage_1 at 0,0", Section(after, "helpPanel at 0,0"));
 		Assert.Contains("[panel] - helpPanel\n[panel] + mainPanel", after);
 		Assert.Contains("[panel] - Panel_option", after);
+		Assert.Contains("AudioManager at 0,0 audio snd_btn 0.3 audio bgm_main 0.3 loop paused", after);
+		// Sound and music saved off: the reloaded map's music stays paused and nothing sounds until they are switched on again.
+		string again = PlayerRun.Run(Enter + "tap optionMenuBtn\n" + audio + "tap optionBtn\nwait 0.5\ntap bgmBtn\ntap soundBtn\n" + audio + "quit\n", data);
+		Assert.Contains("AudioManager at 0,0 audio none audio bgm_main 0.3 loop paused", again);
+		Assert.Contains("AudioManager at 0,0 audio snd_btn 0.3 audio bgm_main 0.3 loop playing", again);
 	}
 
 	[Fact]
@@ -208,7 +214,7 @@ public class GameInThisProcess { }
 public class PaidPurchaseTests
 {
 	[Fact]
-	public void PaidPacksAreCreditedOnceAndButtonsAndMusicSoundAsSet()
+	public void PaidPacksAreCreditedOnce()
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA", PlayerRun.NewData());
 		PlayerPrefs.DeleteAll();
@@ -222,11 +228,8 @@ public class PaidPurchaseTests
 		{
 			Host host = new Host();
 			host.Start();
-			foreach (string c in new[] { "tap startBtn", "wait 1.5", "tap goldBtn", "tap buyGold2", "wait 0.5" }) host.Command(c);
-			Assert.Equal("snd_btn", Singleton<AudioManager>.Instance.lastSound.name);
-			foreach (string c in new[] { "tap okBtn", "tap Panel_gold/closeBtn", "wait 1", "tap shopBtn", "wait 0.5", "tap buyItem4", "wait 0.5", "tap Panel_Shop/exitBtn", "wait 1",
-				"tap optionMenuBtn", "tap optionBtn", "wait 0.5", "tap bgmBtn" }) host.Command(c);
-			Assert.True(Singleton<AudioManager>.Instance.musicPaused);
+			foreach (string c in new[] { "tap startBtn", "wait 1.5", "tap goldBtn", "tap buyGold2", "wait 0.5", "tap okBtn", "tap Panel_gold/closeBtn", "wait 1",
+				"tap shopBtn", "wait 0.5", "tap buyItem4", "wait 0.5" }) host.Command(c);
 		}
 		finally
 		{

@@ -43,25 +43,21 @@ namespace UnityEngine
 		public void SetFloat(string name, float value) { parameters[name] = value; }
 	}
 
-	public class AudioClip : Object
-	{
-		public float length;
-	}
+	public class AudioClip : Object { }
 
+	// Plays nothing: keeps what it was told, the clip and its volume (a one-shot's too), the loop, and whether it plays or is paused.
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
 		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = clip != null; }
-		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float volumeScale) { }
+		public bool isPaused { get; private set; }
+		public void Play() { isPlaying = clip != null; isPaused = false; }
+		public void Stop() { isPlaying = isPaused = false; }
+		public void Pause() { if (isPlaying) { isPlaying = false; isPaused = true; } }
+		public void UnPause() { if (isPaused) { isPaused = false; isPlaying = true; } }
+		public void PlayOneShot(AudioClip c, float volumeScale) { clip = c; volume = volumeScale; }
 	}
 
 	public class UnityException : Exception { public UnityException(string message) : base(message) { } }
