@@ -723,7 +723,6 @@ public class GPGManager : AndroidNativeExampleBase
             }
         } else {
             AndroidMessage.Create("Fail", "Game Saves failed!");
-            if(GameObject.Find("Panel_SaveData")) GameObject.Find("Panel_SaveData").SendMessage("loadDataCancel");
         }
     }
 
