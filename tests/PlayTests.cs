@@ -83,7 +83,7 @@ public class PlayTests
 	[Fact]
 	public void ShotFliesParksPopsThreeDropsTheUnlinkedBringsTheNextAndChangeSwaps()
 	{
-		string output = Run("wait 3\nshow Panel_shooter\nshow parent\nclick 240 600\nwait 0.2\nshow shooter\nwait 0.6\nshow bubblePanel\nwait 0.2\nshow parent\n" +
+		string output = Run("wait 3\nshow Panel_shooter\nshow parent\nclick 240 600\nwait 0.2\nshow shooter\nwait 0.64\nshow bubblePanel\nwait 0.2\nshow parent\n" +
 			"wait 2\nshow parent\nshow scoreLabel\nshow Panel_shooter\ntap changeBtn\nshow Panel_shooter\n",
 			Stage("[\"SHOOT\",20,\"CLEAR\",1]", "[100,200,300]", "12,12,12,12,1,12,2,12,12,12,12", "0,0,0,0,1,2", "0,0,0,3,3,0,4,4", "0,0,12,0,0,0,0,12"));
 		string[] parents = Regex.Split(output, "\nparent at 0,0");
@@ -98,6 +98,14 @@ public class PlayTests
 		Assert.Equal(3, shooter.Count);
 		Assert.Equal(shooter[1].Groups[1].Value, next[2].Groups[1].Value);
 		Assert.Equal(next[1].Groups[1].Value, shooter[2].Groups[1].Value);
+	}
+
+	// On the game's own stage 1, ten shots in a row each park and bring the next shooter.
+	[Fact]
+	public void TenShotsOnStage1EachParkAndBringTheNext()
+	{
+		string output = Run("wait 3\n" + string.Concat(new[] { 20, 460, 70, 410, 120, 360, 170, 310, 220, 270 }.Select(x => "click " + x + " 600\nwait 1.5\n")) + "show shootCount\n", null);
+		Assert.Contains("shootCount at 0,-400 text \"19\"", output);
 	}
 
 	// NONE: the ceiling comes down a row every timeBeforeNewRoot + 1 shots (here 1: every second shot); the BUG goal is won once
@@ -276,17 +284,22 @@ public class PlayRulesTests
 	}
 
 	// The board left with obstacles only: STAR wins with the asked stars and loses short of them, BUG loses with a ladybug
-	// still owed; bubbles past the line lose at once, without the offer to continue.
+	// still owed, both without the offer to continue; bubbles past the line lose at once, without it too.
 	[Fact]
 	public void WinOrLoseByStarsBugsOwedAndTheLine()
 	{
 		Assert.Contains("[panel] + Panel_Win", Play(Up, "[\"SHOOT\",20,\"STAR\",2]", "[100,200,500]", "12,12,12,12,1,0,1,12,12,12,12"));
-		string shortOfStars = Play(Up, "[\"SHOOT\",20,\"STAR\",2]", "[100,400,500]", "12,12,12,12,1,0,1,12,12,12,12");
+		string shortOfStars = Play(Up + "wait 5\n", "[\"SHOOT\",20,\"STAR\",2]", "[100,400,500]", "12,12,12,12,1,0,1,12,12,12,12");
 		Assert.Contains("[panel] + Panel_Lose", shortOfStars);
 		Assert.DoesNotContain("Panel_Win", shortOfStars);
-		string owed = Play(Up + "show Panel_Mission\n", "[\"SHOOT\",20,\"BUG\",2]", "[100,200,300]", "12,12,12,12,1,12,12,12,12,12,12", "0,0,0,0,1,12", "0,0,0,0,11");
+		string owed = Play(Up + "show Panel_Mission\nwait 5\n", "[\"SHOOT\",20,\"BUG\",2]", "[100,200,300]", "12,12,12,12,1,12,12,12,12,12,12", "0,0,0,0,1,12", "0,0,0,0,11");
 		Assert.Contains("[panel] + Panel_Lose", owed);
 		Assert.Contains("curCount at 350,593 text \"1\"", owed);
+		foreach (string lost in new[] { shortOfStars, owed })
+		{
+			Assert.Contains("[panel] + losePanel", lost);
+			Assert.DoesNotContain("continuePanel", lost);
+		}
 
 		string rocks = "12,12,12,12,12,12,12,12,12,12,12";
 		string line = Play(string.Concat(Enumerable.Repeat(Up, 14)) + "wait 3\nshow Panel_Lose\n", "[\"NONE\",1,\"CLEAR\",1]", "[100,200,300]",
