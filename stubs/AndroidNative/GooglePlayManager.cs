@@ -141,7 +141,7 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 
 	public void UnlockAchievementById(string achievementId)
 	{
-		UpdateAchievement(achievementId, 0);
+		UpdateAchievement(achievementId, true, 0);
 	}
 
 	public void IncrementAchievement(string achievementName, int numsteps)
@@ -151,7 +151,7 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 
 	public void IncrementAchievementById(string achievementId, int numsteps)
 	{
-		UpdateAchievement(achievementId, numsteps < 1 ? 1 : numsteps);
+		UpdateAchievement(achievementId, false, numsteps);
 	}
 
 	public void RevealAchievement(string achievementName)
@@ -229,9 +229,9 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 		GooglePlayScreen.Open("achievements");
 	}
 
-	/// <summary>Unlocks (steps 0) or increments an achievement, saves it, and raises
-	/// ACHIEVEMENT_UPDATED and then ACHIEVEMENTS_LOADED with the list read again.</summary>
-	private void UpdateAchievement(string achievementId, int steps)
+	/// <summary>Unlocks or increments an achievement (an increment of 0 steps changes nothing), saves it, and
+	/// raises ACHIEVEMENT_UPDATED and then ACHIEVEMENTS_LOADED with the list read again.</summary>
+	private void UpdateAchievement(string achievementId, bool unlock, int steps)
 	{
 		if (!GooglePlayConnection.IsConnected)
 		{
@@ -246,15 +246,15 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 		{
 			result = new GooglePlayResult(GP_GamesStatusCodes.STATUS_ACHIEVEMENT_UNKNOWN, "unknown achievement " + achievementId);
 		}
-		else if (steps > 0 && a.type != GPAchievementType.TYPE_INCREMENTAL)
+		else if (!unlock && a.type != GPAchievementType.TYPE_INCREMENTAL)
 		{
 			result = new GooglePlayResult(GP_GamesStatusCodes.STATUS_ACHIEVEMENT_NOT_INCREMENTAL, a.id + " is not incremental");
 		}
 		else
 		{
-			if (a.state != GPAchievementState.STATE_UNLOCKED)
+			if (a.state != GPAchievementState.STATE_UNLOCKED && (unlock || steps > 0))
 			{
-				if (steps > 0)
+				if (!unlock)
 				{
 					a.currentSteps = Math.Min(a.totalSteps, a.currentSteps + steps);
 					if (a.currentSteps < a.totalSteps)
