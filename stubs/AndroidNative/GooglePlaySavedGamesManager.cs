@@ -1,4 +1,4 @@
-// Stand-in for the Android native plugin's Google Play saved games: snapshots kept as files in the saves folder.
+// Stand-in for the Android native plugin's Google Play saved games: snapshots kept as files in the saves folder, a folder for each player.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -175,16 +175,22 @@ public class GooglePlaySavedGamesManager : SA_Singleton<GooglePlaySavedGamesMana
 
 	// ------------------------------------------------------------------ files
 
-	/// <summary>&lt;GAME_SAVES&gt;/&lt;name&gt;.json holding { "Title", "Description", "LastModifiedTimestamp" (Unix ms), "TotalPlayedTime", "Data" }.</summary>
+	/// <summary>The signed-in player's saves: &lt;GAME_SAVES&gt;/&lt;player id&gt;.</summary>
+	private static string Folder()
+	{
+		return Path.Combine(AN_LocalSettings.SavesFolder, AN_Files.SafeName(GooglePlayManager.instance.player.playerId));
+	}
+
+	/// <summary>&lt;name&gt;.json in the player's folder, holding { "Title", "Description", "LastModifiedTimestamp" (Unix ms), "TotalPlayedTime", "Data" }.</summary>
 	private static string SavePath(string name)
 	{
-		return Path.Combine(AN_LocalSettings.SavesFolder, AN_Files.SafeName(name ?? string.Empty) + ".json");
+		return Path.Combine(Folder(), AN_Files.SafeName(name ?? string.Empty) + ".json");
 	}
 
 	private static List<GP_SnapshotMeta> ListSaves()
 	{
 		List<GP_SnapshotMeta> list = new List<GP_SnapshotMeta>();
-		string folder = AN_LocalSettings.SavesFolder;
+		string folder = Folder();
 		if (Directory.Exists(folder))
 		{
 			foreach (string path in Directory.GetFiles(folder, "*.json"))
