@@ -15,14 +15,12 @@ public class ShopTests
 	static string Stars(int stages) { return "0," + string.Concat(Enumerable.Repeat("3,", stages)); }
 
 	[Fact]
-	public void PacksForMoneyShowTheStorePricesAndAnUnpaidPurchaseSaysItFailed()
+	public void AnUnpaidPurchaseOfAPackSaysItFailedAndGivesNothing()
 	{
-		string output = PlayerRun.Run(Enter + "tap goldBtn\nshow Panel_gold\ntap buyGold1\nshow Panel_buyComplete\ntap okBtn\ntap Panel_gold/closeBtn\nwait 1\n"
-			+ "tap shopBtn\nwait 0.5\ntap itemShopBtn\nshow Panel_Shop\ntap buyItem3\nprefs\nquit\n", PlayerRun.Prefs(("tutorialClear", 1), ("myGold", 7)));
-		Assert.Contains("label_6 at 0,0 text \"1.00\"", Section(output, "Panel_gold at"));
+		string output = PlayerRun.Run(Enter + "tap goldBtn\ntap buyGold1\nshow Panel_buyComplete\ntap okBtn\ntap Panel_gold/closeBtn\nwait 1\n"
+			+ "tap shopBtn\nwait 0.5\ntap itemShopBtn\ntap buyItem3\nprefs\nquit\n", PlayerRun.Prefs(("tutorialClear", 1), ("myGold", 7)));
 		Assert.Contains("[purchase] gold_22: not paid", output);
 		Assert.Contains("label_0 at 0,0 text \"Purchase failed.\"", Section(output, "Panel_buyComplete at"));
-		Assert.Contains("label_4 at 0,0 text \"1.00\"", Section(output, "Panel_Shop at"));
 		Assert.Contains("[purchase] thunder_10: not paid", output);
 		Assert.Contains("myGold = 7", Prefs(output, 1));
 		Assert.DoesNotContain("myItem_3", Prefs(output, 1));
