@@ -1,63 +1,33 @@
 // Stand-in for the Android native plugin's AdMob controller: banners and interstitials that are recorded and printed, never fetched.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnionAssets.FLE;
 
 public enum GADBannerSize
 {
-	BANNER,
-	SMART_BANNER,
-	FULL_BANNER,
-	LEADERBOARD,
 	MEDIUM_RECTANGLE
 }
 
 public class AndroidAdMobController : SA_Singleton<AndroidAdMobController>
 {
-	public const string ON_INTERSTITIAL_AD_LOADED = "on_interstitial_ad_loaded";
-	public const string ON_INTERSTITIAL_AD_FAILED_LOADING = "on_interstitial_ad_failed_loading";
-	public const string ON_INTERSTITIAL_AD_OPENED = "on_interstitial_ad_opened";
-	public const string ON_INTERSTITIAL_AD_CLOSED = "on_interstitial_ad_closed";
+	// The events the game listens to, by these names.
+	private const string ON_INTERSTITIAL_AD_LOADED = "on_interstitial_ad_loaded";
+	private const string ON_INTERSTITIAL_AD_OPENED = "on_interstitial_ad_opened";
+	private const string ON_INTERSTITIAL_AD_CLOSED = "on_interstitial_ad_closed";
 
 	private bool _isInited = false;
-	private string _adUnitId = string.Empty;
-	private string _interstisialsUnitId = string.Empty;
 	private bool _isInterstitialLoaded = false;
-	private int _interstitialsShown = 0;
-	private List<GoogleMobileAdBanner> _banners = new List<GoogleMobileAdBanner>();
-
-	public bool IsInited
-	{
-		get { return _isInited; }
-	}
-
-	public bool IsInterstitialLoaded
-	{
-		get { return _isInterstitialLoaded; }
-	}
-
-	/// <summary>How many interstitials the player has been shown.</summary>
-	public int InterstitialsShown
-	{
-		get { return _interstitialsShown; }
-	}
-
-	public List<GoogleMobileAdBanner> banners
-	{
-		get { return _banners; }
-	}
+	private int _bannerCount = 0;
 
 	public void Init(string adUnitId)
 	{
 		_isInited = true;
-		_adUnitId = adUnitId ?? string.Empty;
 		Console.Error.WriteLine("[ad] AdMob set up");
 	}
 
+	/// <summary>No ads are fetched here, so the unit id names nothing to load.</summary>
 	public void SetInterstisialsUnitID(string unitId)
 	{
-		_interstisialsUnitId = unitId ?? string.Empty;
 	}
 
 	public void LoadInterstitialAd()
@@ -65,7 +35,6 @@ public class AndroidAdMobController : SA_Singleton<AndroidAdMobController>
 		if (!_isInited)
 		{
 			Console.Error.WriteLine("[ad] LoadInterstitialAd: AdMob is not set up (Init)");
-			dispatch(ON_INTERSTITIAL_AD_FAILED_LOADING);
 			return;
 		}
 		_isInterstitialLoaded = true;
@@ -82,7 +51,6 @@ public class AndroidAdMobController : SA_Singleton<AndroidAdMobController>
 			return;
 		}
 		_isInterstitialLoaded = false;
-		_interstitialsShown++;
 		Console.WriteLine("[ad] interstitial shown");
 		dispatch(ON_INTERSTITIAL_AD_OPENED);
 		Console.WriteLine("[ad] interstitial closed");
@@ -96,8 +64,7 @@ public class AndroidAdMobController : SA_Singleton<AndroidAdMobController>
 		{
 			Console.Error.WriteLine("[ad] CreateAdBanner: AdMob is not set up (Init)");
 		}
-		GoogleMobileAdBanner banner = new GoogleMobileAdBanner(_banners.Count + 1, anchor, size);
-		_banners.Add(banner);
+		GoogleMobileAdBanner banner = new GoogleMobileAdBanner(++_bannerCount, anchor, size);
 		banner.Show();
 		return banner;
 	}

@@ -7,8 +7,7 @@ using UnionAssets.FLE;
 public enum AndroidDialogResult
 {
 	YES,
-	NO,
-	CLOSED
+	NO
 }
 
 public abstract class AndroidPopUpBase : EventDispatcher
@@ -95,27 +94,15 @@ public class AndroidDialog : AndroidPopUpBase
 
 public class AndroidMessage : AndroidPopUpBase
 {
-	public string ok = "Ok";
-
-	public Action OnComplete = delegate { };
-
 	public static AndroidMessage Create(string title, string message)
 	{
-		return Create(title, message, "Ok");
-	}
-
-	public static AndroidMessage Create(string title, string message, string ok)
-	{
 		AndroidMessage popUp = Make<AndroidMessage>(title, message);
-		popUp.ok = ok ?? "Ok";
-		Print("message", popUp.title, popUp.message, "[" + popUp.ok + "]");
+		Print("message", popUp.title, popUp.message, "[Ok]");
 		return popUp;
 	}
 
 	protected override void OnAnswer(bool answer)
 	{
-		Console.WriteLine("[message] " + ok);
-		OnComplete();
-		dispatch(COMPLETE);
+		Console.WriteLine("[message] Ok");
 	}
 }

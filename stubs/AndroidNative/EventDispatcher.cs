@@ -49,7 +49,7 @@ namespace UnionAssets.FLE
 			// Handlers may add or remove listeners while the event runs: the ones registered when it
 			// was dispatched are called.
 			Delegate[] handlers = list.ToArray();
-			CEvent e = new CEvent(eventName, data, this);
+			CEvent e = new CEvent(data, this);
 			foreach (Delegate handler in handlers)
 			{
 				EventHandlerFunction plain = handler as EventHandlerFunction;
@@ -62,11 +62,6 @@ namespace UnionAssets.FLE
 					((DataEventHandlerFunction)handler)(e);
 				}
 			}
-		}
-
-		public void clearEvents()
-		{
-			_listeners.Clear();
 		}
 
 		private void AddListener(string eventName, Delegate handler)

@@ -10,8 +10,7 @@ public enum GPBoardTimeSpan
 
 public enum GPCollectionType
 {
-	GLOBAL,
-	FRIENDS
+	GLOBAL
 }
 
 public class GPScore
@@ -19,33 +18,18 @@ public class GPScore
 	public long score;
 	public int rank;
 	public string playerId;
-	public string leaderboardId;
-	public GPBoardTimeSpan timeSpan;
-	public GPCollectionType collection;
 
-	public GPScore(long score, int rank, GPBoardTimeSpan timeSpan, GPCollectionType collection, string leaderboardId, string playerId)
+	public GPScore(long score, int rank, string playerId)
 	{
 		this.score = score;
 		this.rank = rank;
-		this.timeSpan = timeSpan;
-		this.collection = collection;
-		this.leaderboardId = leaderboardId;
 		this.playerId = playerId;
 	}
 }
 
 public class GPLeaderBoard
 {
-	public string id;
-	public string name;
-
 	private Dictionary<string, List<GPScore>> _lists = new Dictionary<string, List<GPScore>>();
-
-	public GPLeaderBoard(string id, string name)
-	{
-		this.id = id;
-		this.name = name;
-	}
 
 	/// <summary>The scores last loaded for this span and collection, best first; empty before a load.</summary>
 	public List<GPScore> GetScoresList(GPBoardTimeSpan timeSpan, GPCollectionType collection)

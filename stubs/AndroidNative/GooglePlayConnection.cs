@@ -4,7 +4,6 @@ using UnionAssets.FLE;
 
 public enum GPConnectionState
 {
-	STATE_UNCONFIGURED,
 	STATE_DISCONNECTED,
 	STATE_CONNECTING,
 	STATE_CONNECTED
@@ -13,10 +12,7 @@ public enum GPConnectionState
 public enum GP_ConnectionResultCode
 {
 	SUCCESS,
-	SIGN_IN_REQUIRED,
-	INVALID_ACCOUNT,
-	CANCELED,
-	INTERNAL_ERROR
+	INVALID_ACCOUNT
 }
 
 public class GooglePlayConnectionResult
@@ -38,7 +34,8 @@ public class GooglePlayConnection : SA_Singleton<GooglePlayConnection>
 {
 	public const string PLAYER_CONNECTED = "player_connected";
 	public const string PLAYER_DISCONNECTED = "player_disconnected";
-	public const string CONNECTION_RESULT_RECEIVED = "connection_result_received";
+	// The game listens to this event by its name.
+	private const string CONNECTION_RESULT_RECEIVED = "connection_result_received";
 
 	public static Action<GooglePlayConnectionResult> ActionConnectionResultReceived = delegate { };
 

@@ -144,11 +144,6 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 		UpdateAchievement(achievementId, true, 0);
 	}
 
-	public void IncrementAchievement(string achievementName, int numsteps)
-	{
-		IncrementAchievementById(IdOfAchievement(achievementName), numsteps);
-	}
-
 	public void IncrementAchievementById(string achievementId, int numsteps)
 	{
 		UpdateAchievement(achievementId, false, numsteps);
@@ -311,7 +306,7 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 	/// <summary>The game's achievements: &lt;GAME_DATA&gt;/google_play/achievements.json, a list of
 	/// { "id", "name", "description", "totalSteps" (0 for a standard achievement), "hidden" }; without
 	/// it, the game's own set shipped beside the program (google_play/achievements.json).</summary>
-	public static string AchievementsDefinitionPath()
+	private static string AchievementsDefinitionPath()
 	{
 		string path = Path.Combine(AN_LocalSettings.PlayServicesFolder, "achievements.json");
 		return File.Exists(path) ? path : Path.Combine(AppContext.BaseDirectory, "google_play", "achievements.json");
@@ -540,14 +535,14 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 		GPLeaderBoard board = GetLeaderBoard(leaderboardId);
 		if (board == null)
 		{
-			board = new GPLeaderBoard(leaderboardId, leaderboardId);
+			board = new GPLeaderBoard();
 			_leaderBoards[leaderboardId] = board;
 		}
 		return board;
 	}
 
 	/// <summary>The board's scores for the span, best first (ties: the earlier score first), with
-	/// equal scores sharing a rank. On this device the friends collection holds the player alone.</summary>
+	/// equal scores sharing a rank.</summary>
 	private List<GPScore> Ranked(Dictionary<string, List<ScoreRecord>> boards, string leaderboardId, GPBoardTimeSpan span, GPCollectionType collection)
 	{
 		List<GPScore> result = new List<GPScore>();
@@ -556,14 +551,13 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 		{
 			return result;
 		}
-		List<ScoreRecord> selected = records.FindAll(r => r.timeSpan == span && InSpan(r, span)
-			&& (collection == GPCollectionType.GLOBAL || r.playerId == player.playerId));
+		List<ScoreRecord> selected = records.FindAll(r => r.timeSpan == span && InSpan(r, span));
 		selected.Sort((a, b) => a.score != b.score ? b.score.CompareTo(a.score) : a.time.CompareTo(b.time));
 		for (int i = 0; i < selected.Count; i++)
 		{
 			ScoreRecord r = selected[i];
 			int rank = i > 0 && selected[i - 1].score == r.score ? result[i - 1].rank : i + 1;
-			result.Add(new GPScore(r.score, rank, span, collection, leaderboardId, r.playerId));
+			result.Add(new GPScore(r.score, rank, r.playerId));
 			if (GetPlayerById(r.playerId) == null)
 			{
 				RememberPlayer(new GooglePlayerTemplate(r.playerId, r.playerName ?? string.Empty));
@@ -591,7 +585,7 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 
 	/// <summary>All scores: &lt;GAME_DATA&gt;/google_play/leaderboards.json, board id to a list of
 	/// { "playerId", "playerName", "timeSpan", "score", "time" (Unix ms) }, one per player and span.</summary>
-	public static string LeaderboardsPath()
+	private static string LeaderboardsPath()
 	{
 		return Path.Combine(AN_LocalSettings.PlayServicesFolder, "leaderboards.json");
 	}

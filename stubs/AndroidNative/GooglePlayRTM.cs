@@ -19,17 +19,13 @@ public enum GP_RTM_RoomStatus
 
 public enum GP_RTM_ParticipantStatus
 {
-	STATUS_NOT_INVITED_YET,
-	STATUS_INVITED,
 	STATUS_JOINED,
-	STATUS_DECLINED,
 	STATUS_LEFT
 }
 
 public enum GP_RTM_PackageType
 {
-	RELIABLE,
-	UNRELIABLE
+	RELIABLE
 }
 
 public class GP_Partisipant
@@ -37,45 +33,26 @@ public class GP_Partisipant
 	public string id;
 	public string playerId;
 	public string DisplayName;
-	public GP_RTM_ParticipantStatus status;
+	public GP_RTM_ParticipantStatus status = GP_RTM_ParticipantStatus.STATUS_JOINED;
 
-	public GP_Partisipant(string id, string playerId, string displayName, GP_RTM_ParticipantStatus status)
+	public GP_Partisipant(string id, string playerId, string displayName)
 	{
 		this.id = id;
 		this.playerId = playerId;
 		this.DisplayName = displayName;
-		this.status = status;
 	}
 }
 
 public class GP_RTM_Room
 {
 	public string id = string.Empty;
-	public string creatorId = string.Empty;
 	public GP_RTM_RoomStatus status = GP_RTM_RoomStatus.ROOM_STATUS_NONE;
 	public List<GP_Partisipant> partisipants = new List<GP_Partisipant>();
-
-	public GP_Partisipant GetPartisipantById(string participantId)
-	{
-		return partisipants.Find(p => p.id == participantId);
-	}
 }
 
+/// <summary>That the player left the room; the game reads nothing from it.</summary>
 public class GP_RTM_Result
 {
-	public GP_GamesStatusCodes status;
-	public string roomId;
-
-	public GP_RTM_Result(GP_GamesStatusCodes status, string roomId)
-	{
-		this.status = status;
-		this.roomId = roomId;
-	}
-
-	public bool isSuccess
-	{
-		get { return status == GP_GamesStatusCodes.STATUS_OK; }
-	}
 }
 
 public class GP_RTM_Network_Package
@@ -175,12 +152,11 @@ public class GooglePlayRTM : SA_Singleton<GooglePlayRTM>
 		{
 			return;
 		}
-		string roomId = _currentRoom.id;
 		LeavePeer();
 		_currentRoom.status = GP_RTM_RoomStatus.ROOM_STATUS_DELETED;
 		_currentRoom = new GP_RTM_Room();
 		Console.WriteLine("[google play] left the room");
-		ActionLeftRoom(new GP_RTM_Result(GP_GamesStatusCodes.STATUS_OK, roomId));
+		ActionLeftRoom(new GP_RTM_Result());
 	}
 
 	/// <summary>Sends the bytes to every other participant of an active room.</summary>
@@ -218,9 +194,8 @@ public class GooglePlayRTM : SA_Singleton<GooglePlayRTM>
 		_roomCount++;
 		GP_RTM_Room room = new GP_RTM_Room();
 		room.id = "room_" + me.playerId + "_" + _roomCount;
-		room.creatorId = ParticipantIdOf(me.playerId);
 		room.status = status;
-		room.partisipants.Add(new GP_Partisipant(room.creatorId, me.playerId, me.name, GP_RTM_ParticipantStatus.STATUS_JOINED));
+		room.partisipants.Add(new GP_Partisipant(ParticipantIdOf(me.playerId), me.playerId, me.name));
 		_currentRoom = room;
 		ActionRoomCreated(GP_GamesStatusCodes.STATUS_OK);
 		ActionRoomUpdated(_currentRoom);
@@ -239,7 +214,7 @@ public class GooglePlayRTM : SA_Singleton<GooglePlayRTM>
 	internal void PeerJoined(string playerId, string name, int roomSize)
 	{
 		GooglePlayManager.instance.RememberPlayer(new GooglePlayerTemplate(playerId, name));
-		_currentRoom.partisipants.Add(new GP_Partisipant(ParticipantIdOf(playerId), playerId, name, GP_RTM_ParticipantStatus.STATUS_JOINED));
+		_currentRoom.partisipants.Add(new GP_Partisipant(ParticipantIdOf(playerId), playerId, name));
 		Console.WriteLine("[google play] " + name + " joined the room");
 		_currentRoom.status = GP_RTM_RoomStatus.ROOM_STATUS_CONNECTING;
 		ActionRoomUpdated(_currentRoom);
@@ -259,7 +234,7 @@ public class GooglePlayRTM : SA_Singleton<GooglePlayRTM>
 	/// <summary>Another participant left the room (or its connection broke).</summary>
 	internal void PeerLeft(string participantId, bool disconnected)
 	{
-		GP_Partisipant p = _currentRoom.GetPartisipantById(participantId);
+		GP_Partisipant p = _currentRoom.partisipants.Find(x => x.id == participantId);
 		if (p == null)
 		{
 			return;
@@ -420,7 +395,7 @@ public class GooglePlayRTM : SA_Singleton<GooglePlayRTM>
 
 	private bool PeerInRoom
 	{
-		get { return _peerId != null && _currentRoom.GetPartisipantById(ParticipantIdOf(_peerId)) != null; }
+		get { return _peerId != null && _currentRoom.partisipants.Exists(x => x.id == ParticipantIdOf(_peerId)); }
 	}
 
 	// The room holds the player alone, and another copy is there to join it.

@@ -2,15 +2,11 @@
 public enum GP_GamesStatusCodes
 {
 	STATUS_OK,
-	STATUS_INTERNAL_ERROR,
 	STATUS_CLIENT_RECONNECT_REQUIRED,
-	STATUS_NETWORK_ERROR_OPERATION_FAILED,
 	STATUS_ACHIEVEMENT_UNKNOWN,
 	STATUS_ACHIEVEMENT_NOT_INCREMENTAL,
 	STATUS_SNAPSHOT_NOT_FOUND,
-	STATUS_MULTIPLAYER_ERROR_INVALID_OPERATION,
-	STATUS_REAL_TIME_ROOM_NOT_JOINED,
-	STATUS_INVALID_REAL_TIME_ROOM_ID
+	STATUS_MULTIPLAYER_ERROR_INVALID_OPERATION
 }
 
 public class GooglePlayResult
@@ -39,17 +35,8 @@ public class GooglePlayResult
 	}
 }
 
+/// <summary>The result of a gift request; this device sends no gifts, so none is made.</summary>
 public class GooglePlayGiftRequestResult
 {
 	public GP_GamesStatusCodes code;
-
-	public GooglePlayGiftRequestResult(GP_GamesStatusCodes code)
-	{
-		this.code = code;
-	}
-
-	public bool isSuccess
-	{
-		get { return code == GP_GamesStatusCodes.STATUS_OK; }
-	}
 }

@@ -55,28 +55,14 @@ public class GP_SpanshotLoadResult : GooglePlayResult
 	}
 }
 
+/// <summary>Two copies of a save that disagree; this store keeps one copy of each save, so none arises.</summary>
 public class GP_SnapshotConflict
 {
-	private GP_Snapshot _snapshot;
-	private GP_Snapshot _conflictingSnapshot;
-
-	public GP_SnapshotConflict(GP_Snapshot snapshot, GP_Snapshot conflictingSnapshot)
-	{
-		_snapshot = snapshot;
-		_conflictingSnapshot = conflictingSnapshot;
-	}
-
 	/// <summary>The saved copy.</summary>
-	public GP_Snapshot Snapshot
-	{
-		get { return _snapshot; }
-	}
+	public GP_Snapshot Snapshot { get; }
 
 	/// <summary>The copy that disagrees with it.</summary>
-	public GP_Snapshot ConflictingSnapshot
-	{
-		get { return _conflictingSnapshot; }
-	}
+	public GP_Snapshot ConflictingSnapshot { get; }
 
 	/// <summary>Keeps the chosen copy and finishes the load with it.</summary>
 	public void Resolve(GP_Snapshot snapshot)

@@ -5,24 +5,17 @@ using System.IO;
 public class GP_AdvertisingIdLoadResult
 {
 	public string id;
-	public bool isLimitAdTrackingEnabled;
 	private bool _isSucceeded;
 
-	public GP_AdvertisingIdLoadResult(bool isSucceeded, string id, bool isLimitAdTrackingEnabled)
+	public GP_AdvertisingIdLoadResult(bool isSucceeded, string id)
 	{
 		_isSucceeded = isSucceeded;
 		this.id = id;
-		this.isLimitAdTrackingEnabled = isLimitAdTrackingEnabled;
 	}
 
 	public bool IsSucceeded
 	{
 		get { return _isSucceeded; }
-	}
-
-	public bool IsFailed
-	{
-		get { return !_isSucceeded; }
 	}
 }
 
@@ -43,12 +36,12 @@ public class GooglePlayUtils : SA_Singleton<GooglePlayUtils>
 				Directory.CreateDirectory(AN_LocalSettings.PlayServicesFolder);
 				File.WriteAllText(path, id);
 			}
-			result = new GP_AdvertisingIdLoadResult(true, id, false);
+			result = new GP_AdvertisingIdLoadResult(true, id);
 		}
 		catch (IOException e)
 		{
 			Console.Error.WriteLine("[google play] advertising id: " + e.Message);
-			result = new GP_AdvertisingIdLoadResult(false, string.Empty, false);
+			result = new GP_AdvertisingIdLoadResult(false, string.Empty);
 		}
 		ActionAdvertisingIdLoaded(result);
 	}

@@ -4,13 +4,8 @@ using UnityEngine;
 /// <summary>On a tap, sends functionName to target (or to this object) with the button's GameObject as argument.</summary>
 public class UIButtonMessage : MonoBehaviour
 {
-	public enum Trigger { OnClick, OnPress, OnRelease }
-
 	public GameObject target;
 	public string functionName;
-	public Trigger trigger = Trigger.OnClick;
-	/// <summary>Send to every active object under the receiver as well.</summary>
-	public bool includeChildren = false;
 
 	/// <summary>What the host calls when the player taps the button (a press and a release).
 	/// Returns false when the button could not take the tap (switched off, hidden or without a message).</summary>
@@ -18,12 +13,7 @@ public class UIButtonMessage : MonoBehaviour
 	{
 		if (!enabled || !gameObject.activeInHierarchy || string.IsNullOrEmpty(functionName)) return false;
 		GameObject receiver = target != null ? target : gameObject;
-		if (includeChildren)
-		{
-			foreach (Transform t in receiver.GetComponentsInChildren<Transform>())
-				t.gameObject.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-		}
-		else receiver.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+		receiver.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 		return true;
 	}
 }

@@ -7,7 +7,6 @@ using UnityEngine;
 public class InvBaseItem
 {
 	public int id16;
-	public string name;
 	public int minItemLevel = 1;
 	public int maxItemLevel = 50;
 }
@@ -19,14 +18,12 @@ public class InvGameItem
 	/// <summary>Twelve qualities, worst first.</summary>
 	public enum Quality { Broken, Cursed, Damaged, Worn, Sturdy, Polished, Improved, Crafted, Superior, Enchanted, Epic, Legendary }
 
-	public int baseItemID;
 	public InvBaseItem baseItem;
 	public Quality quality = Quality.Sturdy;
 	public int itemLevel = 1;
 
 	public InvGameItem(int id, InvBaseItem bi)
 	{
-		baseItemID = id;
 		baseItem = bi;
 	}
 }

@@ -1,19 +1,13 @@
 // Stand-in for NGUI's layout and scrolling (UIGrid, UIScrollView, UIDragScrollView, SpringPanel, UISlider): grid placement, scroll callbacks, spring moves, slider value.
-using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>Lays its active children out in cells, row by row (Horizontal) or column by column (Vertical).</summary>
+/// <summary>Lays its active children out in a column (the game's grids are all Vertical), cellHeight apart.</summary>
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
+	public enum Arrangement { Vertical }
 
-	public Arrangement arrangement = Arrangement.Horizontal;
-	/// <summary>Cells per row (Horizontal) or column (Vertical); 0 = no limit.</summary>
-	public int maxPerLine = 0;
-	public float cellWidth = 200f;
+	public Arrangement arrangement = Arrangement.Vertical;
 	public float cellHeight = 200f;
-	/// <summary>Order the children by name instead of by their order under the grid.</summary>
-	public bool sorted = false;
 	/// <summary>Set to lay the children out on the next Update.</summary>
 	public bool repositionNow = false;
 
@@ -26,30 +20,11 @@ public class UIGrid : MonoBehaviour
 		Reposition();
 	}
 
-	public void Reposition()
+	void Reposition()
 	{
-		List<Transform> list = new List<Transform>();
+		int i = 0;
 		foreach (Transform child in transform)
-			if (child.gameObject.activeSelf) list.Add(child);
-		if (sorted) list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-
-		for (int i = 0; i < list.Count; ++i)
-		{
-			int along = maxPerLine > 0 ? i % maxPerLine : i;
-			int line = maxPerLine > 0 ? i / maxPerLine : 0;
-			Vector3 pos = list[i].localPosition;
-			if (arrangement == Arrangement.Horizontal)
-			{
-				pos.x = cellWidth * along;
-				pos.y = 0f - cellHeight * line;
-			}
-			else
-			{
-				pos.x = cellWidth * line;
-				pos.y = 0f - cellHeight * along;
-			}
-			list[i].localPosition = pos;
-		}
+			if (child.gameObject.activeSelf) child.localPosition = new Vector3(0f, 0f - cellHeight * i++, child.localPosition.z);
 	}
 }
 
@@ -72,7 +47,7 @@ public class UIDragScrollView : MonoBehaviour
 public class SpringPanel : MonoBehaviour
 {
 	public Vector3 target = Vector3.zero;
-	public float strength = 10f;
+	const float strength = 10f;
 
 	void Update()
 	{
@@ -85,16 +60,6 @@ public class SpringPanel : MonoBehaviour
 			enabled = false;
 		}
 		transform.localPosition = pos;
-	}
-
-	public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
-	{
-		SpringPanel sp = go.GetComponent<SpringPanel>();
-		if (sp == null) sp = go.AddComponent<SpringPanel>();
-		sp.target = pos;
-		sp.strength = strength;
-		sp.enabled = true;
-		return sp;
 	}
 }
 

@@ -1,10 +1,9 @@
 // Stand-in for NGUI's widgets (UIWidget, UISprite, UILabel, UITexture), UIPanel and UIAtlas: they hold their values; nothing is drawn.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+	public enum Pivot { Left, Center, Right }
 
 	public Pivot pivot = Pivot.Center;
 	public int depth = 0;
@@ -41,20 +40,14 @@ public class UISprite : UIWidget
 		set { mFillAmount = Mathf.Clamp01(value); }
 	}
 
-	/// <summary>Takes the sprite's own size from the atlas, when the atlas knows the sprite.</summary>
-	public void MakePixelPerfect()
-	{
-		UISpriteData sd = atlas != null ? atlas.GetSprite(spriteName) : null;
-		if (sd == null) return;
-		width = sd.width;
-		height = sd.height;
-	}
+	/// <summary>The atlases here hold no sprite sizes: the sprite keeps its size.</summary>
+	public void MakePixelPerfect() { }
 }
 
 public class UILabel : UIWidget
 {
-	public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
-	public enum Effect { None, Shadow, Outline }
+	public enum Overflow { ShrinkContent, ResizeFreely }
+	public enum Effect { None, Outline }
 
 	public string text = "";
 	public Font trueTypeFont;
@@ -79,23 +72,4 @@ public class UIPanel : MonoBehaviour
 	public float alpha = 1f;
 }
 
-/// <summary>One sprite of an atlas: its name and size.</summary>
-[System.Serializable]
-public class UISpriteData
-{
-	public string name;
-	public int width;
-	public int height;
-}
-
-public class UIAtlas : MonoBehaviour
-{
-	public List<UISpriteData> spriteList = new List<UISpriteData>();
-
-	public UISpriteData GetSprite(string name)
-	{
-		for (int i = 0; i < spriteList.Count; ++i)
-			if (spriteList[i].name == name) return spriteList[i];
-		return null;
-	}
-}
+public class UIAtlas : MonoBehaviour { }

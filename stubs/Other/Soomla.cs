@@ -1,13 +1,8 @@
-// Stand-in for the Soomla store SDK's namespace, which the game imports but does not call: a logging helper only.
-using System;
-
+// Stand-in for the Soomla store SDK's namespace, which the game imports but does not call: a namespace exists in
+// an assembly only through a type in it, so it holds one empty type of its own.
 namespace Soomla
 {
-	public static class SoomlaUtils
+	static class SoomlaUtils
 	{
-		public static void LogDebug(string tag, string message)
-		{
-			Console.Error.WriteLine("[soomla] " + tag + ": " + message);
-		}
 	}
 }

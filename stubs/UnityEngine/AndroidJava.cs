@@ -33,7 +33,6 @@ namespace UnityEngine
 			return new AndroidJavaObject(result.GetType().Name, result);
 		}
 
-		public void Call(string method, params object[] args) { Invoke(method, args); }
 		public T Call<T>(string method, params object[] args) { return (T)Wrap(Invoke(method, args)); }
 		public void CallStatic(string method, params object[] args) { Invoke(method, args); }
 		public T CallStatic<T>(string method, params object[] args) { return (T)Wrap(Invoke(method, args)); }

@@ -85,8 +85,8 @@ namespace UnityEngine
 		}
 
 		// While a scene is built, Awake and OnEnable wait until EndScene, so every object exists first.
-		public static void BeginScene() { building++; }
-		public static void EndScene()
+		static void BeginScene() { building++; }
+		static void EndScene()
 		{
 			if (--building > 0) return;
 			List<GameObject> all = new List<GameObject>(LiveObjects());
@@ -162,7 +162,7 @@ namespace UnityEngine
 		static GameObject CopyTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
 		{
 			GameObject g = new GameObject(src.name);
-			g.tag = src.tag; g.layer = src.layer; g.selfActive = src.selfActive;
+			g.selfActive = src.selfActive;
 			map[src] = g; map[src.transform] = g.transform;
 			if (parent != null) { RemoveRoot(g); g.transform.parentT = parent; parent.children.Add(g.transform); }
 			g.transform.localPosition = src.transform.localPosition;
@@ -330,7 +330,6 @@ namespace UnityEngine
 			if (w is WaitForSeconds) return Time.time >= c.wakeTime;
 			if (w is WaitForEndOfFrame) return false;
 			if (w is Coroutine) return ((Coroutine)w).done;
-			if (w is WWW) return ((WWW)w).isDone;
 			return true;
 		}
 
@@ -393,7 +392,7 @@ namespace UnityEngine
 
 		static readonly List<string[]> posted = new List<string[]>();
 		// A message from outside the engine (the device), delivered at the start of the next frame.
-		public static void Post(string objectName, string method, string arg) { posted.Add(new[] { objectName, method, arg }); }
+		internal static void Post(string objectName, string method, string arg) { posted.Add(new[] { objectName, method, arg }); }
 		static void DeliverPosted()
 		{
 			foreach (string[] p in posted.ToArray())
@@ -410,8 +409,6 @@ namespace UnityEngine
 		{
 			foreach (GameObject r in roots.ToArray()) if (!r.keepOnLoad && !r.destroyed) DestroyNow(r);
 			destroyQueue.RemoveAll(d => d.Key.destroyed);
-			Application.loadedLevelName = level;
-			Time.LevelLoaded();
 			BeginScene();
 			if (sceneBuilder != null) sceneBuilder(level);
 			EndScene();

@@ -8,39 +8,22 @@ namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Class)]
 	public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)]
-	public class HideInInspector : Attribute { }
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextAnchor { UpperCenter }
+	public enum FontStyle { Normal, BoldAndItalic }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
 	public class Animation : Behaviour
 	{
 		public string lastPlayed;
-		public WrapMode wrapMode;
-		public bool playAutomatically = true;
-		public bool isPlaying { get { return false; } }
-		public bool Play() { return true; }
 		public bool Play(string animation) { lastPlayed = animation; return true; }
 		public void Stop() { }
-		public void Stop(string name) { }
-		public bool IsPlaying(string name) { return false; }
 	}
 
 	public class Animator : Behaviour
 	{
-		public float speed = 1f;
 		public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-		public string state;
-		public void Play(string stateName) { state = stateName; }
-		public void SetTrigger(string name) { parameters[name] = true; }
 		public void SetBool(string name, bool value) { parameters[name] = value; }
-		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public void SetFloat(string name, float value) { parameters[name] = value; }
 	}
 
 	public class AudioClip : Object
@@ -64,7 +47,7 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip c, float volumeScale) { }
 	}
 
-	public class UnityException : Exception { public UnityException(string message) : base(message) { } }
+	public class UnityException : Exception { }
 
 	public struct CharacterInfo { public Rect vert; }
 
@@ -110,9 +93,6 @@ namespace UnityEngine
 			for (int i = 0; i < pixels.Length; i++) pixels[i] = Color.white;
 		}
 		public void Apply() { }
-		public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
-		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
 
 		// A real PNG of the pixels (RGB, 8 bits).
 		public byte[] EncodeToPNG()
@@ -157,22 +137,17 @@ namespace UnityEngine
 		}
 	}
 
-	public class Shader : Object { public static Shader Find(string name) { Shader s = new Shader(); s.name = name; return s; } }
 	public class Material : Object
 	{
-		public Color color = Color.white;
 		public Texture mainTexture;
-		public Shader shader;
 		public Material() { }
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { color = source.color; mainTexture = source.mainTexture; shader = source.shader; }
+		public Material(Material source) { mainTexture = source.mainTexture; }
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
 		public Material material = new Material();
-		public int sortingOrder;
 	}
 	public class Sprite : Object { }
 	public class SpriteRenderer : Renderer
@@ -183,42 +158,23 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text = "";
-		public Color color = Color.white;
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 	}
-	public class BoxCollider : Collider
-	{
-		public Vector3 center;
-		public Vector3 size = Vector3.one;
-	}
+	public class BoxCollider : Collider { }
 	public class Rigidbody : Component
 	{
 		public bool useGravity = true;
-		public bool isKinematic;
-		public Vector3 velocity;
 	}
 
 	// An orthographic camera over the screen: its half height is orthographicSize world units.
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 1f;
-		public bool orthographic = true;
-		public float depth;
-		public Color backgroundColor;
-		public static Camera main
-		{
-			get
-			{
-				GameObject g = GameObject.FindWithTag("MainCamera");
-				if (g != null && g.GetComponent<Camera>() != null) return g.GetComponent<Camera>();
-				return Object.FindObjectOfType<Camera>();
-			}
-		}
+		public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
 		public Vector3 ScreenToWorldPoint(Vector3 p)
 		{
 			float unit = orthographicSize * 2f / Screen.height;
@@ -233,22 +189,12 @@ namespace UnityEngine
 		}
 	}
 
-	// Reads file:// addresses from disk; this machine reaches no other address, so any other gives an error.
-	public class WWW : IDisposable
+	// Done at once: a file:// address of a file on disk gives a picture; this machine reaches no other address, so
+	// any other gives the error picture (8 x 8).
+	public class WWW
 	{
-		public readonly string url;
-		public string error { get; private set; }
-		public byte[] bytes { get; private set; }
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
-		public WWW(string url)
-		{
-			this.url = url;
-			if (url != null && url.StartsWith("file://") && File.Exists(url.Substring(7))) bytes = File.ReadAllBytes(url.Substring(7));
-			else { error = "no connection: " + url; bytes = new byte[0]; }
-		}
-		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-		public Texture2D texture { get { return new Texture2D(error == null ? 2 : 8, error == null ? 2 : 8); } }
-		public void Dispose() { }
+		readonly bool found;
+		public WWW(string url) { found = url != null && url.StartsWith("file://") && File.Exists(url.Substring(7)); }
+		public Texture2D texture { get { return new Texture2D(found ? 2 : 8, found ? 2 : 8); } }
 	}
 }

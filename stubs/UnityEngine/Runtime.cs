@@ -11,70 +11,42 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
-		public static float timeSinceLevelLoad { get { return time - levelStart; } }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float fixedDeltaTime = Engine.frameTime;
-		public static float timeScale = 1f;
-		public static int frameCount { get; private set; }
-		static float levelStart;
 
 		internal static void Advance(float dt)
 		{
-			unscaledDeltaTime = dt; unscaledTime += dt;
-			deltaTime = dt * timeScale; time += deltaTime;
-			frameCount++;
+			deltaTime = dt; time += dt;
 		}
-		internal static void LevelLoaded() { levelStart = time; }
 	}
 
 	public enum KeyCode
 	{
-		None, Backspace, Tab, Return, Escape, Space, Delete, Home, End, Menu,
-		UpArrow, DownArrow, LeftArrow, RightArrow,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Mouse0, Mouse1, Mouse2
+		Escape, A, Q, S, W
 	}
 
 	public static class Input
 	{
 		static Vector3 mouse;
 		static readonly bool[] down = new bool[3], held = new bool[3], up = new bool[3];
-		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition { get { return mouse; } }
 		public static bool GetMouseButtonDown(int button) { return down[button]; }
 		public static bool GetMouseButton(int button) { return held[button]; }
 		public static bool GetMouseButtonUp(int button) { return up[button]; }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
-		public static bool anyKeyDown { get { return keysDown.Count > 0 || down[0]; } }
-		public static int touchCount { get { return 0; } }
-		public static bool multiTouchEnabled = true;
 
 		// The host's side: what the player does in the coming frame.
 		public static void MouseDown(float x, float y) { mouse = new Vector3(x, y, 0); down[0] = true; held[0] = true; }
 		public static void MouseUp(float x, float y) { mouse = new Vector3(x, y, 0); up[0] = true; held[0] = false; }
 		public static void MouseMove(float x, float y) { mouse = new Vector3(x, y, 0); }
 		public static void KeyPress(KeyCode key) { keysDown.Add(key); }
-		internal static void EndFrame() { for (int i = 0; i < 3; i++) { down[i] = false; up[i] = false; } keysUp.Clear(); keysUp.UnionWith(keysDown); keysDown.Clear(); }
+		internal static void EndFrame() { for (int i = 0; i < 3; i++) { down[i] = false; up[i] = false; } keysDown.Clear(); }
 	}
-
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
 	public static class Screen
 	{
 		public static int width = 480;
 		public static int height = 800;
-		public static float dpi = 240f;
-		public static int sleepTimeout = SleepTimeout.SystemSetting;
-		public static ScreenOrientation orientation = ScreenOrientation.Portrait;
-		public static bool fullScreen = true;
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 	}
 
 	// Kept in <data>/prefs.txt, one "type key value" line each, written on every change.
@@ -96,7 +68,6 @@ namespace UnityEngine
 						if (p.Length < 3) continue;
 						string v = Unescape(p[2]);
 						if (p[0] == "i") values[Unescape(p[1])] = int.Parse(v, CultureInfo.InvariantCulture);
-						else if (p[0] == "f") values[Unescape(p[1])] = float.Parse(v, CultureInfo.InvariantCulture);
 						else values[Unescape(p[1])] = v;
 					}
 				return values;
@@ -115,48 +86,39 @@ namespace UnityEngine
 			return b.ToString();
 		}
 
-		public static void Save()
+		static void Save()
 		{
 			Directory.CreateDirectory(Application.dataFolder);
 			StringBuilder b = new StringBuilder();
 			foreach (KeyValuePair<string, object> kv in Values)
 			{
-				string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-				string v = kv.Value is float ? ((float)kv.Value).ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
-				b.Append(type).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
+				string v = Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
+				b.Append(kv.Value is int ? "i" : "s").Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
 			}
 			System.IO.File.WriteAllText(File, b.ToString());
 		}
 		public static IEnumerable<KeyValuePair<string, object>> All() { return new List<KeyValuePair<string, object>>(Values); }
 
 		public static void SetInt(string key, int value) { Values[key] = value; Save(); }
-		public static void SetFloat(string key, float value) { Values[key] = value; Save(); }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; Save(); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out object v) && v is int ? (int)v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue) { return Values.TryGetValue(key, out object v) && v is float ? (float)v : defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out object v) && v is string ? (string)v : defaultValue; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; }
-		public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
 		public TextAsset(string text) { this.text = text; }
 	}
 
 	// Reads the files under Resources/ beside the program: Load("map/005") gives Resources/map/005.txt.
 	public static class Resources
 	{
-		public static string folder = Environment.GetEnvironmentVariable("GAME_RESOURCES") ?? Path.Combine(AppContext.BaseDirectory, "Resources");
+		static readonly string folder = Environment.GetEnvironmentVariable("GAME_RESOURCES") ?? Path.Combine(AppContext.BaseDirectory, "Resources");
 
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object Load(string path, Type type)
 		{
 			string file = Path.Combine(folder, path.Replace('/', Path.DirectorySeparatorChar));
@@ -170,39 +132,28 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { WindowsEditor, OSXEditor, IPhonePlayer, Android, LinuxPlayer }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum RuntimePlatform { Android }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
 		// The data folder: a setting (GAME_DATA), "data" unless set.
-		public static string dataFolder { get { return Path.GetFullPath(Environment.GetEnvironmentVariable("GAME_DATA") ?? "data"); } }
+		internal static string dataFolder { get { return Path.GetFullPath(Environment.GetEnvironmentVariable("GAME_DATA") ?? "data"); } }
 		public static string persistentDataPath { get { string p = Path.Combine(dataFolder, "files"); Directory.CreateDirectory(p); return p; } }
 		public static string dataPath { get { return Path.Combine(dataFolder, "app"); } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static string loadedLevelName { get; internal set; }
-		public static bool isPlaying { get { return true; } }
-		public static int targetFrameRate = -1;
-		public static bool runInBackground;
 
 		public static void LoadLevel(string name) { Engine.RequestLoad(name); }
 		public static void Quit() { Engine.quitRequested = true; }
-		public static void OpenURL(string url) { Console.WriteLine("[url] " + url); }
 	}
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception e) { Console.Error.WriteLine("Exception: " + e); }
 		public static void Break() { }
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
 	}
 }
