@@ -102,7 +102,7 @@ public static partial class Scenes
 		{ "Panel_Review.labels", 3 }, { "Panel_Roullet.labels", 2 }, { "Panel_UI.gold_labels", 7 }, { "Panel_UI.complete_labels", 2 },
 		{ "Panel_UI.notEnough_labels", 3 }, { "Panel_Win.shareItem", 5 }, { "Panel_Win.labels", 3 }, { "Panel_buyHeart.labels", 4 },
 		{ "Panel_buyItem.labels", 2 }, { "Panel_dungeonKey.labels", 2 }, { "Panel_help.labels", 4 }, { "Panel_keyShop.labels", 1 },
-		{ "Panel_option.labels", 8 }, { "Panel_quit.labels", 3 }, { "Panel_reward.labels", 1 }, { "Panel_stageSelect.labels", 3 },
+		{ "Panel_option.labels", 8 }, { "Panel_reward.labels", 1 }, { "Panel_stageSelect.labels", 3 },
 		{ "Panel_tutorial.sprites", 3 }, { "Cat_Animation.tails", 11 }, { "Panel_Book.pages", 6 },
 		{ "Panel_help.helpPage", 4 },
 		{ "RTMManager.ranIcons", 23 },
@@ -272,11 +272,13 @@ public static partial class Scenes
 		m.cloudBtn = Button("cloudBtn", ring, mm, "cloudSaveOpen", 0, 120);
 	}
 
-	// The exit dialog of the menu scenes.
-	static GameObject QuitPanel(GameObject root)
+	// The exit dialog of the title and the menu scenes, parked at x.
+	static GameObject QuitPanel(GameObject root, float x = 5000)
 	{
-		GameObject quit = Panel("Panel_quit", root, 5000, 0, typeof(Panel_quit));
-		quit.GetComponent<Panel_quit>().brickDownBtn = Button("brickDownBtn", quit, quit, "openBrickPage", 0, -300);
+		GameObject quit = Panel("Panel_quit", root, x, 0, typeof(Panel_quit));
+		Panel_quit pq = quit.GetComponent<Panel_quit>();
+		pq.labels = Labels(quit, "label_", 3);
+		pq.brickDownBtn = Button("brickDownBtn", quit, quit, "openBrickPage", 0, -300);
 		Button("yesBtn", quit, quit, "exitGame", -100, -100);
 		Button("noBtn", quit, quit, "closeExitPanel", 100, -100);
 		Button("moreGamesBtn", quit, quit, "moreGames", 0, -200);
@@ -313,13 +315,6 @@ public static partial class Scenes
 		Button("closeBtn", ts.countryPanel, title, "closeCountryPanel", 0, -200);
 		ts.checkImg = Add<UISprite>("checkImg", ts.countryPanel).gameObject;
 
-		GameObject quit = Panel("Panel_quit", title, 2000, 0, typeof(Panel_quit));
-		Panel_quit pq = quit.GetComponent<Panel_quit>();
-		ts.exitPanel = quit;
-		pq.labels = Labels(quit, "label_", 3);
-		pq.brickDownBtn = Button("brickDownBtn", quit, quit, "openBrickPage", 0, -300);
-		Button("yesBtn", quit, quit, "exitGame", -100, -100);
-		Button("noBtn", quit, quit, "closeExitPanel", 100, -100);
-		Button("moreGamesBtn", quit, quit, "moreGames", 0, -200);
+		ts.exitPanel = QuitPanel(title, 2000);
 	}
 }

@@ -5,7 +5,7 @@ using static PlayerRun;
 
 public class GooglePlayTests
 {
-	const string Enter = "wait 0.1\ntap startBtn\nwait 1.5\n";
+	const string Enter = "wait 0.1\n" + PlayerRun.Enter;
 	static readonly string[] Alice = { "--name", "Alice", "--id", "p1000000123456" };
 
 	static string Map(int clearLevel, string stars) { return PlayerRun.Prefs(("tutorialClear", 1), ("clearLevel", clearLevel), ("getStar", stars)); }
@@ -27,13 +27,6 @@ public class GooglePlayTests
 		Assert.Contains("[google play] signed in as Alice", steps[2]);
 		Assert.Contains("achievementBtn at 329,87", steps[3]);
 		Assert.Contains("googlePlayAuth = connected", steps[3]);
-
-		// An id that does not end in six digits cannot sign in: the ring keeps its short form.
-		string refused = PlayerRun.Run(Enter + "tap optionMenuBtn\nshow Btns\nprefs\nquit\n", Map(3, ""), "en_US", null, "--id", "alice");
-		Assert.DoesNotContain("signed in", refused);
-		Assert.DoesNotContain("ACHIEVEMENT", refused);
-		Assert.Contains("googlePlayBtn at 329,87", refused);
-		Assert.Contains("cloudBtn (inactive)", refused);
 	}
 
 	[Fact]

@@ -5,7 +5,6 @@ using static PlayerRun;
 
 public class LevelSelectTests
 {
-	const string Enter = "tap startBtn\nwait 1.5\n";
 
 	[Fact]
 	public void MapDrawsClearedStagesWithStarsTheMarkerAndScrollsToIt()

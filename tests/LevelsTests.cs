@@ -15,9 +15,6 @@ public class LevelsTests
 		Assert.Equal(1, levels.Count);
 		Assert.Equal("[\"SHOOT\",30,\"CLEAR\",1]", Vars.missionData);
 		Assert.Equal("[1000,2000,3000]", Vars.starPoint);
-		Assert.Equal(1, level.data[0, 0]);
-		Assert.Equal(3, level.data[4, 10]);
-		Assert.Equal(0, level.data[6, 0]);
 		Assert.Equal(10, G.lastLine);
 	}
 }

@@ -4,13 +4,14 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static PlayerRun;
+using static PlayTests;
 
 // MainPlayScene, played from the start on stages of the test's own: each test writes stage 1 into a copy of Resources.
 public class PlayTests
 {
 	// From the title to stage 1's popup and into play; the goal card closes within 3 s.
-	const string Enter = "tap startBtn\nwait 1.5\ntap singleBtn1\ntap playBtn\n";
-	const string Up = "click 240 600\nwait 1\n";
+	const string Enter = PlayerRun.Enter + "tap singleBtn1\ntap playBtn\n";
 
 	// A copy of the game's Resources with map/001.txt made of the mission, the star scores and the given rows.
 	public static string Stage(string mission, string stars, params string[] rows)
@@ -46,11 +47,10 @@ public class PlayTests
 		prefs.CopyTo(all, 1);
 		return PlayerRun.Run(Enter + script + "quit\n", PlayerRun.Prefs(all), "en_US", resources);
 	}
-	public static string After(string output, string from)
+	// Into play on the stage: the output from the goal card's close on.
+	public static string Play(string script, string resources, params (string, object)[] prefs)
 	{
-		int at = output.IndexOf(from);
-		Assert.True(at >= 0, from + " not in:\n" + output);
-		return output.Substring(at + from.Length);
+		return Section(Run("wait 3\n" + script, resources, prefs), "[panel] - Panel_ShowMode");
 	}
 	static float Y(string output, string name)
 	{
@@ -64,7 +64,7 @@ public class PlayTests
 	{
 		string output = Run("wait 1\nshow Panel_ShowMode\nshow Panel_UI_Top\nshow Panel_Mission\nshow parent\nwait 2\n" + Up + "show shootCount\n",
 			Stage("[\"SHOOT\",20,\"CLEAR\",1]", "[1000,2000,3000]", "1,2,3,4,1,2,3,4,1,2,3", "1,2,3,4,1,2,3,4,1,2"));
-		string play = After(output, "[scene] MainPlayScene");
+		string play = Section(output, "[scene] MainPlayScene");
 		Assert.Contains("[panel] + Panel_ShowMode", play);
 		Assert.Contains("label_1 at 0,0 text \"Shots : 19\"", play);
 		Assert.Contains("label_2 at 0,0 text \"Bubbles : 21\"", play);
@@ -73,9 +73,9 @@ public class PlayTests
 		Assert.Contains("star_3 at -30,0", play);
 		Assert.Contains("shootCount at 0,-400 text \"19\"", play);
 		Assert.Contains("Ball_0_3 at -132.3,", play);
-		Assert.Contains("sprite bubble_4", After(play, "Ball_0_3 at"));
+		Assert.Contains("sprite bubble_4", Section(play, "Ball_0_3 at"));
 		Assert.Equal(21, Regex.Matches(play, @"Ball_\d+_\d+ at").Count);
-		Assert.Contains("shootCount at 0,-400 text \"18\"", After(play, "[panel] - Panel_ShowMode"));
+		Assert.Contains("shootCount at 0,-400 text \"18\"", Section(play, "[panel] - Panel_ShowMode"));
 	}
 
 	// Whatever colour the shot has (1 to 4), it lands between two bubbles of that colour, each with a partner: three pop.
@@ -89,7 +89,7 @@ public class PlayTests
 		string[] parents = Regex.Split(output, "\nparent at 0,0");
 		Assert.Equal(19, Regex.Matches(parents[1], @"Ball_\d+_\d+ at").Count);
 		Assert.InRange(Y(output, "\nshooter"), -380f, 0f);
-		Assert.Equal(3, Regex.Matches(After(output, "bubblePanel at 0,0"), "clearEffect\\(Clone\\) at .*\\n    txt at 0,0 text \"100\"").Count);
+		Assert.Equal(3, Regex.Matches(Section(output, "bubblePanel at 0,0"), "clearEffect\\(Clone\\) at .*\\n    txt at 0,0 text \"100\"").Count);
 		Assert.Contains("ball_fall at", parents[2]);
 		Assert.DoesNotContain("ball_fall", parents[3]);
 		Assert.InRange(Regex.Matches(parents[3], @"Ball_\d+_\d+ at").Count, 10, 16);
@@ -110,11 +110,11 @@ public class PlayTests
 		string none = Run("wait 3\n" + side + side + side + side + Up + "show Panel_UI_Top\nshow curCount\n",
 			Stage("[\"NONE\",1,\"BUG\",1]", "[100,200,300]", "12,12,12,12,1,12,12,12,12,12,12", "0,0,0,0,1,12", "0,0,0,0,11"));
 		float[] y = new float[4];
-		string[] shots = Regex.Split(After(none, "[panel] - Panel_ShowMode"), "\nBall_0_0");
+		string[] shots = Regex.Split(Section(none, "[panel] - Panel_ShowMode"), "\nBall_0_0");
 		for (int i = 0; i < 4; i++) y[i] = Y("Ball_0_0" + shots[i + 1], "Ball_0_0");
 		Assert.Equal(y[1], y[2]);
 		Assert.Equal(y[2] - 57.6f, y[3], 1);
-		Assert.Contains("ladyBug(Clone) at", After(shots[4], "Panel_UI_Top at"));
+		Assert.Contains("ladyBug(Clone) at", Section(shots[4], "Panel_UI_Top at"));
 		Assert.Contains("curCount at 350,593 text \"1\"", shots[4]);
 		Assert.Contains("[panel] + Panel_Win", shots[4]);
 
@@ -124,7 +124,7 @@ public class PlayTests
 		Assert.Contains("TimeLectEffect(Clone) at 0,300 sprite 60s", timer);
 		Assert.Contains("TimeLectEffect(Clone) at 0,300 sprite 30s", timer);
 		Assert.Contains("TimeLectEffect(Clone) at 0,300 sprite 10s", timer);
-		string won = After(timer, "sprite 10s");
+		string won = Section(timer, "sprite 10s");
 		Assert.Contains("[panel] + Panel_Win", won);
 		Assert.Contains("totalCount at 390,593 text \"/2\"", won);
 		Assert.Contains("curCount at 350,593 text \"3\"", won);
@@ -139,7 +139,7 @@ public class PlayTests
 		string resources = Stage("[\"SHOOT\",20,\"CLEAR\",1]", "[100,200,300]", "12,12,12,0,1,0,1,12,12,12,12", "0,0,0,9");
 		string data = PlayerRun.Prefs(("tutorialClear", 1));
 		string output = PlayerRun.Run(Enter + "wait 3\nprefs\n" + Up + "wait 4\nwait 5\nwait 3\nshow winPanel\nprefs\ntap continueBtn\nwait 6\nshow Panel_stageSelect\nquit\n", data, "en_US", resources);
-		string win = After(output, "[panel] + Panel_Win");
+		string win = Section(output, "[panel] + Panel_Win");
 		Assert.Contains("[panel] + Panel_GetKey", win);
 		Assert.Contains("[panel] - Panel_GetKey", win);
 		Assert.Contains("score at 0,200 text \"19100\"", win);
@@ -148,7 +148,7 @@ public class PlayTests
 			Assert.Contains(saved, win);
 		MatchCollection hearts = Regex.Matches(output, @"myHeart = (\d+)");
 		Assert.Equal(int.Parse(hearts[0].Groups[1].Value) + 1, int.Parse(hearts[1].Groups[1].Value));
-		string next = After(win, "[scene] levelSelect");
+		string next = Section(win, "[scene] levelSelect");
 		Assert.Contains("[panel] + Panel_stageSelect", next);
 		Assert.Contains("stage at 0,250 text \"LEVEL 2\"", next);
 
@@ -175,13 +175,13 @@ public class PlayTests
 	{
 		string shots = Run("wait 3\n" + Up + "wait 2\ntap continueGameBtn\nwait 1\nshow shootCount\n" + Up + Up + Up + Up + Up + "wait 2\nshow continueTimeImg\nwait 14\n" +
 			"tap replayBtn\nwait 6\nshow stage\nprefs\n", Stage("[\"SHOOT\",1,\"CLEAR\",1]", "[100,200,300]", "1,12,12,12,12,12,12,12,12,12,1"), ("myGold", 20));
-		string[] lost = Regex.Split(After(shots, "[panel] - Panel_ShowMode"), @"\[panel\] \+ Panel_Lose");
+		string[] lost = Regex.Split(Section(shots, "[panel] - Panel_ShowMode"), @"\[panel\] \+ Panel_Lose");
 		Assert.Equal(3, lost.Length);
 		Assert.Contains("[panel] + continuePanel", lost[1]);
 		Assert.Contains("shootCount at 0,-400 text \"4\"", lost[1]);
 		Assert.Contains("continueTimeImg at 0,100\n  Label at 0,0 text \"9\"", lost[2]);
 		Assert.Contains("[panel] + losePanel", lost[2]);
-		Assert.Contains("stage at 0,250 text \"LEVEL 1\"", After(lost[2], "[scene] levelSelect"));
+		Assert.Contains("stage at 0,250 text \"LEVEL 1\"", Section(lost[2], "[scene] levelSelect"));
 		Assert.Contains("myGold = 11", lost[2]);
 
 		string time = Run("wait 9\ntap continueGameBtn\nwait 1\nshow shootCount\nwait 14\ntap continueGameBtn\nwait 1\ntap buyGoldBtn\nwait 1\ntap closeBtn\nwait 1\n" +
@@ -189,8 +189,8 @@ public class PlayTests
 		lost = Regex.Split(time, @"\[panel\] \+ Panel_Lose");
 		Assert.Equal(3, lost.Length);
 		Assert.Contains("shootCount at 0,-400 text \"9\"", lost[1]);
-		string broke = After(lost[2], "[panel] + continuePanel");
-		Assert.Matches(@"^\s*\[panel\] - continuePanel\s+\[panel\] \+ Panel_notEnoughGold\s+\[panel\] - Panel_notEnoughGold\s+\[panel\] \+ Panel_gold\s+" +
+		string broke = Section(lost[2], "[panel] + continuePanel");
+		Assert.Matches(@"^\[panel\] \+ continuePanel\s+\[panel\] - continuePanel\s+\[panel\] \+ Panel_notEnoughGold\s+\[panel\] - Panel_notEnoughGold\s+\[panel\] \+ Panel_gold\s+" +
 			@"\[panel\] - Panel_gold\s+\[panel\] \+ Panel_notEnoughGold\s+\[panel\] - Panel_notEnoughGold\s+\[panel\] \+ continuePanel\s+\[panel\] \+ losePanel", broke);
 		Assert.Contains("myGold = 0", broke);
 	}
@@ -203,15 +203,15 @@ public class PlayTests
 		string output = Run("wait 3\nkey Escape\nwait 0.5\nshow obj\n" + Up + "show shootCount\ntap resumeBtn\nwait 0.5\nbackground\nforeground\nwait 0.5\n" +
 			"tap optionBtn\ntap bgmBtn\ntap soundBtn\nshow optionObj\ntap optionResumeBtn\nwait 0.5\nkey Escape\nwait 0.5\ntap menuBtn\nshow exitObj\ntap exitCancelBtn\n" +
 			"show obj\ntap retryLevelBtn\ntap retryBtn\nwait 6\nshow stage\nprefs\n", Stage("[\"SHOOT\",20,\"CLEAR\",1]", "[100,200,300]", "1,12,12,12,12,12,12,12,12,12,1"));
-		string[] pauses = Regex.Split(After(output, "[panel] - Panel_ShowMode"), @"\[panel\] \+ Panel_Pause");
+		string[] pauses = Regex.Split(Section(output, "[panel] - Panel_ShowMode"), @"\[panel\] \+ Panel_Pause");
 		Assert.Equal(4, pauses.Length);
 		Assert.Contains("obj at 0,0\n  resumeBtn at 0,150", pauses[1]);
 		Assert.Contains("shootCount at 0,-400 text \"19\"", pauses[1]);
 		Assert.Contains("[panel] - Panel_Pause", pauses[1]);
 		Assert.Contains("bgmBtn at 100,50 sprite but_off\n  soundBtn at 100,-50 sprite but_off", pauses[2]);
 		Assert.Contains("exitObj at 0,0", pauses[3]);
-		Assert.Contains("obj at 0,0", After(pauses[3], "exitObj"));
-		string select = After(pauses[3], "[scene] levelSelect");
+		Assert.Contains("obj at 0,0", Section(pauses[3], "exitObj"));
+		string select = Section(pauses[3], "[scene] levelSelect");
 		Assert.Contains("stage at 0,250 text \"LEVEL 1\"", select);
 		Assert.Contains("bgm = 0", select);
 		Assert.Contains("sound = 0", select);
@@ -221,18 +221,12 @@ public class PlayTests
 // The rules the play rests on, each on a board made for it.
 public class PlayRulesTests
 {
-	const string Up = "click 240 600\nwait 1\n";
-	static string Play(string script, string mission, string stars, params string[] rows)
-	{
-		return PlayTests.After(PlayTests.Run("wait 3\n" + script, PlayTests.Stage(mission, stars, rows)), "[panel] - Panel_ShowMode");
-	}
-
 	// Two of a colour stay; the third pops all those linked, an iced one among them only cracks and stays.
 	[Fact]
 	public void ChainOfThreeOrMorePopsTwoStayIceCracks()
 	{
 		string output = Play(Up + "show bubblePanel\nshow scoreLabel\nshow Ball_2_4\n" + Up + "show bubblePanel\nshow parent\nshow scoreLabel\nshow Ball_2_4\nshow Panel_shooter\n",
-			"[\"SHOOT\",20,\"CLEAR\",1]", "[100,200,300]", "12,12,12,12,1,0,12,12,12,12,12", "0,0,0,12", "0,0,0,0,101");
+			Stage("[\"SHOOT\",20,\"CLEAR\",1]", "[100,200,300]", "12,12,12,12,1,0,12,12,12,12,12", "0,0,0,12", "0,0,0,0,101"));
 		string[] shots = output.Split("bubblePanel at 0,0");
 		Assert.Contains("Ball_0_5 at 0.8,", shots[1]);
 		Assert.Contains("scoreLabel at -250,0 text \"0\"", shots[1]);
@@ -250,7 +244,7 @@ public class PlayRulesTests
 	public void UnlinkedBubblesFallAndGoBelowTheScreenLinkedOnesStay()
 	{
 		string output = Play(Up + "show parent\nshow scoreLabel\nwait 2\nshow parent\n",
-			"[\"SHOOT\",20,\"CLEAR\",1]", "[100,200,300]", "1,12,12,0,1,0,1,12,12,12,12", "0,0,0,12,0,0,12", "0,0,0,101");
+			Stage("[\"SHOOT\",20,\"CLEAR\",1]", "[100,200,300]", "1,12,12,0,1,0,1,12,12,12,12", "0,0,0,12,0,0,12", "0,0,0,101"));
 		string[] parents = output.Split("parent at 0,0");
 		Assert.Matches(@"ball_fall at -?[\d.]+,-?[\d.]+ sprite bubble_12\n", parents[1]);
 		Assert.Matches(@"ball_fall at -?[\d.]+,-?[\d.]+ sprite bubble_1\n    ice at", parents[1]);
@@ -266,7 +260,7 @@ public class PlayRulesTests
 	public void ShotBouncesOffTheWallAndParksOnTheOtherSide()
 	{
 		string output = Play("click 40 300\n" + string.Concat(Enumerable.Repeat("wait 0.02\nshow shooter\n", 40)) + "wait 1\nshow bubblePanel\n",
-			"[\"SHOOT\",20,\"CLEAR\",1]", "[100,200,300]", "12,12,12,12,12,12,12,12,12,12,1");
+			Stage("[\"SHOOT\",20,\"CLEAR\",1]", "[100,200,300]", "12,12,12,12,12,12,12,12,12,12,1"));
 		float[] x = Regex.Matches(output, @"\nshooter at (-?[\d.]+),").Select(m => float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)).ToArray();
 		int wall = Array.IndexOf(x, x.Min());
 		Assert.Equal(-331.8f, x[wall]);
@@ -280,17 +274,17 @@ public class PlayRulesTests
 	[Fact]
 	public void WinOrLoseByStarsBugsOwedAndTheLine()
 	{
-		Assert.Contains("[panel] + Panel_Win", Play(Up, "[\"SHOOT\",20,\"STAR\",2]", "[100,200,500]", "12,12,12,12,1,0,1,12,12,12,12"));
-		string shortOfStars = Play(Up, "[\"SHOOT\",20,\"STAR\",2]", "[100,400,500]", "12,12,12,12,1,0,1,12,12,12,12");
+		Assert.Contains("[panel] + Panel_Win", Play(Up, Stage("[\"SHOOT\",20,\"STAR\",2]", "[100,200,500]", "12,12,12,12,1,0,1,12,12,12,12")));
+		string shortOfStars = Play(Up, Stage("[\"SHOOT\",20,\"STAR\",2]", "[100,400,500]", "12,12,12,12,1,0,1,12,12,12,12"));
 		Assert.Contains("[panel] + Panel_Lose", shortOfStars);
 		Assert.DoesNotContain("Panel_Win", shortOfStars);
-		string owed = Play(Up + "show Panel_Mission\n", "[\"SHOOT\",20,\"BUG\",2]", "[100,200,300]", "12,12,12,12,1,12,12,12,12,12,12", "0,0,0,0,1,12", "0,0,0,0,11");
+		string owed = Play(Up + "show Panel_Mission\n", Stage("[\"SHOOT\",20,\"BUG\",2]", "[100,200,300]", "12,12,12,12,1,12,12,12,12,12,12", "0,0,0,0,1,12", "0,0,0,0,11"));
 		Assert.Contains("[panel] + Panel_Lose", owed);
 		Assert.Contains("curCount at 350,593 text \"1\"", owed);
 
 		string rocks = "12,12,12,12,12,12,12,12,12,12,12";
-		string line = Play(string.Concat(Enumerable.Repeat(Up, 14)) + "wait 3\nshow Panel_Lose\n", "[\"NONE\",1,\"CLEAR\",1]", "[100,200,300]",
-			rocks.Substring(3) + ",1", rocks.Substring(3), rocks, rocks.Substring(3), rocks);
+		string line = Play(string.Concat(Enumerable.Repeat(Up, 14)) + "wait 3\nshow Panel_Lose\n", Stage("[\"NONE\",1,\"CLEAR\",1]", "[100,200,300]",
+			rocks.Substring(3) + ",1", rocks.Substring(3), rocks, rocks.Substring(3), rocks));
 		Assert.Contains("[panel] + Panel_Lose\n[panel] + losePanel", line);
 		Assert.DoesNotContain("continuePanel", line.Split("Panel_Lose at")[0]);
 	}

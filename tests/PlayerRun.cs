@@ -5,6 +5,11 @@ using System.IO;
 // Runs the example host in a process of its own, with a fresh data folder unless one is given.
 public static class PlayerRun
 {
+	// From the title to the map.
+	public const string Enter = "tap startBtn\nwait 1.5\n";
+	// A shot straight up, and a second for it to land.
+	public const string Up = "click 240 600\nwait 1\n";
+
 	public static string NewData()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));

@@ -7,7 +7,6 @@ using static PlayerRun;
 
 public class ShopTests
 {
-	const string Enter = "tap startBtn\nwait 1.5\n";
 	const string Options = "tap optionMenuBtn\ntap optionBtn\nwait 0.5\n";
 
 	// The n-th "prefs" listing from its catLevel value on, up to the next listing.

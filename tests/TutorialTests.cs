@@ -22,14 +22,14 @@ public class TutorialTests
 		string data = PlayerRun.NewData();
 		string output = PlayerRun.Run(ToItems + Tap + Tap + Tap + Rainbow + Tap + Tap + Tap + "click 440.6 533.1\nwait 8\nshow curStage\n" +
 			"tap continueBtn\nwait 1\nprefs\nquit\n", data);
-		string play = PlayTests.After(output, "[scene] TutorialScene");
+		string play = PlayerRun.Section(output, "[scene] TutorialScene");
 		Assert.Contains("boxTxt at 0,0 text \"Aim and shoot! Match 3 or more bubbles of the same color to pop them.\"", play);
 		Assert.Contains("shooter at 0,-324 sprite bubble_5\nnext at 174,-331 sprite bubble_1", play);
 		Assert.Contains("shooter at 0,-324 sprite bubble_4\n  rainbow(Clone) at 0,0 sprite bubble_item_4", play);
 		Assert.Contains("count at 0,0 text \"20\"", play);
 		Assert.Equal(3, Balls(play));
 		Assert.Contains("curStage at 0,420 text \"TUTORIAL\"", play);
-		string after = PlayTests.After(play, "[scene] levelSelect");
+		string after = PlayerRun.Section(play, "[scene] levelSelect");
 		Assert.Contains("isTutorial = 1", after);
 		Assert.Contains("tutorialClear = 1", after);
 
@@ -46,7 +46,7 @@ public class TutorialTests
 		string output = PlayerRun.Run(ToItems + Tap + Tap + "click 240 600\n" + Tap + "wait 2\nshow next\n" + Rainbow + "quit\n");
 		Assert.Contains("next at 174,-331 sprite bubble_2", output);
 		Assert.Contains("count at 0,0 text \"20\"", output);
-		Assert.Equal(3, Balls(PlayTests.After(output, "count at")));
+		Assert.Equal(3, Balls(PlayerRun.Section(output, "count at")));
 	}
 
 	// Leaving the tutorial by the pause menu, or by the lose panel's replay (out of shots on a one-shot 00-1), ends it:
@@ -62,7 +62,7 @@ public class TutorialTests
 		string lost = PlayerRun.Run("tap startBtn\nwait 3\n" + Tap + "click 240 436.25\nwait 15\ntap replayBtn\nwait 3\n" + Win, null, "en_US", resources);
 		foreach (string output in new[] { paused, lost })
 		{
-			string menu = PlayTests.After(output, "[scene] levelSelect");
+			string menu = PlayerRun.Section(output, "[scene] levelSelect");
 			foreach (string saved in new[] { "getScore = 19100,", "getStar = 0,3,", "key = 1" })
 				Assert.Contains(saved, menu);
 		}
