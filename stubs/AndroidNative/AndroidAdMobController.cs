@@ -1,7 +1,6 @@
-// Stand-in for the Android native plugin's AdMob controller: banners and interstitials that are recorded and printed, never fetched.
+// Stand-in for the Android native plugin's AdMob controller: banners and interstitials that are printed, never fetched.
 using System;
 using UnityEngine;
-using UnionAssets.FLE;
 
 public enum GADBannerSize
 {
