@@ -53,6 +53,6 @@ public class TitleTests
 		Assert.Contains("[alarm] in ", steps[3]);
 		Assert.Contains("[quit]", steps[3]);
 		Assert.DoesNotContain("maxHeart", steps[3]);
-		Assert.Single(Directory.GetFiles(Path.Combine(data, "saves")));
+		Assert.Single(Directory.GetFiles(Path.Combine(data, "saves"), "*", SearchOption.AllDirectories));
 	}
 }
