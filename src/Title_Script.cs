@@ -46,6 +46,8 @@ public class Title_Script : MonoBehaviour {
 		checkCounrty();
 		
 		Vars.country = Vars.selectCountry;
+		startLang.text = Lang.lagn(1);
+		startBtn.text = Lang.lagn(2);
 		
 		checkImg.SetActive(false);		
 		// The banner is created once and kept in Vars, so re-entering this scene reuses it. It

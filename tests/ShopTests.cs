@@ -217,27 +217,18 @@ public class PaidPurchaseTests
 	[Fact]
 	public void PaidPacksAreCreditedOnce()
 	{
-		Environment.SetEnvironmentVariable("GAME_DATA", PlayerRun.NewData());
-		PlayerPrefs.DeleteAll();
-		PlayerPrefs.SetInt("tutorialClear", 1);
-		PlayerPrefs.SetInt("myGold", 5);
-		TextWriter console = Console.Out;
-		StringWriter output = new StringWriter();
-		Console.SetOut(output);
+		string output;
 		AndroidInAppPurchaseManager.testPays = true;
 		try
 		{
-			Host host = new Host();
-			host.Start();
-			foreach (string c in new[] { "tap startBtn", "wait 1.5", "tap goldBtn", "tap buyGold2", "wait 0.5", "tap okBtn", "tap Panel_gold/closeBtn", "wait 1",
-				"tap shopBtn", "wait 0.5", "tap buyItem4", "wait 0.5" }) host.Command(c);
+			output = Here(Enter + "tap goldBtn\ntap buyGold2\nwait 0.5\ntap okBtn\ntap Panel_gold/closeBtn\nwait 1\ntap shopBtn\nwait 0.5\ntap buyItem4\nwait 0.5\n",
+				NewData(), ("tutorialClear", 1), ("myGold", 5));
 		}
 		finally
 		{
 			AndroidInAppPurchaseManager.testPays = false;
-			Console.SetOut(console);
 		}
-		Assert.Contains("[purchase] gold_65: paid", output.ToString());
+		Assert.Contains("[purchase] gold_65: paid", output);
 		Assert.Equal(60, PlayerPrefs.GetInt("myGold"));
 		Assert.Equal(10, PlayerPrefs.GetInt("myItem_1"));
 		Assert.Equal(5, PlayerPrefs.GetInt("myItem_3"));

@@ -7,8 +7,9 @@ public class TitleTests
 	public void StartLoadsSavedValuesAndLanguageThenGoesToTheTutorialFirstAndTheMapOnceCleared()
 	{
 		string data = PlayerRun.NewData();
-		string first = PlayerRun.Run("wait 1\nshow version\nprefs\nshow Panel_quit\ntap startBtn\nwait 0.1\nquit\n", data, "fr_FR");
+		string first = PlayerRun.Run("wait 1\nshow version\nshow startBtn\nprefs\nshow Panel_quit\ntap startBtn\nwait 0.1\nquit\n", data, "fr_FR");
 		Assert.Contains("text \"Ver ", first);
+		Assert.Contains("startBtn at 0,-200\n  Label at 0,0 text \"début\"", first);
 		Assert.Contains("maxHeart = 5", first);
 		Assert.Contains("deviceCountry = FR", first);
 		Assert.Contains("label_1 at 0,0 text \"Oui\"", first.Replace("\r", ""), System.StringComparison.Ordinal);
