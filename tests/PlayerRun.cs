@@ -35,16 +35,13 @@ public static class PlayerRun
 	}
 
 	// Plays the script inside this process, where a test's own call may switch on what no player can (test mode, a store
-	// that pays); the saved values as for Prefs. The game's state stays in the process: such tests share one collection.
-	public static string Here(string script, string data, params (string key, object value)[] prefs)
+	// that pays). The game's state stays in the process: such tests share one collection.
+	public static string Here(string script, string data)
 	{
 		string folder = Environment.CurrentDirectory;
 		TextWriter console = Console.Out;
 		StringWriter output = new StringWriter();
 		Environment.SetEnvironmentVariable("GAME_DATA", data);
-		UnityEngine.PlayerPrefs.DeleteAll();
-		foreach (var v in prefs)
-			if (v.value is int) UnityEngine.PlayerPrefs.SetInt(v.key, (int)v.value); else UnityEngine.PlayerPrefs.SetString(v.key, (string)v.value);
 		Console.SetOut(output);
 		try
 		{

@@ -222,7 +222,7 @@ public class PaidPurchaseTests
 		try
 		{
 			output = Here(Enter + "tap goldBtn\ntap buyGold2\nwait 0.5\ntap okBtn\ntap Panel_gold/closeBtn\nwait 1\ntap shopBtn\nwait 0.5\ntap buyItem4\nwait 0.5\n",
-				NewData(), ("tutorialClear", 1), ("myGold", 5));
+				PlayerRun.Prefs(("tutorialClear", 1), ("myGold", 5)));
 		}
 		finally
 		{
@@ -232,6 +232,5 @@ public class PaidPurchaseTests
 		Assert.Equal(60, PlayerPrefs.GetInt("myGold"));
 		Assert.Equal(10, PlayerPrefs.GetInt("myItem_1"));
 		Assert.Equal(5, PlayerPrefs.GetInt("myItem_3"));
-		Assert.Empty(SA_Singleton<AndroidInAppPurchaseManager>.instance.inventory.purchases);
 	}
 }

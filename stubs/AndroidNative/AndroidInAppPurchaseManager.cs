@@ -80,11 +80,6 @@ public class AndroidInventory
 		return GetPurchaseDetails(SKU) != null;
 	}
 
-	public List<GooglePurchaseTemplate> purchases
-	{
-		get { return new List<GooglePurchaseTemplate>(_purchases.Values); }
-	}
-
 	internal void Add(GooglePurchaseTemplate p)
 	{
 		_purchases[p.SKU] = p;

@@ -124,7 +124,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, options); }
 
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		// Active objects only; "a/b" finds b whose parent is a.
 		public static GameObject Find(string name) { return Engine.Find(name); }
@@ -143,7 +142,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
 
 		public Animation animation { get { return owner.animation; } }
-		public AudioSource audio { get { return owner.audio; } }
 	}
 
 	public class Behaviour : Component

@@ -53,14 +53,17 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, object> values;
+		static string valuesFile;
 		static string File { get { return Path.Combine(Application.dataFolder, "prefs.txt"); } }
 
+		// Read from the data folder's file, again once the data folder is another.
 		static Dictionary<string, object> Values
 		{
 			get
 			{
-				if (values != null) return values;
+				if (values != null && valuesFile == File) return values;
 				values = new Dictionary<string, object>();
+				valuesFile = File;
 				if (System.IO.File.Exists(File))
 					foreach (string line in System.IO.File.ReadAllLines(File))
 					{
@@ -105,7 +108,6 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out object v) && v is int ? (int)v : defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out object v) && v is string ? (string)v : defaultValue; }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
 	public class TextAsset : Object
