@@ -88,6 +88,7 @@ public class Host
 				if (!Enum.TryParse(arg, out key)) { Console.WriteLine("no key " + arg); return; }
 				Input.KeyPress(key); Frames(1);
 				break;
+			case "drag": Drag(float.Parse(arg, CultureInfo.InvariantCulture)); break;
 			case "wait": Frames(Math.Max(1, (int)Math.Round(float.Parse(arg, CultureInfo.InvariantCulture) / Engine.frameTime))); break;
 			case "type":
 				// Types into an input field: the label NAME takes the text that follows.
@@ -126,6 +127,16 @@ public class Host
 		bool took = false;
 		Engine.Frame(() => { foreach (UIButtonMessage b in go.GetComponents<UIButtonMessage>()) took |= b.Tap(); });
 		if (!took) Console.WriteLine("button " + name + " does not answer");
+		Frames(1);
+	}
+
+	// A finger on the scene's scroll view moves dy pixels up (negative: down), a frame later it lifts.
+	void Drag(float dy)
+	{
+		UIScrollView view = Engine.LiveObjects().Select(g => g.GetComponent<UIScrollView>()).FirstOrDefault(v => v != null && v.gameObject.activeInHierarchy);
+		if (view == null) { Console.WriteLine("nothing to drag"); return; }
+		Engine.Frame(() => view.Drag(dy * 1280f / Screen.height));
+		Engine.Frame(view.Release);
 		Frames(1);
 	}
 

@@ -203,7 +203,8 @@ public static partial class Scenes
 		m.scrollMap = Add<UIScrollView>("scrollMap", root);
 		m.spring = m.scrollMap.gameObject.AddComponent<SpringPanel>();
 		m.spring.enabled = false;
-		m.map = Obj("map", m.scrollMap.gameObject);
+		// The map's y 0 is the screen's bottom edge, as MenuManager counts what is in view.
+		m.map = Obj("map", m.scrollMap.gameObject, 0, -640);
 		m.btns = Obj("btns", m.map).transform;
 		Marker(m, m.map, mm);
 

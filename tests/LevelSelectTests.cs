@@ -22,6 +22,19 @@ public class LevelSelectTests
 	}
 
 	[Fact]
+	public void DraggingTheMapBringsAClearedStageBackInReachAndTheMapStandsOnTheScreensBottomEdge()
+	{
+		string data = PlayerRun.Prefs(("tutorialClear", 1), ("clearLevel", 22));
+		string output = PlayerRun.Run(Enter + "tap singleBtn10\ndrag 300\ntap singleBtn10\nshow stage\ntap closeBtn\nwait 1\ndrag -300\nshow scrollMap\nquit\n", data);
+		Assert.Contains("no button singleBtn10", output);
+		Assert.Contains("stage at 0,250 text \"LEVEL 10\"", output);
+		Assert.Contains("scrollMap at 0,-669", Section(output, "[panel] - Panel_stageSelect"));
+
+		string top = PlayerRun.Run(Enter + "tap singleBtn12\nshow stage\nquit\n", PlayerRun.Prefs(("tutorialClear", 1), ("clearLevel", 11)));
+		Assert.Contains("stage at 0,250 text \"LEVEL 12\"", top);
+	}
+
+	[Fact]
 	public void TopBarCountsHeartsBackAndStartingAStageSpendsOne()
 	{
 		string data = PlayerRun.Prefs(("tutorialClear", 1), ("myGold", 7), ("skull", 2), ("myHeart", 3), ("maxHeart", 5), ("lastHeartChargeTime", PlayerRun.Now() - 1000));

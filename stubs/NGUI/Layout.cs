@@ -1,4 +1,4 @@
-// Stand-in for NGUI's layout and scrolling (UIGrid, UIScrollView, UIDragScrollView, SpringPanel, UISlider): grid placement, scroll callbacks, spring moves, slider value.
+// Stand-in for NGUI's layout and scrolling (UIGrid, UIScrollView, UIDragScrollView, SpringPanel, UISlider): grid placement, drags and their callbacks, spring moves, slider value.
 using UnityEngine;
 
 /// <summary>Lays its active children out in a column (the game's grids are all Vertical), cellHeight apart.</summary>
@@ -28,7 +28,7 @@ public class UIGrid : MonoBehaviour
 	}
 }
 
-/// <summary>A scrollable area: tells its listeners when a drag starts and ends.</summary>
+/// <summary>A scrollable area: a finger's drag moves it up and down, and its listeners hear when a drag starts and ends.</summary>
 public class UIScrollView : MonoBehaviour
 {
 	public delegate void OnDragStart();
@@ -36,6 +36,21 @@ public class UIScrollView : MonoBehaviour
 
 	public OnDragStart onDragStart;
 	public OnDragFinished onDragFinished;
+
+	/// <summary>A finger on the view moves it dy UI units up (negative: down); a spring under way stops.</summary>
+	public void Drag(float dy)
+	{
+		SpringPanel spring = GetComponent<SpringPanel>();
+		if (spring != null) spring.enabled = false;
+		if (onDragStart != null) onDragStart();
+		transform.localPosition += new Vector3(0f, dy, 0f);
+	}
+
+	/// <summary>The finger lifts.</summary>
+	public void Release()
+	{
+		if (onDragFinished != null) onDragFinished();
+	}
 }
 
 /// <summary>Marks a widget whose drags scroll the view it sits in; only its enabled flag matters here.</summary>
