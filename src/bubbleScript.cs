@@ -51,11 +51,16 @@ public class bubbleScript : MonoBehaviour {
 			sprite.width = 70;
 
 			if(bubbleNum == 31 || bubbleNum == 32 || bubbleNum == 33 || bubbleNum == 34){
+				if(transform.FindChild("ice")){
+					Destroy(transform.FindChild("ice").gameObject);
+				}
 				if(bubbleNum == 31){
 					makeCreeper();
 				}else if(bubbleNum == 33){
 					makeCreeper();
 
+				}else if(transform.FindChild("Creeper")){
+					Destroy(transform.FindChild("Creeper").gameObject);
 				}
 			}else{
 				sprite.enabled = true;
@@ -105,6 +110,8 @@ public class bubbleScript : MonoBehaviour {
 
 		if(BaseGame.isRemove){
 			sprite.spriteName = "bubble_empty";
+			sprite.height = 60;
+			sprite.width = 60;
 			bubbleNum = 0;
 			
 			if(transform.FindChild("Creeper")){
@@ -156,11 +163,16 @@ public class bubbleScript : MonoBehaviour {
 
 		
 		if(bubbleNum == 31 || bubbleNum == 32 || bubbleNum == 33 || bubbleNum == 34){
+			if(transform.FindChild("ice")){
+				Destroy(transform.FindChild("ice").gameObject);
+			}
 			if(bubbleNum == 31){
 				makeCreeper();
 			}else if(bubbleNum == 33){
 				makeCreeper();
 				
+			}else if(transform.FindChild("Creeper")){
+				Destroy(transform.FindChild("Creeper").gameObject);
 			}
 		}else{
 			
@@ -243,11 +255,16 @@ public class bubbleScript : MonoBehaviour {
 		
 		
 		if(bubbleNum == 31 || bubbleNum == 32 || bubbleNum == 33 || bubbleNum == 34){
+			if(transform.FindChild("ice")){
+				Destroy(transform.FindChild("ice").gameObject);
+			}
 			if(bubbleNum == 31){
 				makeCreeper();
 			}else if(bubbleNum == 33){
 				makeCreeper();
 				
+			}else if(transform.FindChild("Creeper")){
+				Destroy(transform.FindChild("Creeper").gameObject);
 			}
 		}else{
 			
@@ -269,7 +286,7 @@ public class bubbleScript : MonoBehaviour {
 		Debug.Log("makeCreeper");
 
 		if(transform.FindChild("Creeper")){
-			return;
+			Destroy(transform.FindChild("Creeper").gameObject);
 		}
 
 		GameObject obj =  new GameObject();
