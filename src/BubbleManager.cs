@@ -191,7 +191,6 @@ public class BubbleManager : MonoBehaviour
 		}
 		else
 		{
-			Vars.totalStar = 0;
 			string[] str = getScores.Split(new char[]{','});
 			for (int i = 0; i < Vars.getScores.Length; i++)
 			{
@@ -1717,6 +1716,7 @@ public class BubbleManager : MonoBehaviour
 					if(int.Parse (parseStr[1]) < row)
 					{
 						lastBubble = _grid.Get(row, col);
+						parseStr = lastBubble.name.Split (new char[]{'_'});
 					}
 					if(b.isSlime)
 					{
@@ -2195,7 +2195,7 @@ public class BubbleManager : MonoBehaviour
 		Invoke("winSnd", 0.8f);
 		Singleton<AudioManager>.Instance.StopMusic ();
 		
-		if(_shooter.type == Bubble.Type.FIRE || _shooter.type == Bubble.Type.BOMB_1 || _shooter.type == Bubble.Type.BOMB_2 || _shooter.type == Bubble.Type.BOMB_3 || _shooter.type == Bubble.Type.BOMB_4 || _shooter.type == Bubble.Type.BOMB_5)
+		if(_shooter != null && (_shooter.type == Bubble.Type.FIRE || _shooter.type == Bubble.Type.BOMB_1 || _shooter.type == Bubble.Type.BOMB_2 || _shooter.type == Bubble.Type.BOMB_3 || _shooter.type == Bubble.Type.BOMB_4 || _shooter.type == Bubble.Type.BOMB_5))
 		{
 			ParkBubble (_shooter.transform.localPosition);
 		}

@@ -175,7 +175,6 @@ public class BubbleManager_tutorail : MonoBehaviour
         }
         else
         {
-            Vars.totalStar = 0;
             string[] getScore = getScoreList.Split(","[0]);
             for (int i = 0; i < Vars.getScores.Length; i++)
             {
@@ -933,6 +932,7 @@ public class BubbleManager_tutorail : MonoBehaviour
                         // to detect the board reaching the shooter.
                         if (int.Parse(parse[1]) < i) {
                            lastBubble = _grid.Get(i, j);
+                           parse = lastBubble.name.Split("_"[0]);
                         };
 						if(b.isSlime == true){
 							b.checkSlimeCount();
@@ -1829,9 +1829,9 @@ public class BubbleManager_tutorail : MonoBehaviour
 
         Singleton<AudioManager>.Instance.StopMusic();
 		
-		if(_shooter.type == Bubble.Type.FIRE || _shooter.type == Bubble.Type.BOMB_1
+		if(_shooter != null && (_shooter.type == Bubble.Type.FIRE || _shooter.type == Bubble.Type.BOMB_1
 				|| _shooter.type == Bubble.Type.BOMB_2 || _shooter.type == Bubble.Type.BOMB_3
-				|| _shooter.type == Bubble.Type.BOMB_4 || _shooter.type == Bubble.Type.BOMB_5){
+				|| _shooter.type == Bubble.Type.BOMB_4 || _shooter.type == Bubble.Type.BOMB_5)){
 					ParkBubble(_shooter.transform.localPosition);
 		}
 

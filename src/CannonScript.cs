@@ -96,9 +96,9 @@ public class CannonScript : MonoBehaviour {
 			posY += 50f*Mathf.Sin(angle_radian);
 			
 			xmove = posX;
-			if(posX>350)
+			if(posX>345)
 				xmove = 345 - (posX - 345);
-			if(posX<-350)
+			if(posX<-345)
 				xmove = -345 - (posX + 345);
 			points[i].transform.localPosition = new Vector3(xmove,posY,0);
 			// Dots live in guide space; subtracting yp shifts them into grid coordinates before

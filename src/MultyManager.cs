@@ -901,6 +901,7 @@ public class MultyManager : MonoBehaviour {
 					// name.
 					if(int.Parse(iadxs[1]) < row) {
 						lastBubble = _grid.Get(row, col);
+						iadxs = lastBubble.name.Split('_');
 					}
 					if(b.isSlime) {
 						b.checkSlimeCount();

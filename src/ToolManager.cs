@@ -187,7 +187,7 @@ public class ToolManager : MonoBehaviour {
 		
 		// The pointer only follows the mouse above y = -500, the same cutoff bubbleScript uses to
 		// ignore the bottom toolbar.
-		if(pointer.transform.localPosition.y > -500){
+		if(newPos.y > -500){
 			pointer.transform.localPosition = newPos;
 			
 		}
@@ -333,6 +333,7 @@ public class ToolManager : MonoBehaviour {
 		image.Apply();
 
 		SaveTextureToFile(image,savefileNameTxt.text +".png");
+		Destroy(image);
 
 	}
 
