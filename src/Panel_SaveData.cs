@@ -81,6 +81,7 @@ public class Panel_SaveData : MonoBehaviour {
 	}
 	
 	void saveEndWithFail(){
+		loading.SetActive( false );
 		saveBtn.GetComponent<UISprite>().alpha = 1;
 		saveBtn.GetComponent<UIButtonMessage>().enabled = true;
 	}

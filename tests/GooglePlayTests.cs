@@ -105,10 +105,11 @@ public class GooglePlayTests
 	}
 
 	[Fact]
-	public void SavePanelStopsItsSpinnerWhenTheLoadFindsNoSave()
+	public void SavePanelStopsItsSpinnerWhenTheLoadFindsNoSaveOrTheSaveFails()
 	{
-		string output = PlayerRun.Run(Enter + "tap optionMenuBtn\ntap cloudBtn\nwait 0.5\ntap loadBtn\nshow loading\nquit\n", Map(3, ""));
-		Assert.Contains("loading (inactive)", output);
+		string output = PlayerRun.Run(Enter + "tap optionMenuBtn\ntap cloudBtn\nwait 0.5\ntap loadBtn\nshow loading\ntap achievementBtn\ndialog no\ntap saveBtn\nwait 0.1\nshow loading\nquit\n", Map(3, ""));
+		Assert.Contains("loading (inactive)", output.Split("[google play] signed out")[0]);
+		Assert.Contains("loading (inactive)", Section(output, "[google play] signed out"));
 	}
 
 	[Fact]
