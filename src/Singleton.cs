@@ -9,8 +9,8 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     {
         get
         {
-            // After any T instance is destroyed, Instance returns null for the rest of the run
-            // instead of creating a new object.
+            // Once the application is quitting, Instance returns null instead of creating a new
+            // object.
             if (applicationIsQuitting)
             {
                 return null;
@@ -46,7 +46,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     }
     
     private static bool applicationIsQuitting = false;
-    public void OnDestroy()
+    public void OnApplicationQuit()
     {
         applicationIsQuitting = true;
     }
