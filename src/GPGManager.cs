@@ -260,6 +260,8 @@ public class GPGManager : AndroidNativeExampleBase
         {
             GooglePlayManager.instance.removeEventListener(GooglePlayManager.ACHIEVEMENT_UPDATED, OnAchievementUpdated);
             GooglePlayManager.instance.removeEventListener(GooglePlayManager.SCORE_SUBMITED, OnScoreSubmited);
+            GooglePlayManager.instance.removeEventListener(GooglePlayManager.SCORE_REQUEST_RECEIVED, OnScoreListLoaded);
+            GooglePlayManager.instance.removeEventListener(GooglePlayManager.RANKING_REQUEST_RECEIVED, OnRankingListLoaded);
             GooglePlayManager.instance.removeEventListener(GooglePlayManager.SEND_GIFT_RESULT_RECEIVED, OnGiftResult);
             GooglePlayManager.instance.removeEventListener(GooglePlayManager.PENDING_GAME_REQUESTS_DETECTED, OnPendingGiftsDetected);
             GooglePlayManager.instance.removeEventListener(GooglePlayManager.GAME_REQUESTS_ACCEPTED, OnGameRequestAccepted);
@@ -1031,8 +1033,6 @@ public class GPGManager : AndroidNativeExampleBase
         }
         else
         {
-            Vars.totalStar = 0;
-
             string[] score = temp1.Split(',');
 
             for (int i = 0; i < Vars.getScores.Length; i++)
