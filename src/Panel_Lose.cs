@@ -286,7 +286,7 @@ public class Panel_Lose : MonoBehaviour {
 				if(Vars.curMode == 4 || Vars.curMode == 5 || Vars.curMode == 6) 	GameObject.Find("Controller").SendMessage("continueGame_shoot");
 				if(Vars.curMode == 7 || Vars.curMode == 8 || Vars.curMode == 9) 	GameObject.Find("Controller").SendMessage("continueGame_time");
 			}
-			if(Vars.andoidManager.googleAnalytics != null) {
+			if(Vars.andoidManager && Vars.andoidManager.googleAnalytics != null) {
 				Vars.andoidManager.googleAnalytics.LogEvent("ContinueGame","continue",Vars.curStage.ToString(),1);
 			}
 		}else{

@@ -261,7 +261,7 @@ public class Panel_UI : MonoBehaviour {
 		if(Vars.isContinueNotGold){
 			Vars.isContinueNotGold = false;
 			GameObject.Find("Panel_Lose").SendMessage("continueGame");
-			if(Vars.andoidManager.googleAnalytics != null){
+			if(Vars.andoidManager != null && Vars.andoidManager.googleAnalytics != null){
 				Vars.andoidManager.googleAnalytics.LogEvent ("ContinueGame","continue",Vars.curStage+"",1);
 			}
 		}
@@ -523,6 +523,6 @@ public class Panel_UI : MonoBehaviour {
     
     public void setLabel(string str)
     {
-        label.text = Vars.logTxt;
+        label.text = str;
     }
 }
