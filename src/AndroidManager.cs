@@ -153,10 +153,10 @@ public class AndroidManager : MonoBehaviour {
 			}
 		}
 		
-		if(!isPlayed){
+		if(!isPlayed && b){
 			return;
 		}
-		// Handled once per return to focus; checkPlay re-arms it 0.5 s after focus comes back.
+		// A pause is handled once per return to focus; checkPlay re-arms it 0.5 s after focus comes back.
 		isPlayed = false;
 		if (Vars.notify == 1 && b) {
 			sendAlarm();

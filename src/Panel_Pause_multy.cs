@@ -113,6 +113,7 @@ public class Panel_Pause_multy : MonoBehaviour {
 	void resume () {
 		obj.SetActive(false);
 		exitObj.SetActive(false);
+		retryObj.SetActive(false);
 		optionObj.SetActive(false);
 		
 		

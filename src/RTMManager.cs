@@ -105,6 +105,7 @@ public class RTMManager : MonoBehaviour
         SA_Singleton<GooglePlayConnection>.instance.removeEventListener("connection_result_received", OnConnectionResult);
 
         GooglePlayRTM.ActionInvitationReceived -= OnInvite;
+        GooglePlayRTM.ActionLeftRoom -= OnRoomLeft;
         GooglePlayRTM.ActionRoomCreated -= OnRoomCreated;
         GooglePlayRTM.ActionDataRecieved -= OnGCDataReceived;
         GooglePlayRTM.ActionRoomUpdated -= OnRoomUpdate;
