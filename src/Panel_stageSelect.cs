@@ -69,7 +69,8 @@ public class Panel_stageSelect : MonoBehaviour {
 		}
 		if(Data[0].ToString() == "NONE" && Data[2].ToString() == "STAR"){
 			mission.spriteName = "mode_1-2";
-			// STAR goals set no description, so labels[1] keeps whatever text it last held.
+			// A STAR goal also needs a cleared board, so it shows the CLEAR description that setString sets.
+			labels[1].text = Ranguage.rang["goalScript_2"];
 			Vars.curMode = 3;
 		}
 		if(Data[0].ToString() == "SHOOT" && Data[2].ToString() == "CLEAR"){
@@ -84,6 +85,7 @@ public class Panel_stageSelect : MonoBehaviour {
 		}
 		if(Data[0].ToString() == "SHOOT" && Data[2].ToString() == "STAR"){
 			mission.spriteName = "mode_2-2";
+			labels[1].text = Ranguage.rang["goalScript_2"];
 			Vars.curMode = 6;
 		}
 		if(Data[0].ToString() == "TIMER" && Data[2].ToString() == "CLEAR"){
@@ -98,6 +100,7 @@ public class Panel_stageSelect : MonoBehaviour {
 		}
 		if(Data[0].ToString() == "TIMER" && Data[2].ToString() == "STAR"){
 			mission.spriteName = "mode_3-2";
+			labels[1].text = Ranguage.rang["goalScript_2"];
 			Vars.curMode = 9;
 		}
 

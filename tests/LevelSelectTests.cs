@@ -68,6 +68,14 @@ public class LevelSelectTests
 	}
 
 	[Fact]
+	public void StarGoalStageShowsItsOwnDescriptionAfterABugGoalStage()
+	{
+		string output = PlayerRun.Run(Enter + "tap singleBtn4\ntap closeBtn\nwait 1\ntap singleBtn6\nshow Panel_stageSelect\nquit\n", PlayerRun.Prefs(("tutorialClear", 1), ("clearLevel", 9)));
+		Assert.Contains("mission at 0,0 sprite mode_2-2", output);
+		Assert.Contains("label_1 at 0,0 text \"Pop all the bubbles!\"", output);
+	}
+
+	[Fact]
 	public void HeartShopFillsForTenGoldRaisesTheMaximumForAHundredAndSaysWhenGoldIsShort()
 	{
 		string data = PlayerRun.Prefs(("tutorialClear", 1), ("myGold", 150), ("myHeart", 2), ("lastHeartChargeTime", PlayerRun.Now()));
