@@ -553,7 +553,8 @@ public class Panel_Win : MonoBehaviour {
 				// An analytics failure is ignored so the tutorial still finishes.
 				try
 				{
-					Vars.andoidManager.googleAnalytics.LogEvent("Tutorial","End","StartGame",1);		
+					if(Vars.andoidManager != null)
+						Vars.andoidManager.googleAnalytics.LogEvent("Tutorial","End","StartGame",1);		
 				}
 				catch(UnityException)
 				{
