@@ -245,7 +245,7 @@ public class Panel_tutorial : MonoBehaviour {
 			box.enabled = false;
 			boxTxt.enabled = false;
 			Vars_tutorial.touchEnable = false;
-			GameObject.Find("Controller").SendMessage("Rainbow",item.gameObject, SendMessageOptions.DontRequireReceiver);
+			GameObject.Find("Controller").SendMessage("Rainbow",item2.gameObject, SendMessageOptions.DontRequireReceiver);
 			item2.GetComponent<UISprite>().spriteName = "bubble_item_4";
 			makeBox();
 		}else if(Vars_tutorial.step==15){
