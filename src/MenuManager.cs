@@ -969,6 +969,7 @@ public class MenuManager : MonoBehaviour
 	{
 		if (isOpened)
 		{
+			cloudBtn.SetActive(true);
 			optionMenus[0].transform.localPosition = new Vector3(87, 329, 0);
 			optionMenus[1].transform.localPosition = new Vector3(199, 285, 0);
 			optionMenus[2].transform.localPosition = new Vector3(0, 0, 0);
