@@ -56,7 +56,6 @@ public class Panel_LevelUp : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		checkLevelUpEnabled();
 		// Horizontal offsets are scaled by the screen width factor so these elements keep their
 		// relative place on wider screens.
 		exitBtn.transform.localPosition = new Vector3 (exitBtn.transform.localPosition.x*Vars.screenWid, exitBtn.transform.localPosition.y, 0);
@@ -72,6 +71,7 @@ public class Panel_LevelUp : MonoBehaviour {
 		// A missing save reads as 0, so the level starts at 1 and is written back at once.
 		if(Vars.catLevel <= 0)Vars.catLevel = 1;
 		PlayerPrefs.SetInt("catLevel", Vars.catLevel);
+		checkLevelUpEnabled();
 
 		this.level = GameObject.Find("currentCatLevel").GetComponent<UILabel>();
 		this.curBomb = GameObject.Find("currentBombImg").GetComponent<UISprite>();
