@@ -296,6 +296,7 @@ public class Panel_ShowMode : MonoBehaviour
 		// isTouch makes only the first tap close the goal display early.
 		if (Input.GetMouseButtonDown(0) && !this.isTouch)
 		{
+			base.CancelInvoke("hideImg");
 			this.hideImg();
 			this.isTouch = true;
 		}
