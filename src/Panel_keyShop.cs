@@ -66,6 +66,7 @@ public class Panel_keyShop : MonoBehaviour
 	void init()
 	{
 		getItem.gameObject.SetActive(false);
+		labels[0].text = Ranguage.rang["oneMore"];
 		resultPanel.transform.localPosition = new Vector3(-1200,0,0);
 		resultPanel.SetActive(true);
 
