@@ -93,6 +93,7 @@ public class Panel_Shop : MonoBehaviour
 		this.btns.SetActive(false);
 		this.confirm.SetActive(false);
 		this.isView = true;
+		UnityEngine.Object.Destroy(this.bg.GetComponent<TweenScale>());
 		TweenScale tweenScale = this.bg.AddComponent<TweenScale>();
 		tweenScale.from = new Vector3(0f, 1.2f, 1f);
 		tweenScale.to = new Vector3(1.2f, 1.2f, 1f);
