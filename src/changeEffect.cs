@@ -21,7 +21,7 @@ public class changeEffect : MonoBehaviour {
 	/// unconditionally. Frames advance every 0.1 s and the texture hides after the last one.
 	/// </summary>
 	void init(){
-		CancelInvoke();
+		CancelInvoke("changeTexture");
 		texture.enabled = true;
 		textureNum = 0;
 		texture.mainTexture = tex [textureNum];
