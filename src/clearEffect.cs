@@ -33,9 +33,9 @@ public class clearEffect : MonoBehaviour {
 	/// Zero shows no text. The label fades over 1 s, and the object destroys itself when the fade
 	/// ends.
 	/// </summary>
-	void setScoreTxt(int num){
-		txt.text = string.Empty + num;
-		if(num == 0){
+	void setScoreTxt(int score){
+		txt.text = string.Empty + score;
+		if(score == 0){
 			txt.text = string.Empty;
 		}
 		TweenAlpha tween = txt.gameObject.AddComponent<TweenAlpha>();
