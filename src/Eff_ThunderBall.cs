@@ -25,8 +25,8 @@ public class Eff_ThunderBall : MonoBehaviour {
 	
 	void init(){
 		// The random start delay of 0–1.9 s in 0.1 s steps keeps instances out of step.
-		float ran = Random.Range(0,20)/10f;
-		Invoke("change000",ran);
+		float delay = Random.Range(0,20)/10f;
+		Invoke("change000",delay);
 	}
 	
 	void change000(){
