@@ -41,7 +41,7 @@ public class Panel_help : MonoBehaviour {
 		
 	}
 	
-	void viewAndHide(int num)
+	void viewAndHide(int page)
 	{
 		for(int i=0;i<helpPage.Length;i++)
 		{
