@@ -74,31 +74,31 @@ public class LineScript : MonoBehaviour
     /// Needs at least ten integer fields, or parsing or indexing throws partway, leaving earlier
     /// bubbles already set. Fields past the eleventh are ignored.
     /// </summary>
-    public void setData(string str)
+    public void setData(string data)
     {
         // Splits on the single comma character, so an empty field such as "1,,3" fails to parse.
-        string[] dataM = str.Split(","[0]);
-        Debug.Log("data 0: " + dataM[0]);
-        Debug.Log("data 1: " + dataM[1]);
-        Debug.Log("data 2: " + dataM[2]);
-        Debug.Log("data 3: " + dataM[3]);
-        Debug.Log("data 4: " + dataM[4]);
-        Debug.Log("data 5: " + dataM[5]);
-        this.bubble1.setNum(int.Parse(dataM[0].ToString()));
-        this.bubble2.setNum(int.Parse(dataM[1]));
-        this.bubble3.setNum(int.Parse(dataM[2]));
-        this.bubble4.setNum(int.Parse(dataM[3]));
-        this.bubble5.setNum(int.Parse(dataM[4]));
-        this.bubble6.setNum(int.Parse(dataM[5]));
-        this.bubble7.setNum(int.Parse(dataM[6]));
-        this.bubble8.setNum(int.Parse(dataM[7]));
-        this.bubble9.setNum(int.Parse(dataM[8]));
-        this.bubble10.setNum(int.Parse(dataM[9]));
+        string[] fields = data.Split(","[0]);
+        Debug.Log("data 0: " + fields[0]);
+        Debug.Log("data 1: " + fields[1]);
+        Debug.Log("data 2: " + fields[2]);
+        Debug.Log("data 3: " + fields[3]);
+        Debug.Log("data 4: " + fields[4]);
+        Debug.Log("data 5: " + fields[5]);
+        this.bubble1.setNum(int.Parse(fields[0]));
+        this.bubble2.setNum(int.Parse(fields[1]));
+        this.bubble3.setNum(int.Parse(fields[2]));
+        this.bubble4.setNum(int.Parse(fields[3]));
+        this.bubble5.setNum(int.Parse(fields[4]));
+        this.bubble6.setNum(int.Parse(fields[5]));
+        this.bubble7.setNum(int.Parse(fields[6]));
+        this.bubble8.setNum(int.Parse(fields[7]));
+        this.bubble9.setNum(int.Parse(fields[8]));
+        this.bubble10.setNum(int.Parse(fields[9]));
         // A row with an eleventh bubble that is given only ten fields keeps its old eleventh
         // number.
-        if ((dataM.Length > 10) && this.transform.FindChild("Sprite_11"))
+        if ((fields.Length > 10) && this.transform.FindChild("Sprite_11"))
         {
-            this.bubble11.setNum(int.Parse(dataM[10]));
+            this.bubble11.setNum(int.Parse(fields[10]));
         }
     }
 
