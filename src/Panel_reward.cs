@@ -48,8 +48,7 @@ public class Panel_reward : MonoBehaviour
 	{
 		
 
-		char a = ',';
-		string[] complete = Vars.achievementComplete.Split(a);
+		string[] complete = Vars.achievementComplete.Split(',');
 
 
 		foreach(Transform child in grid.transform)
@@ -57,90 +56,89 @@ public class Panel_reward : MonoBehaviour
 			Destroy(child.gameObject);
 		}
 
-		char c = '_';
 		// Rows whose index is even get a light blue tint, giving alternating row colours.
 		for(int i=0;i<complete.Length-1;i++)
 		{
 
-			GameObject obj = NGUITools.AddChild(grid.gameObject, listPrefab);
-			obj.transform.localScale = new Vector3(1, 1, 1);
-			obj.name = "list_"+i;
+			GameObject row = NGUITools.AddChild(grid.gameObject, listPrefab);
+			row.transform.localScale = new Vector3(1, 1, 1);
+			row.name = "list_"+i;
 			
 			if(i%2==0)
 			{
-				obj.GetComponent<UISprite>().color = new Color(0.8f,0.9f,0.95f);
+				row.GetComponent<UISprite>().color = new Color(0.8f,0.9f,0.95f);
 			}
 			
 			
-			GPAchievement ac =  SA_Singleton<GooglePlayManager>.instance.GetAchievement(complete[i]);
+			GPAchievement achievement =  SA_Singleton<GooglePlayManager>.instance.GetAchievement(complete[i]);
 
 
 			// Reward codes have the form type_count, for example "gold_3" becomes type gold and
-			// count 3. An unknown type sets no sprite, but name[1] is still used.
-			string[] name = getImgName(complete[i]).Split(c);
-			if(name[0] == "gold")
+			// count 3. An unknown type sets no sprite, but reward[1] is still used.
+			string[] reward = getImgName(complete[i]).Split('_');
+			if(reward[0] == "gold")
 			{
-				obj.GetComponent<RewardList>().setType("gold");
-				obj.transform.FindChild("img").GetComponent<UISprite>().spriteName ="bubble_item_gold";
+				row.GetComponent<RewardList>().setType("gold");
+				row.transform.FindChild("img").GetComponent<UISprite>().spriteName ="bubble_item_gold";
 
 			}
 
-			if(name[0] == "skull")
+			if(reward[0] == "skull")
 			{
-				obj.GetComponent<RewardList>().setType("skull");
-				obj.transform.FindChild("img").GetComponent<UISprite>().spriteName ="bubble_item_skull";
+				row.GetComponent<RewardList>().setType("skull");
+				row.transform.FindChild("img").GetComponent<UISprite>().spriteName ="bubble_item_skull";
 			}
 
-			if(name[0] == "all")
+			if(reward[0] == "all")
 			{
-				obj.GetComponent<RewardList>().setType("all");
-				obj.transform.FindChild("img").GetComponent<UISprite>().spriteName ="all";
+				row.GetComponent<RewardList>().setType("all");
+				row.transform.FindChild("img").GetComponent<UISprite>().spriteName ="all";
 				
 			}
 
-			if(name[0] == "guide")
+			if(reward[0] == "guide")
 			{
-				obj.GetComponent<RewardList>().setType("guide");
-				obj.transform.FindChild("img").GetComponent<UISprite>().spriteName ="bubble_item_3";
-				
-			}
-
-
-			if(name[0] == "rainbow")
-			{
-				obj.GetComponent<RewardList>().setType("rainbow");
-				obj.transform.FindChild("img").GetComponent<UISprite>().spriteName ="bubble_item_4";
-				
-			}
-
-			if(name[0] == "fire")
-			{
-				obj.GetComponent<RewardList>().setType("fire");
-				obj.transform.FindChild("img").GetComponent<UISprite>().spriteName ="bubble_item_2";
+				row.GetComponent<RewardList>().setType("guide");
+				row.transform.FindChild("img").GetComponent<UISprite>().spriteName ="bubble_item_3";
 				
 			}
 
 
-			obj.transform.FindChild("itemCount").GetComponent<UILabel>().text ="x"+name[1];
-			obj.GetComponent<RewardList>().setCount(name[1]);
+			if(reward[0] == "rainbow")
+			{
+				row.GetComponent<RewardList>().setType("rainbow");
+				row.transform.FindChild("img").GetComponent<UISprite>().spriteName ="bubble_item_4";
+				
+			}
+
+			if(reward[0] == "fire")
+			{
+				row.GetComponent<RewardList>().setType("fire");
+				row.transform.FindChild("img").GetComponent<UISprite>().spriteName ="bubble_item_2";
+				
+			}
 
 
-			obj.GetComponent<RewardList>().setId(complete[i]);
+			row.transform.FindChild("itemCount").GetComponent<UILabel>().text ="x"+reward[1];
+			row.GetComponent<RewardList>().setCount(reward[1]);
+
+
+			row.GetComponent<RewardList>().setId(complete[i]);
 
 			
 			// The raw id is shown as the name until Google Play supplies the achievement's real
 			// name and description.
-			obj.transform.FindChild("name").GetComponent<UILabel>().text =complete[i];
-			if(ac!=null)
+			row.transform.FindChild("name").GetComponent<UILabel>().text =complete[i];
+			if(achievement!=null)
 			{
 
-				obj.GetComponent<RewardList>().id= ac.id;
-				obj.transform.FindChild("name").GetComponent<UILabel>().trueTypeFont =Vars.andoidManager.checkCharTexture(ac.name);
-				obj.transform.FindChild("name").GetComponent<UILabel>().text =ac.name;
+				row.GetComponent<RewardList>().id= achievement.id;
+				row.transform.FindChild("name").GetComponent<UILabel>().trueTypeFont =Vars.andoidManager.checkCharTexture(achievement.name);
+				row.transform.FindChild("name").GetComponent<UILabel>().text =achievement.name;
 
 
-				obj.transform.FindChild("script").GetComponent<UILabel>().trueTypeFont =Vars.andoidManager.checkCharTexture(ac.description);
-				obj.transform.FindChild("script").GetComponent<UILabel>().text =ac.description;
+				row.transform.FindChild("script").GetComponent<UILabel>().trueTypeFont =Vars.andoidManager.checkCharTexture(achievement.description);
+				row.transform.FindChild("script").GetComponent<UILabel>().text =achievement.description;
 			}
 			
 			
