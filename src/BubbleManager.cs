@@ -76,8 +76,7 @@ public class BubbleManager : MonoBehaviour
 
 	int getCatAction()
 	{
-		int num = Vars.catChangeCount;
-		return num;
+		return Vars.catChangeCount;
 	}
 
 	/// <summary>
@@ -111,8 +110,7 @@ public class BubbleManager : MonoBehaviour
 			Vars.curStage = 1;
 			Ranguage.rang = new Dictionary<string, string> ();
 			
-			string path = string.Empty;
-			path = "Lang/KO";
+			string path = "Lang/KO";
 			
 			TextAsset textAsset = Resources.Load(path, typeof(TextAsset)) as TextAsset;
 			if(textAsset == null)
@@ -123,7 +121,6 @@ public class BubbleManager : MonoBehaviour
 			using(FastStringReader stringReader = new FastStringReader(textAsset.text)){
 				
 				bool dataEnd = false;
-				int n = 0;
 				while (! dataEnd) {
 					string readLine = stringReader.ReadLine ();
 					
@@ -1299,7 +1296,7 @@ public class BubbleManager : MonoBehaviour
 				
 				
 				
-					if((int)type == 0) yield return new WaitForSeconds (0.001f);
+					if(type == RemoveType.ChainRemoval) yield return new WaitForSeconds (0.001f);
 					else yield return new WaitForSeconds (0.001f);
 				}
 				else
@@ -1342,7 +1339,7 @@ public class BubbleManager : MonoBehaviour
 					
 					_grid.Remove(bubbles[i]);
 					
-					if((int)type == 0) 
+					if(type == RemoveType.ChainRemoval) 
 					{
 						if(Vars.sound == 1)
 							Singleton<AudioManager>.Instance.Play(Vars.snd.getSnd("snd_chain"));
@@ -1361,8 +1358,7 @@ public class BubbleManager : MonoBehaviour
 		}
 		
 		
-		// The value 0 is ChainRemoval.
-		if((int)type == 0)
+		if(type == RemoveType.ChainRemoval)
 		{
 			OnUnlink(index);
 		}
@@ -1458,9 +1454,7 @@ public class BubbleManager : MonoBehaviour
 	/// </summary>
 	List<Index> GetChain(Index startIndex)
 	{
-		Bubble original = _shooter;
-		
-		Bubble.Type type = original.type;
+		Bubble.Type type = _shooter.type;
 		
 		List<Index> currentChain = new List<Index>();
 		ClearVisitedList ();
@@ -1591,8 +1585,7 @@ public class BubbleManager : MonoBehaviour
 	
 	Vector3 GetNextPosition()
 	{
-		Vector3 v = new Vector3(199f, -407f, -1);
-		return v;
+		return new Vector3(199f, -407f, -1);
 	}
 	
 	/// <summary>
