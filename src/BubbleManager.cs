@@ -89,11 +89,11 @@ public class BubbleManager : MonoBehaviour
 		{
 			float targetRatioW = 5f/3f;
 			float targetRatioH = 1f;
-			float na = targetRatioW/targetRatioH;
+			float targetRatio = targetRatioW/targetRatioH;
 			
-			float nb = (float)Screen.height/(float)Screen.width;
+			float screenRatio = (float)Screen.height/(float)Screen.width;
 			
-			Vars.screenWid = na/nb;
+			Vars.screenWid = targetRatio/screenRatio;
 		}
 		
 		GameObject back = GameObject.Find ("btn_back");
@@ -169,13 +169,13 @@ public class BubbleManager : MonoBehaviour
 		else
 		{
 			Vars.totalStar = 0;
-			string[] str = getValue.Split(new char[]{','});
+			string[] stars = getValue.Split(new char[]{','});
 			for (int i = 0; i < Vars.getStars.Length; i++)
 			{
-				if(i < str.Length-1)
+				if(i < stars.Length-1)
 				{
-					Vars.getStars[i] = int.Parse(str[i]);
-					Vars.totalStar += int.Parse(str[i]);
+					Vars.getStars[i] = int.Parse(stars[i]);
+					Vars.totalStar += int.Parse(stars[i]);
 				}
 			}
 		}
@@ -188,10 +188,10 @@ public class BubbleManager : MonoBehaviour
 		}
 		else
 		{
-			string[] str = getScores.Split(new char[]{','});
+			string[] scores = getScores.Split(new char[]{','});
 			for (int i = 0; i < Vars.getScores.Length; i++)
 			{
-				Vars.getScores[i] = int.Parse(str[i]);
+				Vars.getScores[i] = int.Parse(scores[i]);
 			}
 		}
 	}
@@ -324,9 +324,9 @@ public class BubbleManager : MonoBehaviour
 	Bubble.Type beforeUseItemType;
 	bool continueBuyGold = false; //계속하기 후 골드 충전을 선택할 수 있는 상태인지 여부
 
-	void setHandPosition (int num)
+	void setHandPosition (int step)
 	{
-		if(num == 0)
+		if(step == 0)
 		{
 			if(GameObject.Find ("tutorial_hand"))
 			{
@@ -337,9 +337,9 @@ public class BubbleManager : MonoBehaviour
 			_shooter.setImg ((int)_shooter.type);
 		}
 		
-		if(num == 1) GameObject.Find ("tutorial_hand").transform.localPosition = new Vector3(245, -111, 0);
-		if(num == 2) GameObject.Find ("tutorial_hand").transform.localPosition = new Vector3(37, 45, 0);
-		if(num == 3) GameObject.Find ("tutorial_hand").transform.localPosition = new Vector3(277, -57, 0);
+		if(step == 1) GameObject.Find ("tutorial_hand").transform.localPosition = new Vector3(245, -111, 0);
+		if(step == 2) GameObject.Find ("tutorial_hand").transform.localPosition = new Vector3(37, 45, 0);
+		if(step == 3) GameObject.Find ("tutorial_hand").transform.localPosition = new Vector3(277, -57, 0);
 		
 		useItem = false;
 	}
@@ -360,10 +360,10 @@ public class BubbleManager : MonoBehaviour
 			_shooter = null;
 		}
 		
-		int al = Vars.curStage;
+		int levelNumber = Vars.curStage;
 		// Dungeon stages are stored 800 levels after the normal ones.
-		if(Vars.dungeon) al += 800;
-		LevelData level = Singleton<Levels>.Instance.GetLevel(al);
+		if(Vars.dungeon) levelNumber += 800;
+		LevelData level = Singleton<Levels>.Instance.GetLevel(levelNumber);
 		
 		_grid.Reset();
 		
@@ -391,10 +391,10 @@ public class BubbleManager : MonoBehaviour
 				for (int col = 0; col < G.cols; col++)
 				{
 					
-					int b = level.data[row, col];
-					if (b != 0)
+					int cell = level.data[row, col];
+					if (cell != 0)
 					{
-						Bubble bubble = GetOneBubbleAtPosition(Misc.IndexToPosition(_boundRect, new Index(row, col), -1f), Bubble.CharToType(b));
+						Bubble bubble = GetOneBubbleAtPosition(Misc.IndexToPosition(_boundRect, new Index(row, col), -1f), Bubble.CharToType(cell));
 						
 						_grid.Set(row, col, bubble);
 						bubble.name = "Ball_" + row + "_" + col;
@@ -423,10 +423,10 @@ public class BubbleManager : MonoBehaviour
 	{
 		if(lastBubble != null && lastBubble.name != "ball_fall")
 		{
-			string[] parseStr = lastBubble.name.Split (new char[]{'_'});
-			int lRow = int.Parse (parseStr[1]);
+			string[] nameParts = lastBubble.name.Split (new char[]{'_'});
+			int lastRow = int.Parse (nameParts[1]);
 			Index index = Misc.PositionToIndex(_boundRect, new Vector3(0,50,0));
-			int distanceRow = (lRow - index.row);
+			int distanceRow = (lastRow - index.row);
 			if(MissionData.m_type != MissionData.MissionType.NONE && isFirst == true && distanceRow > 0) {
 				distanceRow = 0;
 			}
@@ -505,8 +505,8 @@ public class BubbleManager : MonoBehaviour
 					_shooter.transform.localPosition = new Vector3(x, y, -1);
 					
 					Index currentIndex = Misc.PositionToIndex(_boundRect, _shooter.transform.localPosition);
-					Vector3 v = Misc.IndexToPosition(_boundRect, currentIndex, -1f);
-					_shooter.transform.localPosition = v;
+					Vector3 cellPosition = Misc.IndexToPosition(_boundRect, currentIndex, -1f);
+					_shooter.transform.localPosition = cellPosition;
 					StartCoroutine(OnThunder());
 					_fired = false;
 				}
@@ -633,12 +633,12 @@ public class BubbleManager : MonoBehaviour
 		{
 			if (Input.GetMouseButtonUp (0))
 			{
-				Finger finger_1;
-				finger_1 = new Finger();
-				finger_1.x = Input.mousePosition.x;
-				finger_1.y = Input.mousePosition.y;
-				HandleTouchBegan(finger_1);
-				HandleTouchEnded(finger_1);
+				Finger finger;
+				finger = new Finger();
+				finger.x = Input.mousePosition.x;
+				finger.y = Input.mousePosition.y;
+				HandleTouchBegan(finger);
+				HandleTouchEnded(finger);
 			}
 			
 			if (Input.GetMouseButtonDown (0))
@@ -909,9 +909,9 @@ public class BubbleManager : MonoBehaviour
 			Singleton<AudioManager>.Instance.Play(Vars.snd.getSnd("snd_collision"));
 		
 		Index currentIndex = Misc.PositionToIndex(_boundRect, currentPosition);
-		Vector3 v = Misc.IndexToPosition(_boundRect, currentIndex, -1f);
+		Vector3 cellPosition = Misc.IndexToPosition(_boundRect, currentIndex, -1f);
 		Destroy (_shooter.GetComponent<Rigidbody>());
-		if(!_shooter.isNull) _shooter.transform.localPosition = v;
+		if(!_shooter.isNull) _shooter.transform.localPosition = cellPosition;
 		
 		if(_shooter.type == Bubble.Type.Null)
 		{
@@ -1166,7 +1166,7 @@ public class BubbleManager : MonoBehaviour
 			
 			Index index = Misc.PositionToIndex(_boundRect, currentPosition);
 			
-			Vector3 v = Misc.IndexToPosition(_boundRect, index, -1f);
+			Vector3 cellPosition = Misc.IndexToPosition(_boundRect, index, -1f);
 			
 			// If the target cell is already occupied, the shot is dropped without being placed and
 			// no new shooter is loaded.
@@ -1175,7 +1175,7 @@ public class BubbleManager : MonoBehaviour
 			_shooter.name = "Ball_" + index.row + "_" + index.col;
 			
 			_shooter.transform.parent = bubblePanel.transform;
-			_shooter.transform.localPosition = v;
+			_shooter.transform.localPosition = cellPosition;
 			
 			_grid.Set(index, _shooter);
 			OnChain(index);
@@ -1377,48 +1377,48 @@ public class BubbleManager : MonoBehaviour
 		}
 	}
 
-	void getScore(GameObject obj)
+	void getScore(GameObject bubbleObject)
 	{
 		if(Vars.dungeon && Vars.curStage == 15)
 		{
 			GameObject.Find ("Panel_Mission").GetComponent<Panel_Mission> ().setBossHp ();
 		}
 		
-		if(obj.GetComponent<Bubble>().removeType == Bubble.RemoveType.Linked)
+		if(bubbleObject.GetComponent<Bubble>().removeType == Bubble.RemoveType.Linked)
 		{
-			Vars.score += obj.GetComponent<Bubble>().score;
+			Vars.score += bubbleObject.GetComponent<Bubble>().score;
 		}
 		else
 		{
-			Vars.score += obj.GetComponent<Bubble>().score;
+			Vars.score += bubbleObject.GetComponent<Bubble>().score;
 		}
 		
-		if(obj.GetComponent<Bubble>().type == Bubble.Type.Skull)
+		if(bubbleObject.GetComponent<Bubble>().type == Bubble.Type.Skull)
 		{
 			getSkull ++;
 			skullLabel.text = "x" + getSkull;
 		}
 		
-		if(obj.GetComponent<Bubble>().type == Bubble.Type.TARGET)
+		if(bubbleObject.GetComponent<Bubble>().type == Bubble.Type.TARGET)
 		{
 			if(MissionData.t_type == MissionData.TargetType.BUG)
 			{
 				MissionData.tCount --;
 			}
 
-			obj.GetComponent<Bubble>().setImg(10);
+			bubbleObject.GetComponent<Bubble>().setImg(10);
 			
-			GameObject bugEffect = Instantiate(bug, obj.transform.localPosition, Quaternion.identity) as GameObject;
+			GameObject bugEffect = Instantiate(bug, bubbleObject.transform.localPosition, Quaternion.identity) as GameObject;
             bugEffect.transform.localScale = new Vector3(1f, 1f, 1);
 			bugEffect.transform.parent = GameObject.Find ("Panel_UI_Top").transform;
-            bugEffect.transform.localPosition = obj.transform.localPosition;
+            bugEffect.transform.localPosition = bubbleObject.transform.localPosition;
 		}
 
-		GameObject bubbleEffect = Instantiate(effect, obj.transform.localPosition, Quaternion.identity) as GameObject;
+		GameObject bubbleEffect = Instantiate(effect, bubbleObject.transform.localPosition, Quaternion.identity) as GameObject;
         bubbleEffect.transform.localScale = new Vector3(0.85f, 0.85f, 1);
-        bubbleEffect.SendMessage("setScoreTxt", obj.GetComponent<Bubble>().score, SendMessageOptions.DontRequireReceiver);
+        bubbleEffect.SendMessage("setScoreTxt", bubbleObject.GetComponent<Bubble>().score, SendMessageOptions.DontRequireReceiver);
         bubbleEffect.transform.parent = bubblePanel.transform;
-        bubbleEffect.transform.localPosition = obj.transform.localPosition;
+        bubbleEffect.transform.localPosition = bubbleObject.transform.localPosition;
 		bubbleEffect.transform.localScale = new Vector3(1.3f, 1.3f, 1);
 		
 		Vars.removeBubble ++;
@@ -1435,15 +1435,15 @@ public class BubbleManager : MonoBehaviour
 		tween.enabled = true;
 	}
 	
-	void timeLeft(int t)
+	void timeLeft(int seconds)
 	{
-		GameObject effect = Instantiate(effect_TimeLeft, new Vector3(0,0,0), Quaternion.identity) as GameObject;
-		effect.transform.parent = GameObject.Find ("Panel_shooter").transform;
-		effect.transform.localScale = new Vector3(1f, 1f, 1);
-		effect.transform.localPosition = new Vector3(0f, 300, -35);
+		GameObject timeLeftEffect = Instantiate(effect_TimeLeft, new Vector3(0,0,0), Quaternion.identity) as GameObject;
+		timeLeftEffect.transform.parent = GameObject.Find ("Panel_shooter").transform;
+		timeLeftEffect.transform.localScale = new Vector3(1f, 1f, 1);
+		timeLeftEffect.transform.localPosition = new Vector3(0f, 300, -35);
 		
 		
-		effect.GetComponent<TimeLectEffect>().init(t);
+		timeLeftEffect.GetComponent<TimeLectEffect>().init(seconds);
 		
 		if(Vars.sound == 1) Singleton<AudioManager>.Instance.Play(Vars.snd.getSnd ("snd_timeLeft"));
 	}
@@ -1465,12 +1465,12 @@ public class BubbleManager : MonoBehaviour
 		
 		while (queue.Count != 0)
 		{
-			Index face = queue[0];
+			Index current = queue[0];
 			queue.RemoveAt(0);
-			_grid.Get (face.row, face.col).setRemoveType(Bubble.RemoveType.Linked);
-			currentChain.Add(face);
+			_grid.Get (current.row, current.col).setRemoveType(Bubble.RemoveType.Linked);
+			currentChain.Add(current);
 			
-			Index[] neighbours = Misc.GetNeighbours(face);
+			Index[] neighbours = Misc.GetNeighbours(current);
 			foreach (Index next in neighbours)
 			{
 				if (InNewChain(next, type))
@@ -1519,10 +1519,10 @@ public class BubbleManager : MonoBehaviour
 		
 		while (queue.Count != 0)
 		{
-			Index face = queue[0];
+			Index current = queue[0];
 			queue.RemoveAt(0);
 			
-			Index[] neighbours = Misc.GetNeighbours(face);
+			Index[] neighbours = Misc.GetNeighbours(current);
 			
 			foreach (Index next in neighbours)
 			{
@@ -1692,7 +1692,7 @@ public class BubbleManager : MonoBehaviour
 		// here, and names such as "creeper" or "shooter" would fail to parse.
 		if(lastBubble == null) return;
 		
-		string[] parseStr = lastBubble.name.Split (new char[]{'_'});
+		string[] nameParts = lastBubble.name.Split (new char[]{'_'});
 		
 		for (int row = G.rows - 1; row >= 0; row--)
 		{
@@ -1706,10 +1706,10 @@ public class BubbleManager : MonoBehaviour
 						b.GetComponent<UISprite>().enabled = true;
 					}
 					
-					if(int.Parse (parseStr[1]) < row)
+					if(int.Parse (nameParts[1]) < row)
 					{
 						lastBubble = _grid.Get(row, col);
-						parseStr = lastBubble.name.Split (new char[]{'_'});
+						nameParts = lastBubble.name.Split (new char[]{'_'});
 					}
 					if(b.isSlime)
 					{
@@ -1745,13 +1745,13 @@ public class BubbleManager : MonoBehaviour
 	/// </summary>
 	Bubble GetOneBubbleAtPosition(Vector3 position, Bubble.Type type = Bubble.Type.None)
 	{
-        GameObject ret = Instantiate(ball, position, Quaternion.identity) as GameObject;
-        ret.transform.localScale = new Vector3(0.85f, 0.85f, 1);
-        Vector3 v = ret.transform.localPosition;
-        ret.transform.parent = parent.transform;
-        ret.transform.localPosition = v;
-        ret.transform.localScale = new Vector3(1f, 1f, 1);
-		Bubble b = ret.GetComponent<Bubble>();
+        GameObject bubbleObject = Instantiate(ball, position, Quaternion.identity) as GameObject;
+        bubbleObject.transform.localScale = new Vector3(0.85f, 0.85f, 1);
+        Vector3 localPosition = bubbleObject.transform.localPosition;
+        bubbleObject.transform.parent = parent.transform;
+        bubbleObject.transform.localPosition = localPosition;
+        bubbleObject.transform.localScale = new Vector3(1f, 1f, 1);
+		Bubble b = bubbleObject.GetComponent<Bubble>();
 		
 		if(type == Bubble.Type.None)
 		{ 
@@ -1802,7 +1802,7 @@ public class BubbleManager : MonoBehaviour
 	/// Only one creeper sprite is allowed at a time. Types 32 and 34 are hidden and get no sprite.
 	/// Type 33 grows from the left, and type 31 is mirrored to grow from the right.
 	/// </summary>
-	void makeCreeper (Bubble bubble, int num)
+	void makeCreeper (Bubble bubble, int typeCode)
 	{
 		if(transform.FindChild ("Creeper"))
 		{
@@ -1811,28 +1811,28 @@ public class BubbleManager : MonoBehaviour
 		
 		bubble.name = "creeper";
 		bubble.GetComponent<UISprite>().enabled = false;
-		if(num == 32 || num == 34) return;
-		GameObject _creeper = new GameObject ();
-		_creeper.name = "Creeper" + num;
-		UISprite _creeper_sprite = _creeper.AddComponent<UISprite>();
-		_creeper.transform.parent = bubble.gameObject.transform;
-		_creeper_sprite.atlas = bubble.GetComponent<UISprite>().atlas;
-		_creeper_sprite.spriteName = "creeper";
-		_creeper_sprite.MakePixelPerfect();
-		_creeper_sprite.depth = 10;
-		if(num == 33)
+		if(typeCode == 32 || typeCode == 34) return;
+		GameObject creeper = new GameObject ();
+		creeper.name = "Creeper" + typeCode;
+		UISprite creeperSprite = creeper.AddComponent<UISprite>();
+		creeper.transform.parent = bubble.gameObject.transform;
+		creeperSprite.atlas = bubble.GetComponent<UISprite>().atlas;
+		creeperSprite.spriteName = "creeper";
+		creeperSprite.MakePixelPerfect();
+		creeperSprite.depth = 10;
+		if(typeCode == 33)
 		{
-			_creeper_sprite.transform.localScale = new Vector3(1, 0.7f, 1);
+			creeperSprite.transform.localScale = new Vector3(1, 0.7f, 1);
 			
-			_creeper_sprite.pivot = UIWidget.Pivot.Left;
-			_creeper_sprite.transform.localPosition = new Vector3(-40f, 0, 0);
+			creeperSprite.pivot = UIWidget.Pivot.Left;
+			creeperSprite.transform.localPosition = new Vector3(-40f, 0, 0);
 		}
-		else if(num == 31)
+		else if(typeCode == 31)
 		{
-			_creeper_sprite.transform.localScale = new Vector3(-1, 0.7f, 1);
+			creeperSprite.transform.localScale = new Vector3(-1, 0.7f, 1);
 			
-			_creeper_sprite.pivot = UIWidget.Pivot.Right;
-			_creeper_sprite.transform.localPosition = new Vector3(-_creeper_sprite.width + 40, 0, 0);
+			creeperSprite.pivot = UIWidget.Pivot.Right;
+			creeperSprite.transform.localPosition = new Vector3(-creeperSprite.width + 40, 0, 0);
 		}
 	}
 	
@@ -1895,9 +1895,9 @@ public class BubbleManager : MonoBehaviour
 					y -= dy * 2f;
 				}
 				properIndex = Misc.PositionToIndex(_boundRect, new Vector3(x, y));
-				Vector3 p = Misc.IndexToPosition(_boundRect, properIndex, -1f);
-				x = p.x;
-				y = p.y;
+				Vector3 cellPosition = Misc.IndexToPosition(_boundRect, properIndex, -1f);
+				x = cellPosition.x;
+				y = cellPosition.y;
 			}
 		}
 		
@@ -2412,7 +2412,7 @@ public class BubbleManager : MonoBehaviour
 	/// With no guide items left, the buy panel opens instead. The item is taken from stock now, and
 	/// itemUseCancel gives it back.
 	/// </summary>
-	void Guide(GameObject obj)
+	void Guide(GameObject button)
 	{
 		if(isGuide || isBuyItem) return;
 		
@@ -2426,11 +2426,11 @@ public class BubbleManager : MonoBehaviour
 		}
 		
 		useItemNum = 0;
-		useItemObj = obj;
+		useItemObj = button;
 		beforeUseItemType = _shooter.type;
 		
 		GameObject.Find ("isUsed").GetComponent<UISprite> ().enabled = true;
-		obj.GetComponent<UISprite> ().color = new Color (0.5f, 0.5f, 0.5f);
+		button.GetComponent<UISprite> ().color = new Color (0.5f, 0.5f, 0.5f);
 		isGuide = true;
 		useItem = true;
 		
@@ -2461,12 +2461,12 @@ public class BubbleManager : MonoBehaviour
 		beforeUseItemType = _shooter.type;
 		useItem = true;
 
-		GameObject effect = Instantiate(rainbow, new Vector3(0,0,0), Quaternion.identity) as GameObject;
-		effect.transform.parent = _shooter.transform;
-		effect.transform.localScale = new Vector3(1f, 1f, 1);
-		effect.transform.localPosition = new Vector3(0f, 0, -2);
+		GameObject itemEffect = Instantiate(rainbow, new Vector3(0,0,0), Quaternion.identity) as GameObject;
+		itemEffect.transform.parent = _shooter.transform;
+		itemEffect.transform.localScale = new Vector3(1f, 1f, 1);
+		itemEffect.transform.localPosition = new Vector3(0f, 0, -2);
 
-		effect.name = "useItem";
+		itemEffect.name = "useItem";
 		_shooter.type = Bubble.Type.RAIN;
 		Vars.myItem_1--;
 		itemCheck ();
@@ -2493,12 +2493,12 @@ public class BubbleManager : MonoBehaviour
 		beforeUseItemType = _shooter.type;
 		useItem = true;
 		
-		GameObject effect = Instantiate(fireball, new Vector3(0,0,0), Quaternion.identity) as GameObject;
-		effect.transform.parent = _shooter.transform;
-		effect.transform.localScale = new Vector3(1f, 1f, 1);
-		effect.transform.localPosition = new Vector3(0f, 0, -2);
+		GameObject itemEffect = Instantiate(fireball, new Vector3(0,0,0), Quaternion.identity) as GameObject;
+		itemEffect.transform.parent = _shooter.transform;
+		itemEffect.transform.localScale = new Vector3(1f, 1f, 1);
+		itemEffect.transform.localPosition = new Vector3(0f, 0, -2);
 		
-		effect.name = "useItem";
+		itemEffect.name = "useItem";
 		_shooter.type = Bubble.Type.FIRE;
 		Vars.myItem_2--;
 		itemCheck ();
@@ -2525,12 +2525,12 @@ public class BubbleManager : MonoBehaviour
 		beforeUseItemType = _shooter.type;
 		useItem = true;
 		
-		GameObject effect = Instantiate(thunder, new Vector3(0,0,0), Quaternion.identity) as GameObject;
-		effect.transform.parent = _shooter.transform;
-		effect.transform.localScale = new Vector3(1f, 1f, 1);
-		effect.transform.localPosition = new Vector3(0f, 0, -2);
+		GameObject itemEffect = Instantiate(thunder, new Vector3(0,0,0), Quaternion.identity) as GameObject;
+		itemEffect.transform.parent = _shooter.transform;
+		itemEffect.transform.localScale = new Vector3(1f, 1f, 1);
+		itemEffect.transform.localPosition = new Vector3(0f, 0, -2);
 		
-		effect.name = "useItem";
+		itemEffect.name = "useItem";
 		_shooter.type = Bubble.Type.THUNDER;
 		Vars.myItem_3--;
 		itemCheck ();
@@ -2577,9 +2577,9 @@ public class BubbleManager : MonoBehaviour
 		}
 		
 		Index currentIndex = new Index();
-		string[] parse = bubble.name.Split(new char[] { '_' });
-		currentIndex.row = int.Parse(parse[1]);
-		currentIndex.col = int.Parse(parse[2]);
+		string[] nameParts = bubble.name.Split(new char[] { '_' });
+		currentIndex.row = int.Parse(nameParts[1]);
+		currentIndex.col = int.Parse(nameParts[2]);
 		_grid.Remove(currentIndex);
 		bubble.name = "ball_fall";
 		
@@ -2660,10 +2660,10 @@ public class BubbleManager : MonoBehaviour
 	{
 		if(Vars.sound == 1)Singleton<AudioManager>.Instance.Play(Vars.snd.getSnd ("snd_thunder"));
 		
-		GameObject effect = Instantiate(thunderEffect, new Vector3(0,0,0), Quaternion.identity) as GameObject;
-		effect.transform.parent = GameObject.Find ("Panel_shooter").transform;
-		effect.transform.localScale = new Vector3(1f, 1f, 1);
-		effect.transform.localPosition = new Vector3(0f, bubble.transform.localPosition.y, -2);
+		GameObject thunderEff = Instantiate(thunderEffect, new Vector3(0,0,0), Quaternion.identity) as GameObject;
+		thunderEff.transform.parent = GameObject.Find ("Panel_shooter").transform;
+		thunderEff.transform.localScale = new Vector3(1f, 1f, 1);
+		thunderEff.transform.localPosition = new Vector3(0f, bubble.transform.localPosition.y, -2);
 	}
 	
 	/// <summary>
@@ -2709,8 +2709,8 @@ public class BubbleManager : MonoBehaviour
 	/// </summary>
 	IEnumerator fillNull(Bubble bubble)
 	{
-		string[] parse = bubble.name.Split(new char[]{'_'});
-		Index idx = new Index(int.Parse (parse[1]), int.Parse (parse[2]));
+		string[] nameParts = bubble.name.Split(new char[]{'_'});
+		Index idx = new Index(int.Parse (nameParts[1]), int.Parse (nameParts[2]));
 		
 		if(lastBubble == bubble) lastBubble = _shooter;
 		
@@ -2742,8 +2742,8 @@ public class BubbleManager : MonoBehaviour
 	
 	public void makeSlime(Bubble bubble)
 	{
-		string[] parse = bubble.name.Split(new char[]{'_'});
-		Index idx = new Index(int.Parse (parse[1]), int.Parse (parse[2]));
+		string[] nameParts = bubble.name.Split(new char[]{'_'});
+		Index idx = new Index(int.Parse (nameParts[1]), int.Parse (nameParts[2]));
 		Bubble slimeBubble = _grid.getSlimeBubble(idx);
 		if(slimeBubble != null)
 		{
