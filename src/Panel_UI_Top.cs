@@ -36,7 +36,7 @@ public class Panel_UI_Top : MonoBehaviour {
 	void Update () {
         scoerLabel.text = "" + Vars.score;
        
-        star_fill.fillAmount = (float)Vars.score / (float)star_3_Point;
+        star_fill.fillAmount = (float)Vars.score / star_3_Point;
         if (star_fill.fillAmount > 1)
             star_fill.fillAmount = 1;
         if(Vars.score >= star_1_Point){
@@ -72,11 +72,11 @@ public class Panel_UI_Top : MonoBehaviour {
         star_2_Point = int.Parse(jd[1].ToString());
         star_3_Point = int.Parse(jd[2].ToString());
 
-        float tx = startPoint + barLength * ((float)star_1_Point / (float)star_3_Point);
+        float tx = startPoint + barLength * ((float)star_1_Point / star_3_Point);
         star_1.transform.localPosition = new Vector3(tx, star_1.transform.localPosition.y, 0);
-        tx = startPoint + barLength * ((float)star_2_Point / (float)star_3_Point);
+        tx = startPoint + barLength * ((float)star_2_Point / star_3_Point);
         star_2.transform.localPosition = new Vector3(tx, star_2.transform.localPosition.y, 0);
-        tx = startPoint + barLength * ((float)star_3_Point / (float)star_3_Point);
+        tx = startPoint + barLength * ((float)star_3_Point / star_3_Point);
         star_3.transform.localPosition = new Vector3(tx, star_3.transform.localPosition.y, 0);
     }
 
