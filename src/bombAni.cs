@@ -45,18 +45,18 @@ public class bombAni : MonoBehaviour {
 		viewBomb();
 		
 		// Only catLevel 5, 10, 15 and 20 map to a sprite; any other level leaves the name empty.
-		string str = string.Empty;
+		string spriteName = string.Empty;
 		if(Vars.catLevel == 5){
-			str = "boom_2";
+			spriteName = "boom_2";
 		}else if(Vars.catLevel == 10){
-			str = "boom_3";
+			spriteName = "boom_3";
 		}else if(Vars.catLevel == 15){
-			str = "boom_4";
+			spriteName = "boom_4";
 		}else if(Vars.catLevel == 20){
-			str = "boom_5";
+			spriteName = "boom_5";
 		}
 		
-		GetComponent<UISprite> ().spriteName = str;
+		GetComponent<UISprite> ().spriteName = spriteName;
 		// Resizes to the new sprite's native size; bombAniEndBling overrides it 0.5 s later.
 		GetComponent<UISprite> ().MakePixelPerfect ();
 		hideEffect();
