@@ -16,12 +16,12 @@ public class Panel_Pause : MonoBehaviour {
 	void Awake () {
 		// 1.6667 is a 5:3 height-to-width ratio. Wider screens are scaled up, so 4:3 (1.333) gives
 		// a scale of 1.25.
-		float rate	= 1.6666666f;
-		float cur		= (float)Screen.height/(float)Screen.width;
-		if(cur<rate){
+		float baseRatio	= 1.6666666f;
+		float ratio		= (float)Screen.height/Screen.width;
+		if(ratio<baseRatio){
 			
-			float c_size	= rate/cur;
-			transform.localScale = new Vector3(c_size,c_size,1);
+			float scale	= baseRatio/ratio;
+			transform.localScale = new Vector3(scale,scale,1);
 			
 		}
 		
