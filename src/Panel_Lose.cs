@@ -169,45 +169,45 @@ public class Panel_Lose : MonoBehaviour {
 	void setMission(){
 		// Mission data is a JSON array: index 0 is the mission type and index 2 is the target,
 		// giving modes 1 to 9 in type-major order.
-		JsonData j = JsonMapper.ToObject (Vars.missionData);
-		if(j[0].ToString() == "NONE" ) {
-			if(j[2].ToString() == "CLEAR") { 
+		JsonData missionData = JsonMapper.ToObject (Vars.missionData);
+		if(missionData[0].ToString() == "NONE" ) {
+			if(missionData[2].ToString() == "CLEAR") { 
 				mission.spriteName = "mode_1";
 				Vars.curMode = 1;
 			}
-			if(j[2].ToString() == "BUG") { 
+			if(missionData[2].ToString() == "BUG") { 
 				mission.spriteName = "mode_1-1";
 				Vars.curMode = 2;
 			}
-			if(j[2].ToString() == "STAR") { 
+			if(missionData[2].ToString() == "STAR") { 
 				mission.spriteName="mode_1-2";
 				Vars.curMode = 3;
 			}
 		}
-		if(j[0].ToString() == "SHOOT" ) { 
-			if(j[2].ToString() == "CLEAR") { 
+		if(missionData[0].ToString() == "SHOOT" ) { 
+			if(missionData[2].ToString() == "CLEAR") { 
 				mission.spriteName = "mode_2";
 				Vars.curMode = 4;
 			}
-			if(j[2].ToString() == "BUG") { 
+			if(missionData[2].ToString() == "BUG") { 
 				mission.spriteName = "mode_2-1";
 				Vars.curMode = 5;
 			}
-			if(j[2].ToString() == "STAR") { 
+			if(missionData[2].ToString() == "STAR") { 
 				mission.spriteName = "mode_2-2";
 				Vars.curMode = 6;
 			}
 		}	
-		if(j[0].ToString() == "TIMER" ) { 
-			if(j[2].ToString() == "CLEAR") { 
+		if(missionData[0].ToString() == "TIMER" ) { 
+			if(missionData[2].ToString() == "CLEAR") { 
 				mission.spriteName = "mode_3";
 				Vars.curMode = 7;
 			}
-			if(j[2].ToString() == "BUG") { 
+			if(missionData[2].ToString() == "BUG") { 
 				mission.spriteName = "mode_3-1";
 				Vars.curMode = 8;
 			}
-			if(j[2].ToString() == "STAR") { 
+			if(missionData[2].ToString() == "STAR") { 
 				mission.spriteName = "mode_3-2";
 				Vars.curMode = 9;
 			}

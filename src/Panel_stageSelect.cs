@@ -54,51 +54,51 @@ public class Panel_stageSelect : MonoBehaviour {
 		}
 		// missionData is a JSON array. Only elements 0 (limit type: NONE, SHOOT or TIMER) and 2
 		// (goal: CLEAR, BUG or STAR) are read; element 1 is ignored here.
-		JsonData Data = JsonMapper.ToObject(Vars.missionData);
+		JsonData missionData = JsonMapper.ToObject(Vars.missionData);
 		// The nine pairs map to curMode 1 to 9 as limit-row*3 + goal, e.g. TIMER with BUG gives 8.
 		// An unmatched pair leaves curMode and the icon from the previous stage.
-		if(Data[0].ToString() == "NONE" && Data[2].ToString() == "CLEAR"){
+		if(missionData[0].ToString() == "NONE" && missionData[2].ToString() == "CLEAR"){
 			mission.spriteName = "mode_1";
 			labels[1].text = Ranguage.rang["goalScript_2"];
 			Vars.curMode = 1;
 		}
-		if(Data[0].ToString() == "NONE" && Data[2].ToString() == "BUG"){
+		if(missionData[0].ToString() == "NONE" && missionData[2].ToString() == "BUG"){
 			mission.spriteName = "mode_1-1";
 			Vars.curMode = 2;
 			labels[1].text = Ranguage.rang["goalScript_1"];
 		}
-		if(Data[0].ToString() == "NONE" && Data[2].ToString() == "STAR"){
+		if(missionData[0].ToString() == "NONE" && missionData[2].ToString() == "STAR"){
 			mission.spriteName = "mode_1-2";
 			// A STAR goal also needs a cleared board, so it shows the CLEAR description that setString sets.
 			labels[1].text = Ranguage.rang["goalScript_2"];
 			Vars.curMode = 3;
 		}
-		if(Data[0].ToString() == "SHOOT" && Data[2].ToString() == "CLEAR"){
+		if(missionData[0].ToString() == "SHOOT" && missionData[2].ToString() == "CLEAR"){
 			mission.spriteName = "mode_2";
 			labels[1].text = Ranguage.rang["goalScript_2"];
 			Vars.curMode = 4;
 		}
-		if(Data[0].ToString() == "SHOOT" && Data[2].ToString() == "BUG"){
+		if(missionData[0].ToString() == "SHOOT" && missionData[2].ToString() == "BUG"){
 			mission.spriteName = "mode_2-1";
 			Vars.curMode = 5;
 			labels[1].text = Ranguage.rang["goalScript_1"];
 		}
-		if(Data[0].ToString() == "SHOOT" && Data[2].ToString() == "STAR"){
+		if(missionData[0].ToString() == "SHOOT" && missionData[2].ToString() == "STAR"){
 			mission.spriteName = "mode_2-2";
 			labels[1].text = Ranguage.rang["goalScript_2"];
 			Vars.curMode = 6;
 		}
-		if(Data[0].ToString() == "TIMER" && Data[2].ToString() == "CLEAR"){
+		if(missionData[0].ToString() == "TIMER" && missionData[2].ToString() == "CLEAR"){
 			mission.spriteName = "mode_3";
 			labels[1].text = Ranguage.rang["goalScript_2"];
 			Vars.curMode = 7;
 		}
-		if(Data[0].ToString() == "TIMER" && Data[2].ToString() == "BUG"){
+		if(missionData[0].ToString() == "TIMER" && missionData[2].ToString() == "BUG"){
 			mission.spriteName = "mode_3-1";
 			Vars.curMode = 8;
 			labels[1].text = Ranguage.rang["goalScript_1"];
 		}
-		if(Data[0].ToString() == "TIMER" && Data[2].ToString() == "STAR"){
+		if(missionData[0].ToString() == "TIMER" && missionData[2].ToString() == "STAR"){
 			mission.spriteName = "mode_3-2";
 			labels[1].text = Ranguage.rang["goalScript_2"];
 			Vars.curMode = 9;
