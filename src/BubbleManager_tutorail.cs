@@ -80,8 +80,7 @@ public class BubbleManager_tutorail : MonoBehaviour
     private bool isGuide;
     private int getCatAction()
     {
-        int getCat = 10;
-        return getCat;
+        return 10;
     }
     //#########################################
     private enum RemoveType
@@ -92,15 +91,13 @@ public class BubbleManager_tutorail : MonoBehaviour
     void loadLang()
     {
         Ranguage.rang = new Dictionary<string, string>();
-        string url = "";
-        url = "Lang/KO";
-        TextAsset txt2 = (TextAsset)Resources.Load(url, typeof(TextAsset));
-        if (txt2 == null)
+        string url = "Lang/KO";
+        TextAsset textAsset = (TextAsset)Resources.Load(url, typeof(TextAsset));
+        if (textAsset == null)
             return;
-        using (FastStringReader sr = new FastStringReader(txt2.text))
+        using (FastStringReader sr = new FastStringReader(textAsset.text))
         {
             bool loop = false;
-            int size = 0;
             while (!loop)
             {
                 string line = sr.ReadLine();
@@ -200,7 +197,7 @@ public class BubbleManager_tutorail : MonoBehaviour
 
         //고양이게이지
         catGuage = GameObject.Find("CatGuageBar").GetComponent<UISprite>();
-        catGuage.width = (int)(((float)catAction / (float)getCatAction()) / 100);
+        catGuage.width = (int)(((float)catAction / getCatAction()) / 100);
 
         ////사운드 - bg배경 (재료 있음))
         Singleton<AudioManager>.Instance.PlayMusic(Vars.snd.getSnd("bgm_play"), 1f);
@@ -275,10 +272,10 @@ public class BubbleManager_tutorail : MonoBehaviour
             {
                 for (int j = 0; j < G.cols; j++)
                 {
-                    int flag = data.data[i, j];
-                    if (flag != 0)
+                    int code = data.data[i, j];
+                    if (code != 0)
                     {
-                        Bubble b = GetOneBubbleAtPosition(Misc.IndexToPosition(_boundRect, new Index(i, j)), Bubble.CharToType(flag));
+                        Bubble b = GetOneBubbleAtPosition(Misc.IndexToPosition(_boundRect, new Index(i, j)), Bubble.CharToType(code));
                         _grid.Set(i, j, b);
                         b.name = "Ball_" + i + "_" + j;
                         lastBubble = b;
@@ -635,30 +632,30 @@ public class BubbleManager_tutorail : MonoBehaviour
 
     }
 	
-	private void getScore(GameObject obj){
+	private void getScore(GameObject bubbleObj){
 		//점수
-		if(obj.GetComponent<Bubble>().removeType == Bubble.RemoveType.Linked){
-			Vars.score += obj.GetComponent<Bubble>().score;
+		if(bubbleObj.GetComponent<Bubble>().removeType == Bubble.RemoveType.Linked){
+			Vars.score += bubbleObj.GetComponent<Bubble>().score;
 			
 		}else{
-			Vars.score += obj.GetComponent<Bubble>().score;
+			Vars.score += bubbleObj.GetComponent<Bubble>().score;
 		}
 		
-		if(obj.GetComponent<Bubble>().type == Bubble.Type.Skull){
+		if(bubbleObj.GetComponent<Bubble>().type == Bubble.Type.Skull){
 			Vars.skull ++;
 		}
 		
-        if (obj.GetComponent<Bubble>().type == Bubble.Type.TARGET)
+        if (bubbleObj.GetComponent<Bubble>().type == Bubble.Type.TARGET)
         {
             if(MissionData.t_type == MissionData.TargetType.BUG){
                 MissionData.tCount--;
             }
         }
-        GameObject effectTxt = (GameObject)GameObject.Instantiate(effect, obj.transform.localPosition, Quaternion.identity);
+        GameObject effectTxt = (GameObject)GameObject.Instantiate(effect, bubbleObj.transform.localPosition, Quaternion.identity);
         effectTxt.transform.localScale = new Vector3(0.85f, 0.85f, 1);
-        effectTxt.SendMessage("setScoreTxt", obj.GetComponent<Bubble>().score, SendMessageOptions.DontRequireReceiver);
+        effectTxt.SendMessage("setScoreTxt", bubbleObj.GetComponent<Bubble>().score, SendMessageOptions.DontRequireReceiver);
         effectTxt.transform.parent = bubblePanel.transform;
-        effectTxt.transform.localPosition = obj.transform.localPosition;
+        effectTxt.transform.localPosition = bubbleObj.transform.localPosition;
         effectTxt.transform.localScale = new Vector3(1.3f, 1.3f, 1);
         Vars.removeBubble++;
 	}
@@ -796,8 +793,7 @@ public class BubbleManager_tutorail : MonoBehaviour
     }
     Vector3 GetNextPosition()
     {
-		Vector3 pos = new Vector3(174, -331, -1);
-		return pos;
+		return new Vector3(174, -331, -1);
     }
 	
     /// <summary>
@@ -825,7 +821,7 @@ public class BubbleManager_tutorail : MonoBehaviour
             cannon.setPointImg((int)_shooter.type);
             Destroy(_next.gameObject);
             catAction++;
-            catGuage.width = (int)(((float)catAction / (float)getCatAction()) * 100);
+            catGuage.width = (int)(((float)catAction / getCatAction()) * 100);
 
             // Every getCatAction() shots, ten here, the next bubble becomes a bomb whose strength
             // grows with Vars.catLevel in steps of five.
@@ -970,9 +966,9 @@ public class BubbleManager_tutorail : MonoBehaviour
     {
         GameObject go = (GameObject)GameObject.Instantiate(ball, position, Quaternion.identity);
 		go.transform.localScale = new Vector3(0.85f,0.85f,1);
-		Vector3 getPos = go.transform.localPosition;
+		Vector3 spawnPos = go.transform.localPosition;
 		go.transform.parent = parent.transform;
-		go.transform.localPosition = getPos;
+		go.transform.localPosition = spawnPos;
 		go.transform.localScale = new Vector3(1,1,1);
         if (type == Bubble.Type.None)
         {
@@ -1011,33 +1007,33 @@ public class BubbleManager_tutorail : MonoBehaviour
 	/// Only one Creeper child is built per board; types 32 and 34 hide their sprite without making
 	/// one, while 31 is mirrored with a negative x scale.
 	/// </summary>
-	private void makeCreeper(Bubble bubble, int num){
+	private void makeCreeper(Bubble bubble, int code){
 		if(transform.FindChild("Creeper")){
 			return;
 		}
 		bubble.name = "creeper";
         bubble.GetComponent<UISprite>().enabled = false;
-		if(num == 32 || num == 34){
+		if(code == 32 || code == 34){
 			return;
 		}
 		GameObject creeper = new GameObject();
-		creeper.name = "Creeper"+num;
-        UISprite f = creeper.AddComponent<UISprite>();
+		creeper.name = "Creeper"+code;
+        UISprite sprite = creeper.AddComponent<UISprite>();
 		creeper.transform.parent = bubble.gameObject.transform;
-		f.atlas = bubble.GetComponent<UISprite>().atlas;
-		f.spriteName = "creeper";
-		f.MakePixelPerfect();
-		f.depth = 10;
+		sprite.atlas = bubble.GetComponent<UISprite>().atlas;
+		sprite.spriteName = "creeper";
+		sprite.MakePixelPerfect();
+		sprite.depth = 10;
 		
-		if(num == 33){
-			f.transform.localScale = new Vector3(1,0.7f,1);
-			f.pivot = UIWidget.Pivot.Left;
-			f.transform.localPosition = new Vector3(-40,0,0);
+		if(code == 33){
+			sprite.transform.localScale = new Vector3(1,0.7f,1);
+			sprite.pivot = UIWidget.Pivot.Left;
+			sprite.transform.localPosition = new Vector3(-40,0,0);
 		}
-		if(num == 31){
-			f.transform.localScale = new Vector3(-1,0.7f,1);
-			f.pivot = UIWidget.Pivot.Right;
-			f.transform.localPosition = new Vector3(-(float)(f.width-40),0,0);
+		if(code == 31){
+			sprite.transform.localScale = new Vector3(-1,0.7f,1);
+			sprite.pivot = UIWidget.Pivot.Right;
+			sprite.transform.localPosition = new Vector3(-(float)(sprite.width-40),0,0);
 		}
 	}
 
@@ -1106,9 +1102,9 @@ public class BubbleManager_tutorail : MonoBehaviour
                     y -= dy * 2;
                 }
                 destIdx = Misc.PositionToIndex(_boundRect, new Vector3(x, y));
-                Vector3 delta = Misc.IndexToPosition(_boundRect, destIdx);
-                x = delta.x;
-                y = delta.y;
+                Vector3 newPos = Misc.IndexToPosition(_boundRect, destIdx);
+                x = newPos.x;
+                y = newPos.y;
             }
 		}
 
@@ -1488,20 +1484,20 @@ public class BubbleManager_tutorail : MonoBehaviour
 			Index destIdx = Misc.PositionToIndex(_boundRect,_shooter.transform.localPosition);
 			
 			if(Vars.catLevel > 0){
-				GameObject obj = (GameObject)GameObject.Instantiate(effect_bomb,_shooter.transform.localPosition, Quaternion.identity);
-				obj.transform.localScale = new Vector3(0.85f,0.85f,1);
-		        obj.SendMessage("setScoreTxt", 100, SendMessageOptions.DontRequireReceiver);
-				obj.transform.parent = bubblePanel.transform;
-				obj.transform.localPosition = _shooter.transform.localPosition;
+				GameObject bombEffect = (GameObject)GameObject.Instantiate(effect_bomb,_shooter.transform.localPosition, Quaternion.identity);
+				bombEffect.transform.localScale = new Vector3(0.85f,0.85f,1);
+		        bombEffect.SendMessage("setScoreTxt", 100, SendMessageOptions.DontRequireReceiver);
+				bombEffect.transform.parent = bubblePanel.transform;
+				bombEffect.transform.localPosition = _shooter.transform.localPosition;
 				
 				if(Vars.catLevel >= 20){
-					obj.transform.localScale = new Vector3(2f,2f,1);
+					bombEffect.transform.localScale = new Vector3(2f,2f,1);
 				}else if(Vars.catLevel >= 15){
-					obj.transform.localScale = new Vector3(1.5f,1.5f,1);
+					bombEffect.transform.localScale = new Vector3(1.5f,1.5f,1);
 				}else if(Vars.catLevel >= 10){
-					obj.transform.localScale = new Vector3(1f,1f,1);
+					bombEffect.transform.localScale = new Vector3(1f,1f,1);
 				}else if(Vars.catLevel >= 0){
-					obj.transform.localScale = new Vector3(0.8f,0.8f,1);
+					bombEffect.transform.localScale = new Vector3(0.8f,0.8f,1);
 				}
 			}
 			
@@ -1593,22 +1589,22 @@ public class BubbleManager_tutorail : MonoBehaviour
         // Squared threshold compared against squared distance to avoid a square root: with radius
         // r and epsilon 0.45, bubbles collide when closer than 2*r*0.45 = 0.9r, so a shot may stop
         // inside a taken cell, which IsFinalParkingIndex then walks it back out of.
-        float totalEp = 2 * G.radius * collisionEpsilon * 2 * G.radius * collisionEpsilon;
-        return distSqr <= totalEp;
+        float maxDistSqr = 2 * G.radius * collisionEpsilon * 2 * G.radius * collisionEpsilon;
+        return distSqr <= maxDistSqr;
     }
 
-    public void HandleTouchBegan(Finger f)
+    public void HandleTouchBegan(Finger finger)
     {
-        HandleTouchMoved(f);
+        HandleTouchMoved(finger);
     }
 
-    public void HandleTouchMoved(Finger f)
+    public void HandleTouchMoved(Finger finger)
     {
 
         // Maps screen pixels to a 768 by 1280 virtual canvas centred on the screen, the same space
         // as the shooter position.
-        float x = (f.x - Screen.width / 2) * (768f / Screen.width);
-        float y = (f.y - Screen.height / 2)*(1280f / Screen.height);
+        float x = (finger.x - Screen.width / 2) * (768f / Screen.width);
+        float y = (finger.y - Screen.height / 2)*(1280f / Screen.height);
 
 
 
@@ -1626,14 +1622,14 @@ public class BubbleManager_tutorail : MonoBehaviour
 
     }
 
-    public void HandleTouchCanceled(Finger f)
+    public void HandleTouchCanceled(Finger finger)
     {
     }
 
-    public void HandleTouchEnded(Finger f)
+    public void HandleTouchEnded(Finger finger)
     {
 
-        float y = (f.y - Screen.height / 2) * (1280f / Screen.height);
+        float y = (finger.y - Screen.height / 2) * (1280f / Screen.height);
         Vector3 shooterPos = GetShooterPosition();
         if (y >= shooterPos.y + 50)
         {
@@ -1984,10 +1980,10 @@ public class BubbleManager_tutorail : MonoBehaviour
 			Singleton<AudioManager>.Instance.Play(Vars.snd.getSnd("snd_btn"),0.3f);
 		}
     }
-    void Guide(GameObject obj)
+    void Guide(GameObject button)
     {
         GameObject.Find("isUsed").GetComponent<UISprite>().enabled = true;
-        obj.GetComponent<UISprite>().color = new Color(0.5f, 0.5f, 0.5f);
+        button.GetComponent<UISprite>().color = new Color(0.5f, 0.5f, 0.5f);
 
         isGuide = true;
         cannon.useGuide();
@@ -2112,8 +2108,8 @@ public class BubbleManager_tutorail : MonoBehaviour
 
         yield return new WaitForSeconds(1f);
         
-        Index destIdx2 = Misc.PositionToIndex(_boundRect, bubble.transform.localPosition);
-        StartCoroutine(RemoveBubbles(chains, RemoveType.ChainRemoval, destIdx2));
+        Index bubbleIdx = Misc.PositionToIndex(_boundRect, bubble.transform.localPosition);
+        StartCoroutine(RemoveBubbles(chains, RemoveType.ChainRemoval, bubbleIdx));
     }
 
     IEnumerator OnThunder()
@@ -2135,22 +2131,22 @@ public class BubbleManager_tutorail : MonoBehaviour
     IEnumerator thunderBubble(Bubble bubble){
         makeThunderEff(bubble);
         
-        Index destIdx2 = Misc.PositionToIndex(_boundRect, bubble.transform.localPosition);
-        BlingMotion(destIdx2);
+        Index destIdx = Misc.PositionToIndex(_boundRect, bubble.transform.localPosition);
+        BlingMotion(destIdx);
         
         Destroy(_shooter.gameObject);
         
         yield return new WaitForSeconds(1f);       
-        removeThunderChain(destIdx2);
+        removeThunderChain(destIdx);
         
         shakePanel();
     }
     void makeThunderEff(Bubble bubble){
 		
-		GameObject thunder = (GameObject)GameObject.Instantiate(thunderEffect, new Vector3(0, 0, 0), Quaternion.identity);
-        thunder.transform.parent = GameObject.Find("Panel_shooter").transform;
-        thunder.transform.localScale = new Vector3(1, 1, 1);
-		thunder.transform.localPosition = new Vector3(0,bubble.transform.localPosition.y,-2);
+		GameObject thunderEff = (GameObject)GameObject.Instantiate(thunderEffect, new Vector3(0, 0, 0), Quaternion.identity);
+        thunderEff.transform.parent = GameObject.Find("Panel_shooter").transform;
+        thunderEff.transform.localScale = new Vector3(1, 1, 1);
+		thunderEff.transform.localPosition = new Vector3(0,bubble.transform.localPosition.y,-2);
 	}
 
     /// <summary>
@@ -2225,10 +2221,10 @@ public class BubbleManager_tutorail : MonoBehaviour
     {
         string[] parse = bubble.name.Split("_"[0]);
         Index idx = new Index(int.Parse(parse[1]), int.Parse(parse[2]));
-        Bubble temp = _grid.getSlimeBubble(idx);
-        if (temp != null)
+        Bubble slimeBubble = _grid.getSlimeBubble(idx);
+        if (slimeBubble != null)
         {
-            temp.setImg(19);
+            slimeBubble.setImg(19);
 			thornCount++;
         }
     }
@@ -2239,83 +2235,83 @@ public class BubbleManager_tutorail : MonoBehaviour
     void itemCheck()
     {
 		if(Vars.myItem_0_lock == 0){
-			GameObject obj = GameObject.Find("Panel_item").transform.FindChild("Guide").gameObject;
-            obj.GetComponent<UISprite>().spriteName = "bubble_item_lock";
-			obj.GetComponent<UIButtonMessage>().enabled = false;
-            obj.transform.FindChild("itemCountBg").gameObject.SetActive(false);
+			GameObject itemBtn = GameObject.Find("Panel_item").transform.FindChild("Guide").gameObject;
+            itemBtn.GetComponent<UISprite>().spriteName = "bubble_item_lock";
+			itemBtn.GetComponent<UIButtonMessage>().enabled = false;
+            itemBtn.transform.FindChild("itemCountBg").gameObject.SetActive(false);
 		}else if (Vars.myItem_0 > 0)
         {
-            GameObject obj = GameObject.Find("Panel_item").transform.FindChild("Guide").gameObject;
-            obj.transform.FindChild("itemCountBg").GetComponent<UISprite>().spriteName = "but_item_2";
-            obj.transform.FindChild("itemCountBg").FindChild("Label").gameObject.GetComponent<UILabel>().text = "" + Vars.myItem_0;
+            GameObject itemBtn = GameObject.Find("Panel_item").transform.FindChild("Guide").gameObject;
+            itemBtn.transform.FindChild("itemCountBg").GetComponent<UISprite>().spriteName = "but_item_2";
+            itemBtn.transform.FindChild("itemCountBg").FindChild("Label").gameObject.GetComponent<UILabel>().text = "" + Vars.myItem_0;
         }
         else
         {
 
-            GameObject obj = GameObject.Find("Panel_item").transform.FindChild("Guide").gameObject;
-            obj.transform.FindChild("itemCountBg").GetComponent<UISprite>().spriteName = "but_item_1";
-            obj.transform.FindChild("itemCountBg").FindChild("Label").gameObject.GetComponent<UILabel>().text = "+";
+            GameObject itemBtn = GameObject.Find("Panel_item").transform.FindChild("Guide").gameObject;
+            itemBtn.transform.FindChild("itemCountBg").GetComponent<UISprite>().spriteName = "but_item_1";
+            itemBtn.transform.FindChild("itemCountBg").FindChild("Label").gameObject.GetComponent<UILabel>().text = "+";
         }
 		
 	
         if (Vars.myItem_1_lock == 0)
 		{
-            GameObject obj = GameObject.Find("Panel_item").transform.FindChild("rainbow").gameObject;
-            obj.GetComponent<UISprite>().spriteName = "bubble_item_lock";
-			obj.GetComponent<UIButtonMessage>().enabled = false;
-            obj.transform.FindChild("itemCountBg").gameObject.SetActive(false);
+            GameObject itemBtn = GameObject.Find("Panel_item").transform.FindChild("rainbow").gameObject;
+            itemBtn.GetComponent<UISprite>().spriteName = "bubble_item_lock";
+			itemBtn.GetComponent<UIButtonMessage>().enabled = false;
+            itemBtn.transform.FindChild("itemCountBg").gameObject.SetActive(false);
 		}else if (Vars.myItem_1 > 0)
         {
-            GameObject obj = GameObject.Find("Panel_item").transform.FindChild("rainbow").gameObject;
-            obj.transform.FindChild("itemCountBg").GetComponent<UISprite>().spriteName = "but_item_2";
-            obj.transform.FindChild("itemCountBg").FindChild("Label").gameObject.GetComponent<UILabel>().text = "" + Vars.myItem_1;
+            GameObject itemBtn = GameObject.Find("Panel_item").transform.FindChild("rainbow").gameObject;
+            itemBtn.transform.FindChild("itemCountBg").GetComponent<UISprite>().spriteName = "but_item_2";
+            itemBtn.transform.FindChild("itemCountBg").FindChild("Label").gameObject.GetComponent<UILabel>().text = "" + Vars.myItem_1;
         }
         else
         {
 
-            GameObject obj = GameObject.Find("Panel_item").transform.FindChild("rainbow").gameObject;
-            obj.transform.FindChild("itemCountBg").GetComponent<UISprite>().spriteName = "but_item_1";
-            obj.transform.FindChild("itemCountBg").FindChild("Label").gameObject.GetComponent<UILabel>().text = "+";
+            GameObject itemBtn = GameObject.Find("Panel_item").transform.FindChild("rainbow").gameObject;
+            itemBtn.transform.FindChild("itemCountBg").GetComponent<UISprite>().spriteName = "but_item_1";
+            itemBtn.transform.FindChild("itemCountBg").FindChild("Label").gameObject.GetComponent<UILabel>().text = "+";
         }
 		
 		if(Vars.myItem_2_lock == 0)
 		{
-            GameObject obj = GameObject.Find("Panel_item").transform.FindChild("FireBall").gameObject;
-            obj.GetComponent<UISprite>().spriteName = "bubble_item_lock";
-			obj.GetComponent<UIButtonMessage>().enabled = false;
-            obj.transform.FindChild("itemCountBg").gameObject.SetActive(false);
+            GameObject itemBtn = GameObject.Find("Panel_item").transform.FindChild("FireBall").gameObject;
+            itemBtn.GetComponent<UISprite>().spriteName = "bubble_item_lock";
+			itemBtn.GetComponent<UIButtonMessage>().enabled = false;
+            itemBtn.transform.FindChild("itemCountBg").gameObject.SetActive(false);
 		}else if (Vars.myItem_2 > 0)
         {
-            GameObject obj = GameObject.Find("Panel_item").transform.FindChild("FireBall").gameObject;
-            obj.transform.FindChild("itemCountBg").GetComponent<UISprite>().spriteName = "but_item_2";
-            obj.transform.FindChild("itemCountBg").FindChild("Label").gameObject.GetComponent<UILabel>().text = "" + Vars.myItem_2;
+            GameObject itemBtn = GameObject.Find("Panel_item").transform.FindChild("FireBall").gameObject;
+            itemBtn.transform.FindChild("itemCountBg").GetComponent<UISprite>().spriteName = "but_item_2";
+            itemBtn.transform.FindChild("itemCountBg").FindChild("Label").gameObject.GetComponent<UILabel>().text = "" + Vars.myItem_2;
         }
         else
         {
 
-            GameObject obj = GameObject.Find("Panel_item").transform.FindChild("FireBall").gameObject;
-            obj.transform.FindChild("itemCountBg").GetComponent<UISprite>().spriteName = "but_item_1";
-            obj.transform.FindChild("itemCountBg").FindChild("Label").gameObject.GetComponent<UILabel>().text = "+";
+            GameObject itemBtn = GameObject.Find("Panel_item").transform.FindChild("FireBall").gameObject;
+            itemBtn.transform.FindChild("itemCountBg").GetComponent<UISprite>().spriteName = "but_item_1";
+            itemBtn.transform.FindChild("itemCountBg").FindChild("Label").gameObject.GetComponent<UILabel>().text = "+";
         }
 
 
 		if(Vars.myItem_3_lock == 0){
-            GameObject obj = GameObject.Find("Panel_item").transform.FindChild("Thunder").gameObject;
-            obj.GetComponent<UISprite>().spriteName = "bubble_item_lock";
-			obj.GetComponent<UIButtonMessage>().enabled = false;
-            obj.transform.FindChild("itemCountBg").gameObject.SetActive(false);
+            GameObject itemBtn = GameObject.Find("Panel_item").transform.FindChild("Thunder").gameObject;
+            itemBtn.GetComponent<UISprite>().spriteName = "bubble_item_lock";
+			itemBtn.GetComponent<UIButtonMessage>().enabled = false;
+            itemBtn.transform.FindChild("itemCountBg").gameObject.SetActive(false);
 		}else if (Vars.myItem_3 > 0)
         {
-            GameObject obj = GameObject.Find("Panel_item").transform.FindChild("Thunder").gameObject;
-            obj.transform.FindChild("itemCountBg").GetComponent<UISprite>().spriteName = "but_item_2";
-            obj.transform.FindChild("itemCountBg").FindChild("Label").gameObject.GetComponent<UILabel>().text = "" + Vars.myItem_3;
+            GameObject itemBtn = GameObject.Find("Panel_item").transform.FindChild("Thunder").gameObject;
+            itemBtn.transform.FindChild("itemCountBg").GetComponent<UISprite>().spriteName = "but_item_2";
+            itemBtn.transform.FindChild("itemCountBg").FindChild("Label").gameObject.GetComponent<UILabel>().text = "" + Vars.myItem_3;
         }
         else
         {
 
-            GameObject obj = GameObject.Find("Panel_item").transform.FindChild("Thunder").gameObject;
-            obj.transform.FindChild("itemCountBg").GetComponent<UISprite>().spriteName = "but_item_1";
-            obj.transform.FindChild("itemCountBg").FindChild("Label").gameObject.GetComponent<UILabel>().text = "+";
+            GameObject itemBtn = GameObject.Find("Panel_item").transform.FindChild("Thunder").gameObject;
+            itemBtn.transform.FindChild("itemCountBg").GetComponent<UISprite>().spriteName = "but_item_1";
+            itemBtn.transform.FindChild("itemCountBg").FindChild("Label").gameObject.GetComponent<UILabel>().text = "+";
         }
 
         
