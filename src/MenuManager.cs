@@ -58,8 +58,7 @@ public class MenuManager : MonoBehaviour
 		int sec = int.Parse(System.DateTime.Now.ToString("ss"));
 		hour = hour * 60 * 60;
 		min = min * 60;
-		int timeCheck;
-		timeCheck = hour + min + sec;
+		int timeCheck = hour + min + sec;
 		// When dungeonEnable is 0 the count is shifted back a full day (86400 s), so leftTime
 		// below comes out 86400 larger than with any other value.
 		if (Vars.dungeonEnable == 0)
@@ -69,8 +68,7 @@ public class MenuManager : MonoBehaviour
 		// 43200 seconds is 12 hours, the same span as dungeonStartTime; leftTime is the seconds to
 		// go until noon. Example: at 10:00:00 (36000 s) with dungeonEnable not 0, 43200 - 36000 =
 		// 7200, shown as "02:00:00".
-		int leftTime = 43200;
-		leftTime = leftTime - timeCheck;
+		int leftTime = 43200 - timeCheck;
 		
 		// Once the countdown reaches zero, every Invoke on this component is cancelled, the
 		// dungeon button gets a white tint and becomes clickable again, and the countdown label is
@@ -89,13 +87,11 @@ public class MenuManager : MonoBehaviour
 
 		// Splits the leftover seconds into hours, minutes and seconds for the label. Example: 3725
 		// gives 1 h, 62 min, 5 s, so "01:02:05". A negative leftTime gives negative fields.
-		int hh = (int)(leftTime / (60 * 60));
+		int hh = leftTime / (60 * 60);
 		leftTime = leftTime - (hh * 60 * 60);
 		int mm = leftTime / 60;
 		int ss = leftTime % 60;
-		string strLime;
-		strLime = string.Format("{0:D2}:{1:D2}:{2:D2}", hh, mm, ss);
-		dungeonLeftTime.text = strLime;
+		dungeonLeftTime.text = string.Format("{0:D2}:{1:D2}:{2:D2}", hh, mm, ss);
 	}
 
 
@@ -110,32 +106,31 @@ public class MenuManager : MonoBehaviour
 	/// </summary>
 	void checkSize()
 	{
-		int hour = int.Parse(System.DateTime.Now.ToString("HH"));
 		map.transform.localScale = new Vector3(Vars.screenWid, Vars.screenWid, 1);
 
-		GameObject obj;
+		GameObject btn;
 
-		obj = GameObject.Find("shopBtn");
-		obj.transform.localPosition = new Vector3(obj.transform.localPosition.x * Vars.screenWid, obj.transform.localPosition.y, 0);
-		obj = GameObject.Find("battleBtn");
-		obj.transform.localPosition = new Vector3(obj.transform.localPosition.x * Vars.screenWid, obj.transform.localPosition.y, 0);
-		obj = GameObject.Find("roulletBtn");
-		obj.transform.localPosition = new Vector3(obj.transform.localPosition.x * Vars.screenWid, obj.transform.localPosition.y, 0);
-		obj = GameObject.Find("dungeonBtn");
-		obj.transform.localPosition = new Vector3(obj.transform.localPosition.x * Vars.screenWid, obj.transform.localPosition.y, 0);
-		obj = GameObject.Find("freeGold");
-		obj.transform.localPosition = new Vector3(obj.transform.localPosition.x * Vars.screenWid, obj.transform.localPosition.y, 0);
-		obj = GameObject.Find("StarCollection");
-		obj.transform.localPosition = new Vector3(obj.transform.localPosition.x * Vars.screenWid, obj.transform.localPosition.y, 0);
-		obj = GameObject.Find("keyShopBtn");
-		obj.transform.localPosition = new Vector3(obj.transform.localPosition.x * Vars.screenWid, obj.transform.localPosition.y, 0);
-		obj = GameObject.Find("optionMenuBtn");
+		btn = GameObject.Find("shopBtn");
+		btn.transform.localPosition = new Vector3(btn.transform.localPosition.x * Vars.screenWid, btn.transform.localPosition.y, 0);
+		btn = GameObject.Find("battleBtn");
+		btn.transform.localPosition = new Vector3(btn.transform.localPosition.x * Vars.screenWid, btn.transform.localPosition.y, 0);
+		btn = GameObject.Find("roulletBtn");
+		btn.transform.localPosition = new Vector3(btn.transform.localPosition.x * Vars.screenWid, btn.transform.localPosition.y, 0);
+		btn = GameObject.Find("dungeonBtn");
+		btn.transform.localPosition = new Vector3(btn.transform.localPosition.x * Vars.screenWid, btn.transform.localPosition.y, 0);
+		btn = GameObject.Find("freeGold");
+		btn.transform.localPosition = new Vector3(btn.transform.localPosition.x * Vars.screenWid, btn.transform.localPosition.y, 0);
+		btn = GameObject.Find("StarCollection");
+		btn.transform.localPosition = new Vector3(btn.transform.localPosition.x * Vars.screenWid, btn.transform.localPosition.y, 0);
+		btn = GameObject.Find("keyShopBtn");
+		btn.transform.localPosition = new Vector3(btn.transform.localPosition.x * Vars.screenWid, btn.transform.localPosition.y, 0);
+		btn = GameObject.Find("optionMenuBtn");
 		// optionMenuBtn is reset to a fixed spot before scaling, so its x is -353 * screenWid
 		// whatever the scene held.
-		obj.transform.localPosition = new Vector3(-353, -603, 0);
-		obj.transform.localPosition = new Vector3(obj.transform.localPosition.x * Vars.screenWid, obj.transform.localPosition.y, 0);
-		obj = GameObject.Find("catBtn");
-		obj.transform.localPosition = new Vector3(obj.transform.localPosition.x * Vars.screenWid, obj.transform.localPosition.y, 0);
+		btn.transform.localPosition = new Vector3(-353, -603, 0);
+		btn.transform.localPosition = new Vector3(btn.transform.localPosition.x * Vars.screenWid, btn.transform.localPosition.y, 0);
+		btn = GameObject.Find("catBtn");
+		btn.transform.localPosition = new Vector3(btn.transform.localPosition.x * Vars.screenWid, btn.transform.localPosition.y, 0);
 	}
 	
 	void Awake()
@@ -379,7 +374,7 @@ public class MenuManager : MonoBehaviour
 		{
 			// The lookup assumes a button named "singleBtn" + clearLevel exists; Start creates it
 			// whenever clearLevel <= totalStage.
-			float posY = (GameObject.Find("singleBtn1").transform.localPosition.y - GameObject.Find("singleBtn" + Vars.clearLevel).transform.localPosition.y) + 0;
+			float posY = GameObject.Find("singleBtn1").transform.localPosition.y - GameObject.Find("singleBtn" + Vars.clearLevel).transform.localPosition.y;
 			posY *= Vars.screenWid;
 			posY += 300;
 			spring.target.y = posY;
@@ -599,22 +594,22 @@ public class MenuManager : MonoBehaviour
 
 		GameObject go = new GameObject();
 		go.name = "stageLabel";
-		UILabel ltmp = go.AddComponent<UILabel>();
+		UILabel stageLabel = go.AddComponent<UILabel>();
 		go.transform.parent = t.transform;
 		go.transform.localScale = new Vector3(1, 1, 1);
 		go.transform.localPosition = new Vector3(0, -30, 0);
-		ltmp.trueTypeFont = label.trueTypeFont;
-		ltmp.fontSize = 30;
-		ltmp.fontStyle = FontStyle.BoldAndItalic;
-		ltmp.color = new Color(1, 1, 1);
-		ltmp.applyGradient = false;
-		ltmp.supportEncoding = false;
-		ltmp.overflowMethod = UILabel.Overflow.ResizeFreely;
-		ltmp.depth = 9;
-		ltmp.text = string.Empty + i;
-		ltmp.effectStyle = UILabel.Effect.Outline;
-		ltmp.effectDistance = new Vector2(1.5f, 1.5f);
-		ltmp.effectColor = new Color(0, 0, 0.3f);
+		stageLabel.trueTypeFont = label.trueTypeFont;
+		stageLabel.fontSize = 30;
+		stageLabel.fontStyle = FontStyle.BoldAndItalic;
+		stageLabel.color = new Color(1, 1, 1);
+		stageLabel.applyGradient = false;
+		stageLabel.supportEncoding = false;
+		stageLabel.overflowMethod = UILabel.Overflow.ResizeFreely;
+		stageLabel.depth = 9;
+		stageLabel.text = string.Empty + i;
+		stageLabel.effectStyle = UILabel.Effect.Outline;
+		stageLabel.effectDistance = new Vector2(1.5f, 1.5f);
+		stageLabel.effectColor = new Color(0, 0, 0.3f);
 		// One star is drawn centred. Two stars are drawn at the left and right. Three stars put
 		// the middle one at depth 4 so it overlaps the side ones.
 		if (Vars.getStars[i] > 0)
@@ -641,15 +636,15 @@ public class MenuManager : MonoBehaviour
 	{
 		GameObject go = new GameObject();
 		go.name = "star";
-		UISprite stmp = go.AddComponent<UISprite>();
+		UISprite star = go.AddComponent<UISprite>();
 		go.transform.parent = t.transform;
 		go.transform.localScale = new Vector3(1, 1, 1);
-		stmp.atlas = atlas;
-		stmp.spriteName = spriteName;
-		stmp.width = 24;
-		stmp.height = 22;
-		stmp.depth = depth;
-		stmp.transform.localPosition = pos;
+		star.atlas = atlas;
+		star.spriteName = spriteName;
+		star.width = 24;
+		star.height = 22;
+		star.depth = depth;
+		star.transform.localPosition = pos;
 	}
 
 	IEnumerator curPointMove(Transform t, int i)
@@ -805,7 +800,7 @@ public class MenuManager : MonoBehaviour
 		}
 	}
 
-	void singleGame(GameObject obj)
+	void singleGame(GameObject btn)
 	{
 		if (Vars.sound == 1)
 		{
@@ -819,8 +814,7 @@ public class MenuManager : MonoBehaviour
 		}
 		// Drops the 9-character "singleBtn" prefix to get the stage number. Example: "singleBtn42"
 		// gives 42.
-		int level = int.Parse(obj.name.Substring(9, obj.name.Length - 9));
-		Vars.curStage = level;
+		Vars.curStage = int.Parse(btn.name.Substring(9, btn.name.Length - 9));
 
 		Singleton<Levels>.Instance.Load();
 		selectStagePanel.SendMessage("setStage");
@@ -881,14 +875,14 @@ public class MenuManager : MonoBehaviour
 		Application.LoadLevel("Dungeon");
 	}
 
-	void optionClick(GameObject obj)
+	void optionClick(GameObject btn)
 	{
 		if (Vars.sound == 1)
 		{
 			Singleton<AudioManager>.Instance.Play(Vars.snd.getSnd("snd_btn"), 0.3f);
 		}
 		if(isMakeBigIcon) GameObject.Find("Panel_players").SendMessage("close");
-		obj.animation.Play("BTN_ANIM");
+		btn.animation.Play("BTN_ANIM");
 		BtnsBg.SetActive(true);
 		openOptionMenu();
 	}
@@ -945,9 +939,9 @@ public class MenuManager : MonoBehaviour
 		tp.duration = 0.2f;
 		tp.enabled = true;
 	}
-	void openOption(GameObject obj)
+	void openOption(GameObject btn)
 	{
-		obj.animation.Play("BTN_ANIM");
+		btn.animation.Play("BTN_ANIM");
 		hideTime = 5;
 		if (Vars.sound == 1)
 		{
@@ -957,9 +951,9 @@ public class MenuManager : MonoBehaviour
 		optionPanel.SendMessage("init");
 	}
 
-	void googlePlay(GameObject obj)
+	void googlePlay(GameObject btn)
 	{
-		obj.animation.Play("BTN_ANIM");
+		btn.animation.Play("BTN_ANIM");
 		hideTime = 5;
 		Vars.gpgManager.ConncetButtonPress();
 	}
@@ -1006,16 +1000,16 @@ public class MenuManager : MonoBehaviour
 
 	}
 
-	void moreGames(GameObject obj)
+	void moreGames(GameObject btn)
 	{
-		obj.animation.Play("BTN_ANIM");
+		btn.animation.Play("BTN_ANIM");
 		hideTime = 5;
 		Vars.gpgManager.openMoreGames();
 	}
 
-	void leaderBoard(GameObject obj)
+	void leaderBoard(GameObject btn)
 	{
-		obj.animation.Play("BTN_ANIM");
+		btn.animation.Play("BTN_ANIM");
 		hideTime = 5;
 		if (GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED)
 		{
@@ -1023,9 +1017,9 @@ public class MenuManager : MonoBehaviour
 		}
 	}
 
-	void achivement(GameObject obj)
+	void achivement(GameObject btn)
 	{
-		obj.animation.Play("BTN_ANIM");
+		btn.animation.Play("BTN_ANIM");
 		hideTime = 5;
 		if (GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED)
 		{
@@ -1055,9 +1049,9 @@ public class MenuManager : MonoBehaviour
 		keyShopPanel.SendMessage("init");
 	}
 
-	void openLevelUp(GameObject obj)
+	void openLevelUp(GameObject btn)
 	{
-		obj.animation.Play("BTN_ANIM");
+		btn.animation.Play("BTN_ANIM");
 		if (Vars.sound == 1)
 		{
 			Singleton<AudioManager>.Instance.Play(Vars.snd.getSnd("snd_btn"), 0.3f);
@@ -1090,9 +1084,9 @@ public class MenuManager : MonoBehaviour
 		}
 	}
 
-	void cloudSaveOpen(GameObject obj)
+	void cloudSaveOpen(GameObject btn)
 	{
-		obj.animation.Play("BTN_ANIM");
+		btn.animation.Play("BTN_ANIM");
 		if (Vars.sound == 1)
 		{
 			Singleton<AudioManager>.Instance.Play(Vars.snd.getSnd("snd_btn"), 0.3f);
