@@ -68,7 +68,6 @@ public class Panel_tutorial : MonoBehaviour {
 		boxTxt.enabled = false;
 		shooterPanel.startingRenderQueue = 2990;
 		bubblePanel.startingRenderQueue = 2991;
-		int isTutorial = PlayerPrefs.GetInt("isTutorial");
 	}
 	void init(){
 		charHide();
