@@ -85,10 +85,10 @@ public class Panel_bubble_guest : MonoBehaviour {
 		if( data.Count > 0 ) {
 			// Moves are handled in arrival order, at most one per frame. The format is
 			// "row,col,type".
-			string str = data[0];
+			string move = data[0];
 			data.RemoveAt(0);
 			
-			string[] split = str.Split(',');
+			string[] split = move.Split(',');
 			
 			ParkBubble( int.Parse(split[0]), int.Parse(split[1]), Bubble.CharToType( int.Parse(split[2]) ) );	
 		}
@@ -97,34 +97,34 @@ public class Panel_bubble_guest : MonoBehaviour {
 	
 	
 	
-	public void setBubble(int x, int y, Bubble.Type num) {
+	public void setBubble(int x, int y, Bubble.Type bubbleType) {
 	
 		bubbles[x,y].enabled = true;
-		bubbles[x,y].spriteName  = "bubble_"+ ((int)num).ToString();
-		grids[x,y] = (int)num;
+		bubbles[x,y].spriteName  = "bubble_"+ ((int)bubbleType).ToString();
+		grids[x,y] = (int)bubbleType;
 		
 	}
 
 
 
-	public void receiveData( string str ) {
-		data.Add(str);
+	public void receiveData( string move ) {
+		data.Add(move);
 		Debug.Log("dataLength : " + data.Count);
 	}
 
 
 
 
-	public void ParkBubble(int x, int y, Bubble.Type num) {
+	public void ParkBubble(int x, int y, Bubble.Type bubbleType) {
 		
 		bubbles[x,y].enabled = true;
-		bubbles[x,y].spriteName  = "bubble_"+ ((int)num).ToString();
+		bubbles[x,y].spriteName  = "bubble_"+ ((int)bubbleType).ToString();
 		// GetChain matches against this field, so it must be set before OnChain.
-		type = num;
+		type = bubbleType;
 		
 		Index idx = new Index (x, y);
 		
-		grids[idx.row, idx.col]= (int)num;
+		grids[idx.row, idx.col]= (int)bubbleType;
 		
 		// This stays true until RemoveBubbles finishes its drop pass or no chain forms.
 		inMatch = true;
@@ -208,9 +208,9 @@ public class Panel_bubble_guest : MonoBehaviour {
 		{
 			if(grids[next.row, next.col] != 0)
 			{
-				int num = grids[next.row, next.col];
+				int cellType = grids[next.row, next.col];
 				// Type 0 never chains, and empty cells (0) are skipped above.
-				if(type != 0 && num == (int)type)
+				if(type != 0 && cellType == (int)type)
 				{
 					return true;
 				}
@@ -233,8 +233,8 @@ public class Panel_bubble_guest : MonoBehaviour {
 		for(int i = 0; i < bubbleList.Count; ++i)
 		{
 			Index idx = bubbleList[i];
-			int num = grids[idx.row, idx.col];
-			if(num == 0){
+			int cellType = grids[idx.row, idx.col];
+			if(cellType == 0){
 				yield return new WaitForSeconds(0.002f);
 				continue;
 			}
