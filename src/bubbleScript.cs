@@ -82,16 +82,16 @@ public class bubbleScript : MonoBehaviour {
 
 				Debug.Log("make Ice");
 
-				GameObject obj =  new GameObject();
-				obj.name = "ice";
-				UISprite spr = obj.AddComponent<UISprite>();
-				obj.transform.parent = transform;
+				GameObject ice =  new GameObject();
+				ice.name = "ice";
+				UISprite spr = ice.AddComponent<UISprite>();
+				ice.transform.parent = transform;
 				spr.atlas = sprite.atlas;
 				spr.spriteName = "bubble_99";
 				spr.MakePixelPerfect();
 				spr.depth = 10;
 				
-				obj.transform.localPosition = new Vector3(0,0,0);
+				ice.transform.localPosition = new Vector3(0,0,0);
 
 			}
 		}
@@ -100,7 +100,7 @@ public class bubbleScript : MonoBehaviour {
 	void setBubbleClick(){
 
 		Vector3 pos = Input.mousePosition;
-		float pY = (float) (pos.y - Screen.height/2) * (1280f/Screen.height);
+		float pY = (pos.y - Screen.height/2) * (1280f/Screen.height);
 		
 		// Clicks over the bottom toolbar area (below y = -500 in UI space) are ignored.
 		if(pY < -500){
@@ -133,16 +133,16 @@ public class bubbleScript : MonoBehaviour {
 
 			Debug.Log("make Ice");
 			
-			GameObject obj =  new GameObject();
-			obj.name = "ice";
-			UISprite spr = obj.AddComponent<UISprite>();
-			obj.transform.parent = transform;
+			GameObject ice =  new GameObject();
+			ice.name = "ice";
+			UISprite spr = ice.AddComponent<UISprite>();
+			ice.transform.parent = transform;
 			spr.atlas = sprite.atlas;
 			spr.spriteName = "bubble_99";
 			spr.MakePixelPerfect();
 			spr.depth = 10;
 			
-			obj.transform.localPosition = new Vector3(0,0,0);
+			ice.transform.localPosition = new Vector3(0,0,0);
 
 			// Encodes ice by adding 100, e.g. colour 5 becomes 105.
 			bubbleNum = bubbleNum + 100;
@@ -196,7 +196,7 @@ public class bubbleScript : MonoBehaviour {
 	void OnTriggerEnter(Collider other) {
 
 		Vector3 pos = Input.mousePosition;
-		float pY = (float) (pos.y - Screen.height/2) * (1280f/Screen.height);
+		float pY = (pos.y - Screen.height/2) * (1280f/Screen.height);
 		
 		if(pY < -500){
 			return;
@@ -226,16 +226,16 @@ public class bubbleScript : MonoBehaviour {
 			
 			Debug.Log("make Ice");
 			
-			GameObject obj =  new GameObject();
-			obj.name = "ice";
-			UISprite spr = obj.AddComponent<UISprite>();
-			obj.transform.parent = transform;
+			GameObject ice =  new GameObject();
+			ice.name = "ice";
+			UISprite spr = ice.AddComponent<UISprite>();
+			ice.transform.parent = transform;
 			spr.atlas = sprite.atlas;
 			spr.spriteName = "bubble_99";
 			spr.MakePixelPerfect();
 			spr.depth = 10;
 			
-			obj.transform.localPosition = new Vector3(0,0,0);
+			ice.transform.localPosition = new Vector3(0,0,0);
 			
 			bubbleNum = bubbleNum + 100;
 			return;
@@ -289,10 +289,10 @@ public class bubbleScript : MonoBehaviour {
 			Destroy(transform.FindChild("Creeper").gameObject);
 		}
 
-		GameObject obj =  new GameObject();
-		obj.name = "Creeper";
-		UISprite spr = obj.AddComponent<UISprite>();
-		obj.transform.parent = transform;
+		GameObject creeper =  new GameObject();
+		creeper.name = "Creeper";
+		UISprite spr = creeper.AddComponent<UISprite>();
+		creeper.transform.parent = transform;
 		spr.atlas = sprite.atlas;
 		spr.spriteName = "creeper";
 		spr.MakePixelPerfect();
