@@ -40,8 +40,8 @@ public class BattleRankList : MonoBehaviour {
 		}else{
 			// The icon index comes from the last six characters of the id, which must be digits.
 			// For example, 123456 % 23 is 15, so the same player always gets the same icon.
-			int ranString = int.Parse(id.Substring(id.Length-6,6))%23;
-			icon.mainTexture = GameObject.Find("Panel_RTM").GetComponent<RTMManager>().ranIcons[ranString];			
+			int iconIndex = int.Parse(id.Substring(id.Length-6,6))%23;
+			icon.mainTexture = GameObject.Find("Panel_RTM").GetComponent<RTMManager>().ranIcons[iconIndex];			
 		}
 		flagImg.spriteName = pcountry.ToLower()+"-hd";
 		named.trueTypeFont = Vars.andoidManager.checkCharTexture(pname);
