@@ -26,8 +26,8 @@ public class Particle : MonoBehaviour {
 	}
 	
 	void makeBubble(){
-		GameObject obj = NGUITools.AddChild(gameObject, prefab);
-		obj.transform.localPosition = new Vector3(x-350,-210,0);
+		GameObject bubble = NGUITools.AddChild(gameObject, prefab);
+		bubble.transform.localPosition = new Vector3(x-350,-210,0);
 		// x steps 50–349 and wraps past 760, so spawn x stays within -350..410 at a fixed height.
 		x += Random.Range(50,350);
 		if(x>760) x -= 760;
