@@ -121,17 +121,17 @@ public class ToolManager : MonoBehaviour {
 		// count and order matching the saved file.
 		for (int i = 1; i < 41; i++) {
 			if(i % 2 == 1){
-				var nextGamgeobj = NGUITools.AddChild(grid.gameObject, prefab_1);
-				nextGamgeobj.transform.localScale = new Vector3(1,1,1);
+				var lineObj = NGUITools.AddChild(grid.gameObject, prefab_1);
+				lineObj.transform.localScale = new Vector3(1,1,1);
 				// Rows are 30 units apart, e.g. line 3 sits at y = -90; the UIGrid reposition
 				// below then lays them out.
-				nextGamgeobj.transform.localPosition = new Vector3(0,-(i*30),0);
-				nextGamgeobj.name = "Line_" + i.ToString();
+				lineObj.transform.localPosition = new Vector3(0,-(i*30),0);
+				lineObj.name = "Line_" + i.ToString();
 			}else{
-				var nextGamgeobj = NGUITools.AddChild(grid.gameObject, prefab_2);
-				nextGamgeobj.transform.localScale = new Vector3(1,1,1);
-				nextGamgeobj.transform.localPosition = new Vector3(0,-(i*30),0);
-				nextGamgeobj.name = "Line_" + i.ToString();
+				var lineObj = NGUITools.AddChild(grid.gameObject, prefab_2);
+				lineObj.transform.localScale = new Vector3(1,1,1);
+				lineObj.transform.localPosition = new Vector3(0,-(i*30),0);
+				lineObj.name = "Line_" + i.ToString();
 			}
 
 		}
@@ -180,8 +180,8 @@ public class ToolManager : MonoBehaviour {
 		Vector3 pos = Input.mousePosition;
 		// Maps screen pixels to the 768 x 1280 UI space centred on the screen, e.g. on a 1536 px
 		// wide screen a click at x = 1536 gives pX = 384.
-		float pX = (float) (pos.x - Screen.width/2) * (768f/ Screen.width);
-		float pY = (float) (pos.y - Screen.height/2) * (1280f/Screen.height);
+		float pX = (pos.x - Screen.width/2) * (768f/ Screen.width);
+		float pY = (pos.y - Screen.height/2) * (1280f/Screen.height);
 		
 		Vector3 newPos = new Vector3(pX, pY, pos.z);
 		
@@ -202,11 +202,11 @@ public class ToolManager : MonoBehaviour {
 		
 	}
 	
-	void changeBubble(GameObject obj){
+	void changeBubble(GameObject button){
 		
 		// Expects button names with a two-digit number at index 4, e.g. "btn_07" gives 7; other
 		// names throw.
-		int num = int.Parse( obj.name.Substring(4,2));
+		int num = int.Parse( button.name.Substring(4,2));
 		BaseGame.selectBubbleNum = num;
 		if(num == 0) BaseGame.selectBubbleNum = 0;
 		
@@ -216,9 +216,8 @@ public class ToolManager : MonoBehaviour {
 
 	void changeBubbleAtNum(int num){
 		
-		int num_ = num;
-		BaseGame.selectBubbleNum = num_;
-		if(num_ == 0) BaseGame.selectBubbleNum = 0;
+		BaseGame.selectBubbleNum = num;
+		if(num == 0) BaseGame.selectBubbleNum = 0;
 		
 		
 		currentBubble.spriteName = "bubble_" + BaseGame.selectBubbleNum;
@@ -250,12 +249,12 @@ public class ToolManager : MonoBehaviour {
 
 
 	void makeRandom(){
-		// Only the first r rows, counted from the top of the grid, are randomised; a non-numeric
+		// Only the first rowCount rows, counted from the top of the grid, are randomised; a non-numeric
 		// text throws.
-		int r = int.Parse(randomCount.text);
+		int rowCount = int.Parse(randomCount.text);
 		int i = 0;
 		foreach (Transform child in grid.transform) {
-			if(r > i){
+			if(rowCount > i){
 				child.gameObject.GetComponent<LineScript>().setRandom();
 			}
 			i++;
@@ -271,43 +270,41 @@ public class ToolManager : MonoBehaviour {
 			return ;
 		}
 
-		string lc = "0";
+		string limitCount = "0";
 
 		// "NONE" stores the drop-down count, "SHOOT" the shot count and "TIMER" seconds; CLEAR
 		// always stores a target count of 1.
 		if(limit == "NONE"){
-			lc = downCount.text;
+			limitCount = downCount.text;
 		}
 
 		if(limit == "SHOOT"){
-			lc = shootCount.text;
+			limitCount = shootCount.text;
 		}
 
 		if(limit == "TIMER"){
-			lc = timeCount.text;
+			limitCount = timeCount.text;
 		}
 
-		string tc = "0";
+		string targetCount = "0";
 
 		if(target == "CLEAR"){
-			tc = "1";
+			targetCount = "1";
 		}
 
 		if(target == "BUG"){
-			tc = bugCount.text;
+			targetCount = bugCount.text;
 		}
 
 		if(target == "STAR"){
-			tc = starCount.text;
+			targetCount = starCount.text;
 		}
 		
 		// Line 1 of the file: mission JSON with all counts stored as strings; load reads it back
 		// by position, so the key order matters.
-		missionString = "{\"limit\":\"" + limit +"\",\"limitCount\":\"" + lc + "\",\"target\":\"" + target +"\",\"targetCount\":\"" +tc +"\"}";
+		missionString = "{\"limit\":\"" + limit +"\",\"limitCount\":\"" + limitCount + "\",\"target\":\"" + target +"\",\"targetCount\":\"" +targetCount +"\"}";
 
-		string map = string.Empty;
-
-		map = missionString +"&";
+		string map = missionString +"&";
 
 		// Line 2: star thresholds written raw, so the labels must hold plain numbers for the JSON
 		// to parse.
@@ -349,30 +346,30 @@ public class ToolManager : MonoBehaviour {
 		
 		// Fields are read by index, relying on the order limit, limitCount, target, targetCount
 		// written by save.
-		LitJson.JsonData json1 = LitJson.JsonMapper.ToObject(metaInfo[0]);
-		Debug.Log(json1[0]);
-		Debug.Log(json1[1]);
-		Debug.Log(json1[2]);
-		Debug.Log(json1[3]);
+		LitJson.JsonData missionJson = LitJson.JsonMapper.ToObject(metaInfo[0]);
+		Debug.Log(missionJson[0]);
+		Debug.Log(missionJson[1]);
+		Debug.Log(missionJson[2]);
+		Debug.Log(missionJson[3]);
 
-		limit = json1[0].ToString();
+		limit = missionJson[0].ToString();
 		// setLimit resets every count to "0", so the stored count must be assigned after it.
 		setLimit();
-		if(limit == "NONE")	downCount.text = json1[1].ToString();
-		else if(limit == "SHOOT") shootCount.text = json1[1].ToString();
-		else if(limit == "TIMER") timeCount.text = json1[1].ToString();
+		if(limit == "NONE")	downCount.text = missionJson[1].ToString();
+		else if(limit == "SHOOT") shootCount.text = missionJson[1].ToString();
+		else if(limit == "TIMER") timeCount.text = missionJson[1].ToString();
 
-		target = json1[2].ToString();
+		target = missionJson[2].ToString();
 		// Called before assigning the count for the same reason as setLimit.
 		setTarget();
 		if(target == "CLEAR"){}
-		else if(target == "BUG") bugCount.text = json1[3].ToString();
-		else if(target == "STAR") starCount.text = json1[3].ToString();
+		else if(target == "BUG") bugCount.text = missionJson[3].ToString();
+		else if(target == "STAR") starCount.text = missionJson[3].ToString();
 
-		LitJson.JsonData json2 = LitJson.JsonMapper.ToObject(metaInfo[1]);
-		star_1_txt.text = json2[0].ToString();
-		star_2_txt.text = json2[1].ToString();
-		star_3_txt.text = json2[2].ToString();
+		LitJson.JsonData starJson = LitJson.JsonMapper.ToObject(metaInfo[1]);
+		star_1_txt.text = starJson[0].ToString();
+		star_2_txt.text = starJson[1].ToString();
+		star_3_txt.text = starJson[2].ToString();
 
 		// Rows start at index 2, after the mission and star lines.
 		int k = 2;
@@ -477,10 +474,10 @@ public class ToolManager : MonoBehaviour {
 	}
 
 
-	void checkMission(GameObject obj){
+	void checkMission(GameObject button){
 		
 		// Expects the level digit at index 8 of the button name, e.g. "mission_2" gives 2.
-		int index = int.Parse (obj.name.Substring(8,1));
+		int index = int.Parse (button.name.Substring(8,1));
 		
 		if(index == 1) limit = "NONE";
 		if(index == 2) limit = "SHOOT";
@@ -561,10 +558,10 @@ public class ToolManager : MonoBehaviour {
 	}
 
 
-	void checkTarget(GameObject obj){
+	void checkTarget(GameObject button){
 		
 		// Expects the digit at index 7 of the button name, e.g. "target_3" gives 3.
-		int index = int.Parse (obj.name.Substring(7,1));
+		int index = int.Parse (button.name.Substring(7,1));
 	
 		if(index == 1) target = "CLEAR";
 		if(index == 2) target = "BUG";
