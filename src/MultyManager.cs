@@ -201,14 +201,11 @@ public class MultyManager : MonoBehaviour {
 				}
 			}
 		}
-		var oldNext = _next;
-		var oldShooter = _shooter;
-
-		if (oldNext != null) {
+		if (_next != null) {
 			Destroy(_next.gameObject);
 			_next = null;
 		}
-		if (oldShooter != null) {
+		if (_shooter != null) {
 			Destroy(_shooter.gameObject);
 			_shooter = null;
 		}
@@ -271,30 +268,30 @@ public class MultyManager : MonoBehaviour {
 		// keeps int.Parse below from throwing. Otherwise the name is "Ball_row_col" and the second
 		// part is the row.
 		if(lastBubble != null && lastBubble.name != "ball_fall") {
-			string[] iadxs = lastBubble.name.Split('_');
-			// ridx is the row of the lowest tracked bubble minus the row under y = -150. The board
-			// is shifted by half a row step per row of difference, e.g. ridx 2 gives sqrt(3) *
+			string[] nameParts = lastBubble.name.Split('_');
+			// rowShift is the row of the lowest tracked bubble minus the row under y = -150. The board
+			// is shifted by half a row step per row of difference, e.g. rowShift 2 gives sqrt(3) *
 			// radius.
-			Index ii = Misc.PositionToIndex(_boundRect, new Vector3(0, -150, 0));
-			int ridx = int.Parse(iadxs[1]) - ii.row;
+			Index lineIndex = Misc.PositionToIndex(_boundRect, new Vector3(0, -150, 0));
+			int rowShift = int.Parse(nameParts[1]) - lineIndex.row;
 			// In mission mode, once the first arrangement is done, a positive shift is dropped to
 			// zero, so later shifts can only be zero or negative.
-			if(MissionData.m_type != MissionData.MissionType.NONE && isFirst && ridx > 0) {
-				ridx = 0;
+			if(MissionData.m_type != MissionData.MissionType.NONE && isFirst && rowShift > 0) {
+				rowShift = 0;
 			}
-			float dis = Mathf.Sqrt(3)*G.radius/2f*ridx;
+			float distance = Mathf.Sqrt(3)*G.radius/2f*rowShift;
 			// The board is shifted on every check in mission mode. Outside it, a negative shift is
 			// always applied and any other shift only the first time.
 			if(MissionData.m_type != MissionData.MissionType.NONE) {
-				arrangeBubble(dis);
+				arrangeBubble(distance);
 				isFirst = true;
 				return true;
-			} else if(ridx < 0) {
-				arrangeBubble(dis);
+			} else if(rowShift < 0) {
+				arrangeBubble(distance);
 				isFirst = true;
 				return true;
 			} else if(!isFirst) {
-				arrangeBubble(dis);
+				arrangeBubble(distance);
 				isFirst = true;
 				return true;
 			}
@@ -333,9 +330,9 @@ public class MultyManager : MonoBehaviour {
 		}
 
 		if (_fired) {
-			Vector3 tran = _shooter.transform.localPosition;
-			float x = tran.x;
-			float y = tran.y;
+			Vector3 pos = _shooter.transform.localPosition;
+			float x = pos.x;
+			float y = pos.y;
 			ParkingStateInfo info = IsFinalParkingIndex(G.bubbleSpeed, collisionEpsilon, x, y,
 				_dx, _dy, true);
 			_dx = info.dx;
@@ -629,8 +626,8 @@ public class MultyManager : MonoBehaviour {
 		}
 		
 		//게스트에게 자신이 현재 맞춘 것을 보내줌 
-		string str = idx.row+","+idx.col+","+(int)_shooter.type;
-		GameObject.Find("Panel_RTM").SendMessage("sendMessage", str, SendMessageOptions.DontRequireReceiver);
+		string hit = idx.row+","+idx.col+","+(int)_shooter.type;
+		GameObject.Find("Panel_RTM").SendMessage("sendMessage", hit, SendMessageOptions.DontRequireReceiver);
 
 		_shooter.name = "Ball_"+idx.row+"_"+idx.col;
 		_shooter.transform.parent = bubblePanel.transform;
@@ -819,10 +816,10 @@ public class MultyManager : MonoBehaviour {
 
 	private bool InNewChain(Index next, Bubble.Type type) {
 		if (IsIndexValid(next) && !_visited[next.row, next.col] && _grid.Get(next) != null) {
-			Bubble val = _grid.Get(next);
+			Bubble bubble = _grid.Get(next);
 			//target type이 있을 경우(fire 타입)
 			if(type != Bubble.Type.None) {
-				if (val.type == type) {
+				if (bubble.type == type) {
 					return true;
 				}
 			} 
@@ -836,8 +833,7 @@ public class MultyManager : MonoBehaviour {
 	}
 
 	private Vector3 GetNextPosition() {
-		Vector3 result = new Vector3(199f, -607f, -1f);
-		return result;
+		return new Vector3(199f, -607f, -1f);
 	}
 
 	public void LoadShooterBubble() {
@@ -846,7 +842,7 @@ public class MultyManager : MonoBehaviour {
 			if (_next == null) {
 				_next = GetOneBubbleAtPosition(GetNextPosition());
 			}
-			List<Bubble.Type> p = _grid.GetAllUniqueTypes();
+			List<Bubble.Type> boardTypes = _grid.GetAllUniqueTypes();
 			// The shooter takes the next bubble's type when that type still matches something on
 			// the board. Otherwise it gets a random type from those on the board, or Color1 when
 			// the list is empty.
@@ -854,7 +850,7 @@ public class MultyManager : MonoBehaviour {
 				_shooter = GetOneBubbleAtPosition(GetShooterPosition(), _next.type);
 			} else if(_grid.checkMatch(_next.type)) {
 				_shooter = GetOneBubbleAtPosition(GetShooterPosition(), Bubble.GetRandomColorFromList(_grid.GetAllUniqueTypes()));
-			}else if(p.Count == 0) {
+			}else if(boardTypes.Count == 0) {
 				_shooter = GetOneBubbleAtPosition(GetShooterPosition(), Bubble.Type.Color1);
 			} else {
 				_shooter = GetOneBubbleAtPosition(GetShooterPosition(), Bubble.GetRandomColorFromList(_grid.GetAllUniqueTypes()));
@@ -867,7 +863,7 @@ public class MultyManager : MonoBehaviour {
 			Destroy(_next.gameObject);
 			_next = GetOneBubbleAtPosition(GetNextPosition());
 			// With no types left on the board, the next bubble is forced to Color1.
-			if(!_grid.checkMatch(_next.type) && p.Count == 0) {
+			if(!_grid.checkMatch(_next.type) && boardTypes.Count == 0) {
 				_next.type = Bubble.Type.Color1;
 				_next.setImg(1);
 			} else {
@@ -887,7 +883,7 @@ public class MultyManager : MonoBehaviour {
 			return;
 		}
 
-		string[] iadxs = lastBubble.name.Split('_');
+		string[] nameParts = lastBubble.name.Split('_');
 		for (int row = G.rows - 1; row >= 0 ; --row) {
 			for (int col = 0; col < G.cols; ++col) {
 				Bubble b = _grid.Get(row, col);
@@ -899,9 +895,9 @@ public class MultyManager : MonoBehaviour {
 					}
 					// Keeps lastBubble on the deepest occupied row seen, based on the row in its
 					// name.
-					if(int.Parse(iadxs[1]) < row) {
+					if(int.Parse(nameParts[1]) < row) {
 						lastBubble = _grid.Get(row, col);
-						iadxs = lastBubble.name.Split('_');
+						nameParts = lastBubble.name.Split('_');
 					}
 					if(b.isSlime) {
 						b.checkSlimeCount();
@@ -969,10 +965,10 @@ public class MultyManager : MonoBehaviour {
 		// 960) becomes (0, 0).
 		float x = (f.x - Screen.width / 2) * (768f / Screen.width);
 		float y = (f.y - Screen.height / 2) * (1280f / Screen.height);
-		Vector3 p = GetShooterPosition();
+		Vector3 shooterPos = GetShooterPosition();
 		// Aim changes only for touches 50 to 1000 above the shooter, that is y from -550 to 400.
-		if (y >= p.y + 50 && y <= p.y + 1000) {
-			_shootingAngle = Mathf.Atan2 (y - p.y, x - p.x) * Mathf.Rad2Deg;
+		if (y >= shooterPos.y + 50 && y <= shooterPos.y + 1000) {
+			_shootingAngle = Mathf.Atan2 (y - shooterPos.y, x - shooterPos.x) * Mathf.Rad2Deg;
 			_shootingAngle = Mathf.Clamp (_shootingAngle, 0 + G.shootingMinAngle, 180 - G.shootingMinAngle); // dead zone z축에 4도 정도 오차 보이는 부분 값을 넓힘.
 
 			cannon.setAngle(_shootingAngle-90);
@@ -985,10 +981,10 @@ public class MultyManager : MonoBehaviour {
 	
 	public void HandleTouchEnded (Finger f) {
 		float y = (f.y - Screen.height / 2) * (1280f / Screen.height);
-		Vector3 p = GetShooterPosition();
+		Vector3 shooterPos = GetShooterPosition();
 		// Release must be at least 80 above the shooter, so touches between 50 and 80 aim but do
 		// not fire.
-		if (y >= p.y + 80 && y <= p.y + 1000) {
+		if (y >= shooterPos.y + 80 && y <= shooterPos.y + 1000) {
 			StartFire ();
 		}
 	}
