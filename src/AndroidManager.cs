@@ -15,7 +15,7 @@ public class AndroidManager : MonoBehaviour {
 	/// </summary>
 	public void changeFont(UILabel[] labels){
 		string tempStr = "統";
-		CharacterInfo info = new CharacterInfo();
+		CharacterInfo info;
 		char c = (tempStr.ToCharArray() [0]);
 		// A dynamic font's glyph must be requested into its texture before GetCharacterInfo can
 		// find it.
@@ -70,7 +70,7 @@ public class AndroidManager : MonoBehaviour {
 			return font [1];
 		}
 		string tempStr = str.Substring (0, 1);
-		CharacterInfo info = new CharacterInfo ();
+		CharacterInfo info;
 		char c = (tempStr.ToCharArray () [0]);
 		font [0].RequestCharactersInTexture (tempStr);
 		if (font [0].GetCharacterInfo (c, out info)) {
@@ -145,24 +145,24 @@ public class AndroidManager : MonoBehaviour {
 	
 	}
 	
-	void OnApplicationPause(bool b){
-		if (b) {
+	void OnApplicationPause(bool paused){
+		if (paused) {
 			// Controller must exist whenever MainChar does.
 			if(GameObject.Find("MainChar")){
 				GameObject.Find("Controller").SendMessage("OnPause");
 			}
 		}
 		
-		if(!isPlayed && b){
+		if(!isPlayed && paused){
 			return;
 		}
 		// A pause is handled once per return to focus; checkPlay re-arms it 0.5 s after focus comes back.
 		isPlayed = false;
-		if (Vars.notify == 1 && b) {
+		if (Vars.notify == 1 && paused) {
 			sendAlarm();
 		}
 		
-		if(b){
+		if(paused){
 			if(googleAnalytics != null){
 				googleAnalytics.StopSession();
 			}
@@ -224,9 +224,8 @@ public class AndroidManager : MonoBehaviour {
 	/// ago, 2 of 5 hearts: 400 + 2*600 = 1600.
 	/// </summary>
 	int getFullHeartTime(){
-		int time = 0;
 		Vars.lastHeartChargeTime = PlayerPrefs.GetInt ("lastHeartChargeTime");
-		time = Vars.chargeTime - (curTimeToInt() - Vars.lastHeartChargeTime);
+		int time = Vars.chargeTime - (curTimeToInt() - Vars.lastHeartChargeTime);
 		if (Vars.myHeart < Vars.maxHeart) {
 			int leftHeart = Vars.maxHeart - Vars.myHeart - 1;
 			time += leftHeart*Vars.chargeTime;
@@ -244,8 +243,7 @@ public class AndroidManager : MonoBehaviour {
 	int curTimeToInt(){
 		DateTime baseTime = new DateTime (2014, 10, 30, 8, 0, 0, DateTimeKind.Utc);
 		TimeSpan timestamp = System.DateTime.UtcNow - baseTime;
-		int time = (int)timestamp.TotalSeconds;	
-		return time;
+		return (int)timestamp.TotalSeconds;
 	}
 	
 	void getCountryCode(){
@@ -257,8 +255,8 @@ public class AndroidManager : MonoBehaviour {
 		}
 	}
 	
-	void setCountryCode(string GetString){
-		Vars.myCountry = GetString;
+	void setCountryCode(string countryCode){
+		Vars.myCountry = countryCode;
 
 	}
 	
@@ -323,7 +321,7 @@ public class AndroidManager : MonoBehaviour {
 		GameObject.Find ("Title").SendMessage ("getVars");
 	}
 	
-	void setUdid(string GetString){
+	void setUdid(string udid){
 
 	}
 	
