@@ -106,42 +106,42 @@ public class Panel_Mission : MonoBehaviour {
 	public void setMission(){
 		// missionData is a JSON array of [missionType, count, targetType, targetCount]. The
 		// indices below depend on that order.
-		JsonData _m = JsonMapper.ToObject(Vars.missionData);
+		JsonData mission = JsonMapper.ToObject(Vars.missionData);
 		
-		MissionData.MissionType _ms	= MissionData.MissionType.NONE;
+		MissionData.MissionType missionType	= MissionData.MissionType.NONE;
 		// A string that matches no case leaves the type as NONE, and the target below as CLEAR.
-		if(_m[0].ToString()=="NONE"){
-			_ms	= MissionData.MissionType.NONE;
+		if(mission[0].ToString()=="NONE"){
+			missionType	= MissionData.MissionType.NONE;
 			if(GameObject.Find("TimeModeAni"))GameObject.Find("TimeModeAni").SetActive(false);
 		}
 		
-		if(_m[0].ToString()=="SHOOT"){
-			_ms	= MissionData.MissionType.SHOOT;
+		if(mission[0].ToString()=="SHOOT"){
+			missionType	= MissionData.MissionType.SHOOT;
 			if(GameObject.Find("TimeModeAni"))GameObject.Find("TimeModeAni").SetActive(false);
 		}
-		if(_m[0].ToString()=="TIMER"){
-			_ms	= MissionData.MissionType.TIMER;
+		if(mission[0].ToString()=="TIMER"){
+			missionType	= MissionData.MissionType.TIMER;
 		}
-		MissionData.m_type = _ms;
+		MissionData.m_type = missionType;
 		
 		
-		MissionData.TargetType _t	= MissionData.TargetType.CLEAR;
-		if(_m[2].ToString()=="CLEAR"){
-			_t	= MissionData.TargetType.CLEAR;
+		MissionData.TargetType targetType	= MissionData.TargetType.CLEAR;
+		if(mission[2].ToString()=="CLEAR"){
+			targetType	= MissionData.TargetType.CLEAR;
 		}
-		if(_m[2].ToString()=="BUG"){
-			_t	= MissionData.TargetType.BUG;
+		if(mission[2].ToString()=="BUG"){
+			targetType	= MissionData.TargetType.BUG;
 		}
-		if(_m[2].ToString()=="STAR"){
-			_t	= MissionData.TargetType.STAR;
+		if(mission[2].ToString()=="STAR"){
+			targetType	= MissionData.TargetType.STAR;
 		}
-		MissionData.t_type = _t;
+		MissionData.t_type = targetType;
 
 		
 		// int.Parse throws if the entry is not a plain integer.
-		MissionData.mCount = int.Parse(_m[1].ToString());
+		MissionData.mCount = int.Parse(mission[1].ToString());
 		
-		MissionData.tCount = int.Parse(_m[3].ToString());
+		MissionData.tCount = int.Parse(mission[3].ToString());
 		
 		//make mission UI
 		if(MissionData.m_type==MissionData.MissionType.NONE){
@@ -190,37 +190,37 @@ public class Panel_Mission : MonoBehaviour {
 		dataLoaded	= true;
 		
 		//Mode Check
-		if(_m[0].ToString()=="NONE" && _m[2].ToString()=="CLEAR"){
+		if(mission[0].ToString()=="NONE" && mission[2].ToString()=="CLEAR"){
 			Vars.curMode = 1;
 		}
 		
-		if(_m[0].ToString()=="NONE" && _m[2].ToString()=="BUG"){
+		if(mission[0].ToString()=="NONE" && mission[2].ToString()=="BUG"){
 			Vars.curMode = 2;
 		}
 		
-		if(_m[0].ToString()=="NONE" && _m[2].ToString()=="STAR"){
+		if(mission[0].ToString()=="NONE" && mission[2].ToString()=="STAR"){
 			Vars.curMode = 3;
 		}
-		if(_m[0].ToString()=="SHOOT" && _m[2].ToString()=="CLEAR"){
+		if(mission[0].ToString()=="SHOOT" && mission[2].ToString()=="CLEAR"){
 			Vars.curMode = 4;
 		}
 		
-		if(_m[0].ToString()=="SHOOT" && _m[2].ToString()=="BUG"){
+		if(mission[0].ToString()=="SHOOT" && mission[2].ToString()=="BUG"){
 			Vars.curMode = 5;
 		}
 		
-		if(_m[0].ToString()=="SHOOT" && _m[2].ToString()=="STAR"){
+		if(mission[0].ToString()=="SHOOT" && mission[2].ToString()=="STAR"){
 			Vars.curMode = 6;
 		}
-		if(_m[0].ToString()=="TIMER" && _m[2].ToString()=="CLEAR"){
+		if(mission[0].ToString()=="TIMER" && mission[2].ToString()=="CLEAR"){
 			Vars.curMode = 7;
 		}
 		
-		if(_m[0].ToString()=="TIMER" && _m[2].ToString()=="BUG"){
+		if(mission[0].ToString()=="TIMER" && mission[2].ToString()=="BUG"){
 			Vars.curMode = 8;
 		}
 		
-		if(_m[0].ToString()=="TIMER" && _m[2].ToString()=="STAR"){
+		if(mission[0].ToString()=="TIMER" && mission[2].ToString()=="STAR"){
 			Vars.curMode = 9;
 		}
 		GameObject.Find("Panel_ShowMode").SendMessage("init");
