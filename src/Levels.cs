@@ -61,26 +61,26 @@ public class Levels : Singleton<Levels> {
 	public void Load() {
 		_levels = new List<LevelData>();
 		
-		int f = Vars.curStage;
+		int mapNum = Vars.curStage;
 		
 		if(Vars.dungeon){
 			// Dungeon maps are numbered 800 above stages: dungeon stage 3 loads "map/00803",
 			// normal stage 5 loads "map/005".
-			f += 800;
+			mapNum += 800;
 		}
 		if(!testMode){
-		data = Resources.Load("map/00"+f, typeof(TextAsset)) as TextAsset;
+		data = Resources.Load("map/00"+mapNum, typeof(TextAsset)) as TextAsset;
 		// A missing map leaves _levels empty and curLevel unchanged, so GetLevel returns null and
 		// the next call tries again.
 		if(data == null){
 			Debug.Log("data null");
 			return;
 		}
-		curLevel = f;
+		curLevel = mapNum;
 		using(var reader = new FastStringReader(data.text)) {
 			
-			bool flag = false;
-			while (!flag) {
+			bool done = false;
+			while (!done) {
 				LevelData level = new LevelData();
 				level.data = new int[G.rows, G.cols];
 				for(int i = 0; i < G.rows; i++) {
@@ -93,7 +93,7 @@ public class Levels : Singleton<Levels> {
 				for(int i = 0; i < G.rowsInData; i++) {
 					string line = reader.ReadLine();
 					if(line == null) {
-						flag = true;
+						done = true;
 						reader.Close();
 						break;
 					}
@@ -119,13 +119,13 @@ public class Levels : Singleton<Levels> {
 					}
 				}
 				}
-				if(!flag){
+				if(!done){
 					_levels.Add(level);
 					// One separator line follows each block; end of text stops the loop.
-					string t =reader.ReadLine();
+					string separator =reader.ReadLine();
 					
-					if(t == null) {
-						flag = true;
+					if(separator == null) {
+						done = true;
 						reader.Close();
 					}
 				}
@@ -145,7 +145,7 @@ public class Levels : Singleton<Levels> {
 					// Drops the last path segment, so stage 12 reads 0012.txt from the parent
 					// folder of persistentDataPath.
 					path = path.Substring(0,path.LastIndexOf('/'));
-					path = Path.Combine(path, "00"+f+".txt");
+					path = Path.Combine(path, "00"+mapNum+".txt");
 					if(File.Exists(path)){
 					file  = new FileStream(path,FileMode.Open,FileAccess.Read);
 					dataStream = new StreamReader(file);
@@ -158,8 +158,8 @@ public class Levels : Singleton<Levels> {
 						curLevel = Vars.curStage;
 					}
 			
-			bool flag = false;
-			while (!flag) {
+			bool done = false;
+			while (!done) {
 				LevelData level = new LevelData();
 				level.data = new int[G.rows, G.cols];
 				for(int i = 0; i < G.rows; i++) {
@@ -170,7 +170,7 @@ public class Levels : Singleton<Levels> {
 				for(int i = 0; i < G.rowsInData; i++) {
 					string line = dataStream.ReadLine();
 					if(line == null) {
-						flag = true;
+						done = true;
 						dataStream.Close();
 						dataStream = null;
 						file.Close();
@@ -194,12 +194,12 @@ public class Levels : Singleton<Levels> {
 					}
 				}
 				}
-				if(!flag){
+				if(!done){
 					_levels.Add(level);
 					
-					string t =dataStream.ReadLine();
-					if(t == null) {
-						flag = true;
+					string separator =dataStream.ReadLine();
+					if(separator == null) {
+						done = true;
 						dataStream.Close();
 						dataStream = null;
 						file.Close();
