@@ -4,7 +4,7 @@ public class CannonScript : MonoBehaviour {
 	
 	public UISprite[] points;
 	int firstShowNum = 6;
-	float yp = 320f;
+	float gridOffsetY = 320f;
 	public BubbleGrid _grid;
 	float posX;
 	float posY;
@@ -41,7 +41,7 @@ public class CannonScript : MonoBehaviour {
 	}
 
 	public void isBattle(){
-		yp = 520f;
+		gridOffsetY = 520f;
 	}
 	public void setPointImg(int num){
 	
@@ -101,9 +101,9 @@ public class CannonScript : MonoBehaviour {
 			if(posX<-345)
 				xmove = -345 - (posX + 345);
 			points[i].transform.localPosition = new Vector3(xmove,posY,0);
-			// Dots live in guide space; subtracting yp shifts them into grid coordinates before
-			// testing, so yp must match the grid offset (520 in battle).
-			if(IsCollidingOthers(new Vector3(xmove,posY-yp),0.45f)){
+			// Dots live in guide space; subtracting gridOffsetY shifts them into grid coordinates before
+			// testing, so gridOffsetY must match the grid offset (520 in battle).
+			if(IsCollidingOthers(new Vector3(xmove,posY-gridOffsetY),0.45f)){
 				cannotMove = true;
 			}
 			
