@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class velrovoMoreGames : MonoBehaviour {
-	float t = 0.2f;
+	float frameTime = 0.2f;
 	bool aniStart;
 	int aniNum;
 
@@ -14,12 +14,12 @@ public class velrovoMoreGames : MonoBehaviour {
 	void Update () {
 
 		if(aniStart){
-			t -= Time.deltaTime;
-			if(t <= 0){
-				t = 0.2f;
+			frameTime -= Time.deltaTime;
+			if(frameTime <= 0){
+				frameTime = 0.2f;
 				// Frames 00 to 09 change every 0.2 s, but frame 09 is held 1.15 s.
 				if(aniNum == 8){
-					t = 1.15f;
+					frameTime = 1.15f;
 				}
 				aniNum ++;
 				if(aniNum == 10){
