@@ -43,9 +43,9 @@ public class LastBubbleEffect : MonoBehaviour {
 	
 	void delete(){
 		if(Vars.sound==1) Singleton<AudioManager>.Instance.Play(Vars.snd.getSnd("snd_chain"));
-		GameObject o = GameObject.Find("Controller");
+		GameObject controller = GameObject.Find("Controller");
 		// The message is optional, so a Controller without getScore does not raise an error.
-		o.SendMessage("getScore",this.gameObject,SendMessageOptions.DontRequireReceiver);
+		controller.SendMessage("getScore",this.gameObject,SendMessageOptions.DontRequireReceiver);
 		Destroy(this.gameObject);
 	}
 	
