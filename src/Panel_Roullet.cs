@@ -9,7 +9,7 @@ public class Panel_Roullet : MonoBehaviour {
 	public GameObject exitBtn;	
 	public UISprite itemImg;
 	public UISprite bg;
-	private float vec = 2;
+	private float speed = 2;
 	private bool isStart;
 	private bool isStop;
 	
@@ -59,11 +59,11 @@ public class Panel_Roullet : MonoBehaviour {
 	void Update () {
 		if(isStart){
 			// Speeds up by 0.233 degrees per frame until reaching at least 25.
-			if(vec<25)
-				vec	+= 0.233f;
+			if(speed<25)
+				speed	+= 0.233f;
 			
-			bg.transform.localEulerAngles+=new Vector3(0,0,vec);
-			sndTime+=vec;
+			bg.transform.localEulerAngles+=new Vector3(0,0,speed);
+			sndTime+=speed;
 			// A tick sound plays for every 120 degrees turned.
 			if(sndTime>120){
 				sndTime = 0;
@@ -72,27 +72,27 @@ public class Panel_Roullet : MonoBehaviour {
 		}
 		
 		if(isStop){
-			if(vec>0){
-				sndTime-=vec;
+			if(speed>0){
+				sndTime-=speed;
 				if(sndTime<0){
 					sndTime = 120;
 					if(Vars.sound==1)AudioManager.Instance.Play(Vars.snd.getSnd("snd_slot"), 1f);
 				}
 				
 				// Slows by 0.193 per frame, so from about 25 it takes about 130 frames to stop.
-				vec -= 0.193f;
-				bg.transform.localEulerAngles+=new Vector3(0,0,vec);
+				speed -= 0.193f;
+				bg.transform.localEulerAngles+=new Vector3(0,0,speed);
 			}
 			
-			if(vec<0){
+			if(speed<0){
 				isStart = false;
 				isStop	= false;
 				// Euler z lies in 0 to 360, and each 45 degree sector maps to one prize.
 				float z = bg.transform.localEulerAngles.z;
-				int randNum = 0;
+				int prize = 0;
 				
 				if(z>=0 && z<45){
-					randNum = 1;				//--- Taro Star ---
+					prize = 1;				//--- Taro Star ---
 					Vars.myItem_0++;
 					PlayerPrefs.SetInt("myItem_0",Vars.myItem_0);
 					Vars.myItem_1++;
@@ -104,43 +104,43 @@ public class Panel_Roullet : MonoBehaviour {
 					itemTxt.text	= " ";
 				}else
 				if(z>=45 && z<90){
-					randNum = 2;				//--- Bomb ---
+					prize = 2;				//--- Bomb ---
 					Vars.myItem_0++;
 					PlayerPrefs.SetInt("myItem_0",Vars.myItem_0);
 					itemTxt.text	= " ";
 				}else
 				if(z>=90 && z<135){
-					randNum = 3;				//--- Shot Arrow ---
+					prize = 3;				//--- Shot Arrow ---
 					Vars.myItem_1++;
 					PlayerPrefs.SetInt("myItem_1",Vars.myItem_1);
 					itemTxt.text	= " ";
 				}else
 				if(z>=135 && z<180){
-					randNum = 4;				//--- Color Change ---
+					prize = 4;				//--- Color Change ---
 					Vars.myItem_2++;
 					PlayerPrefs.SetInt("myItem_2",Vars.myItem_2);
 					itemTxt.text	= " ";
 				}else
 				if(z>=180 && z<225){
-					randNum = 5;				//--- Anything  ---
+					prize = 5;				//--- Anything  ---
 					Vars.myItem_3++;
 					PlayerPrefs.SetInt("myItem_3",Vars.myItem_3);
 					itemTxt.text	= " ";
 				}else
 				if(z>=225 && z<270){
-					randNum = 6;				//--- GOLD ---
+					prize = 6;				//--- GOLD ---
 					Vars.myGold++;
 					PlayerPrefs.SetInt("myGold",Vars.myGold);
 					itemTxt.text	= "+ 1";
 				}else
 				if(z>=270 && z<315){
-					randNum = 7;				//--- HEART ---
+					prize = 7;				//--- HEART ---
 					Vars.myHeart++;
 					PlayerPrefs.SetInt("myHeart",Vars.myHeart);
 					itemTxt.text	= "+ 1";
 				}else
 				if(z>=315 && z<360){
-					randNum = 8;				//--- GOLD *5---
+					prize = 8;				//--- GOLD *5---
 					Vars.myGold+=5;
 					PlayerPrefs.SetInt("myGold",Vars.myGold);
 					itemTxt.text	= "+ 5";
@@ -148,8 +148,8 @@ public class Panel_Roullet : MonoBehaviour {
 				
 				itemTxt.enabled			= true;
 				
-				itemImg.spriteName	= "roullette_item_"+randNum;
-				if(randNum == 8)
+				itemImg.spriteName	= "roullette_item_"+prize;
+				if(prize == 8)
 					itemImg.spriteName	= "roullette_item_6";
 					
 				TweenScale	ts		= itemImg.GetComponent<TweenScale>();
@@ -160,9 +160,9 @@ public class Panel_Roullet : MonoBehaviour {
 				
 				bg.color			= new Color(0.5f,0.5f,0.5f);
 				eff.SetActive(true);
-				Debug.Log("end Roulette "+randNum);
+				Debug.Log("end Roulette "+prize);
 				// Saved so init shows this prize and blocks another spin.
-				Vars.dailyEvent	= randNum;
+				Vars.dailyEvent	= prize;
 				PlayerPrefs.SetInt("dailyEvent",Vars.dailyEvent);
 				exitBtn.SetActive(true);
 				GameObject.Find("roulletBtn").transform.localPosition = new Vector3(-1000,0,0);
@@ -186,7 +186,7 @@ public class Panel_Roullet : MonoBehaviour {
 		}else{
 			// Each spin starts from angle 0.
 			bg.transform.localEulerAngles = new Vector3(0,0,0);
-			vec	= 3;
+			speed	= 3;
 			isStart	= true;
 			
 			btn.SetActive(false);
