@@ -164,11 +164,7 @@ public class Panel_Win : MonoBehaviour {
 	int curTimeToInt()
 	{
 		System.DateTime startTime = new System.DateTime(2014, 10, 30, 8, 0, 0,System.DateTimeKind.Utc);
-		int since = (int)(System.DateTime.UtcNow - startTime).TotalSeconds;
-		
-		
-		
-		return since;
+		return (int)(System.DateTime.UtcNow - startTime).TotalSeconds;
 	}
 	
 	
@@ -295,10 +291,9 @@ public class Panel_Win : MonoBehaviour {
 		
 		// This reads the slot after the possible advance, so the highlight moves on only when a
 		// reward was granted.
-		int count = Vars.shareItemNum;
-		shareItem[count-1].GetComponent<UISprite>().spriteName = "share_icon_box_1";
-		shareItem[count-1].transform.FindChild("timerBg").GetComponent<UISprite>().spriteName = "share_time_box_1";
-		shareItem[count-1].transform.FindChild("img").GetComponent<UISprite>().color = new Color(1,1,1,1);
+		shareItem[Vars.shareItemNum-1].GetComponent<UISprite>().spriteName = "share_icon_box_1";
+		shareItem[Vars.shareItemNum-1].transform.FindChild("timerBg").GetComponent<UISprite>().spriteName = "share_time_box_1";
+		shareItem[Vars.shareItemNum-1].transform.FindChild("img").GetComponent<UISprite>().color = new Color(1,1,1,1);
 		shareItemCursor.transform.localPosition = new Vector3(shareItem[Vars.shareItemNum-1].transform.localPosition.x,-16,0);
 		//이미지 바꾸고..
 		GameObject.Find("Controller").SendMessage("itemCheck");
