@@ -174,11 +174,11 @@ public class GPGManager : AndroidNativeExampleBase
     /// <returns></returns>
     private bool unlockCheck(string id)
     {
-        GPAchievement blockerClearAchievement = SA_Singleton<GooglePlayManager>.instance.GetAchievement(id);
+        GPAchievement achievement = SA_Singleton<GooglePlayManager>.instance.GetAchievement(id);
 
-        if (blockerClearAchievement != null)
+        if (achievement != null)
         {
-            if(blockerClearAchievement.state == GPAchievementState.STATE_UNLOCKED)
+            if(achievement.state == GPAchievementState.STATE_UNLOCKED)
             {
                 return true;
             }
@@ -421,24 +421,22 @@ public class GPGManager : AndroidNativeExampleBase
         // 요청 개수와 응답 횟수가 동일하면 응답을 처리한다.
         if(responseCount == requestCount)
         {
-            string tempId = string.Empty;
+            string lastId = string.Empty;
 
             // 전체적 응답 횟수를 다시 검색한다.
             for(int i=0;i<responseCount;i++)
             {
                 // 중복 처리
-                if (tempId != ids[i])
+                if (lastId != ids[i])
                 {
-                    tempId = ids[i];
-                    GPAchievement blockerClearAchievementInfoTemp = SA_Singleton<GooglePlayManager>.instance.GetAchievement(ids[i]);
+                    lastId = ids[i];
+                    GPAchievement achievement = SA_Singleton<GooglePlayManager>.instance.GetAchievement(ids[i]);
 
                     // 업적이 해제 되었으면 처리한다.
-                    if (blockerClearAchievementInfoTemp != null && blockerClearAchievementInfoTemp.state == GPAchievementState.STATE_UNLOCKED)
+                    if (achievement != null && achievement.state == GPAchievementState.STATE_UNLOCKED)
                     {
                         // 업적 해제된 ID를 부부완료에 합한다.
-                        string packageComplete = blockerClearAchievementInfoTemp.id + ",";
-
-                        Vars.achievementComplete += packageComplete;
+                        Vars.achievementComplete += achievement.id + ",";
                         PlayerPrefs.SetString("achievementComplete",Vars.achievementComplete);
                     }
                 }
@@ -477,8 +475,6 @@ public class GPGManager : AndroidNativeExampleBase
         SA_Singleton<GooglePlayManager>.instance.removeEventListener(GooglePlayManager.LEADERBOARDS_LOADED, OnLeaderBoardsLoaded);
         GooglePlayResult result = e.data as GooglePlayResult;
         if (result.isSuccess) {
-            string infoString = string.Empty;
-
             // 스테이지 리더보드 정보 로딩(여기서는 stage를 쉽게 표기하기 위해 star를 사용했다.)
             if(SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard(LEADERBOARD_ID) == null)
             {
@@ -488,7 +484,7 @@ public class GPGManager : AndroidNativeExampleBase
             // 최초 로딩 정보 저장.
             Vars.loadedStarRank = SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard(LEADERBOARD_ID);
 
-            infoString =  LEADERBOARD_NAME + "  score  " + SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard(LEADERBOARD_ID).GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME,
+            string infoString =  LEADERBOARD_NAME + "  score  " + SA_Singleton<GooglePlayManager>.instance.GetLeaderBoard(LEADERBOARD_ID).GetCurrentPlayerScore(GPBoardTimeSpan.ALL_TIME,
                     GPCollectionType.GLOBAL).score.ToString();
 
             SA_StatusBar.text = infoString;
@@ -932,9 +928,8 @@ public class GPGManager : AndroidNativeExampleBase
         }
        
         // 선물을 받았는지 체크하는 날짜 초기화(날짜를 변경해서 데이터를 새로고침 할 수 있도록 한다.
-        System.DateTime now = System.DateTime.Now;
         // The gift-check date is set to today during a restore.
-        Vars.date = now.ToString("yyyy/MM/dd");
+        Vars.date = System.DateTime.Now.ToString("yyyy/MM/dd");
         PlayerPrefs.SetString("date", Vars.date);
 
         // 재화 초기화
@@ -993,9 +988,9 @@ public class GPGManager : AndroidNativeExampleBase
         /// 0 :안받음 1:받음
 
         Vars.totalStar = 0;
-        string temp = Vars.jsondata["getStar"].ToString();
-        PlayerPrefs.SetString("getStar", temp);
-        if (temp == string.Empty)
+        string starData = Vars.jsondata["getStar"].ToString();
+        PlayerPrefs.SetString("getStar", starData);
+        if (starData == string.Empty)
         {
             // 그냥 모두 0으로 초기화
             for (int i = 0; i < Vars.getStars.Length; i++)
@@ -1005,7 +1000,7 @@ public class GPGManager : AndroidNativeExampleBase
         }
         else
         {
-            string[] star = temp.Split(',');
+            string[] star = starData.Split(',');
 
             for (int i = 0; i < Vars.getStars.Length; i++)
             {
@@ -1020,10 +1015,10 @@ public class GPGManager : AndroidNativeExampleBase
             }
         }
 
-        string temp1 = Vars.jsondata["getScore"].ToString();
-        PlayerPrefs.SetString("getScore", temp1);
+        string scoreData = Vars.jsondata["getScore"].ToString();
+        PlayerPrefs.SetString("getScore", scoreData);
 
-        if (temp1 == string.Empty)
+        if (scoreData == string.Empty)
         {
             // 그냥 모두 0으로 초기화
             for (int i = 0; i < Vars.getScores.Length; i++)
@@ -1033,7 +1028,7 @@ public class GPGManager : AndroidNativeExampleBase
         }
         else
         {
-            string[] score = temp1.Split(',');
+            string[] score = scoreData.Split(',');
 
             for (int i = 0; i < Vars.getScores.Length; i++)
             {
