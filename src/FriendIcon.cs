@@ -14,10 +14,10 @@ public class FriendIcon : MonoBehaviour {
 	bool iconSetting;
 
 	long stage;
-	public void setPlayer(GooglePlayerTemplate playerData,string pId,long r){
+	public void setPlayer(GooglePlayerTemplate playerData,string pId,long score){
 		id = pId;
-		rank = r;
-		stage = r;
+		rank = score;
+		stage = score;
 		player = playerData;
 
 		StartCoroutine(setProfileImg());
@@ -132,7 +132,7 @@ public class FriendIcon : MonoBehaviour {
 		makeBigIcon();
 	}
 	void makeBigIcon(){
-		// Sends the stage value, set from r in setPlayer; nothing happens if MenuManager lacks a
+		// Sends the stage value, set from score in setPlayer; nothing happens if MenuManager lacks a
 		// receiver.
 		GameObject.Find(("MenuManager")).SendMessage("makeBigIconList",
 			stage, SendMessageOptions.DontRequireReceiver
