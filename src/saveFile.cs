@@ -20,11 +20,11 @@ public class saveFile : MonoBehaviour {
 	public static void writeStringToFile(string str, string filename)
 	{
 
-		string pj = Application.persistentDataPath;
+		string dir = Application.persistentDataPath;
 
 		
-		pj =  pj.Substring(0,pj.LastIndexOf('/'));
-		var path = Path.Combine(pj, filename +".txt");
+		dir =  dir.Substring(0,dir.LastIndexOf('/'));
+		var path = Path.Combine(dir, filename +".txt");
 
 
 		Debug.Log(path);
@@ -33,9 +33,9 @@ public class saveFile : MonoBehaviour {
 		FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write);
 
 		StreamWriter w = new StreamWriter(fs);
-		string[] strs = str.Split(new char[] {'&'});
-		foreach(string s in strs){
-			w.WriteLine(s);
+		string[] lines = str.Split(new char[] {'&'});
+		foreach(string line in lines){
+			w.WriteLine(line);
 		}
 		w.Close();
 		fs.Close();
@@ -48,11 +48,11 @@ public class saveFile : MonoBehaviour {
 	/// </summary>
 	public static string readStringFromFile(string filename)
 	{
-		string pj = Application.persistentDataPath;
+		string dir = Application.persistentDataPath;
 		
 		
-		pj =  pj.Substring(0,pj.LastIndexOf('/'));
-		var path = Path.Combine(pj, filename +".txt");
+		dir =  dir.Substring(0,dir.LastIndexOf('/'));
+		var path = Path.Combine(dir, filename +".txt");
 
 		if (File.Exists(path))
 		{
