@@ -278,14 +278,14 @@ public class Panel_option : MonoBehaviour
 		PlayerPrefs.SetInt("dailyEvent",Vars.dailyEvent);
 		PlayerPrefs.SetInt("catLevel",Vars.catLevel);
 		PlayerPrefs.SetInt("checkedStar",Vars.checkedStar);
-		string str = string.Empty;
+		string emptyStars = string.Empty;
 		// Writes one "0," per star slot, for example 3 slots gives "0,0,0,", keeping the same
 		// length as Vars.getStars.
 		for(int i=0;i<Vars.getStars.Length;i++)
 		{
-			str +="0,";
+			emptyStars +="0,";
 		}
-		PlayerPrefs.SetString("getStar",str);
+		PlayerPrefs.SetString("getStar",emptyStars);
 
 		// These two are saved with their current values, not reset, so the bubble counters carry
 		// over after a reset.

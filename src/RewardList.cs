@@ -41,13 +41,13 @@ public class RewardList : MonoBehaviour {
 		
 		
 		char[] delimiterChars = {','};
-		string[] strArr = Vars.achievementComplete.Split(delimiterChars);
+		string[] completedIds = Vars.achievementComplete.Split(delimiterChars);
 		string changeStr = string.Empty;
 		// The saved list ends with a comma, so Split leaves an empty last element that is skipped:
 		// "a,b," gives ["a","b",""]. Every copy of id is dropped.
-		for(int i = 0; i < strArr.Length - 1; i++){
-			if(strArr[i] != id){
-				changeStr += strArr[i]+",";
+		for(int i = 0; i < completedIds.Length - 1; i++){
+			if(completedIds[i] != id){
+				changeStr += completedIds[i]+",";
 			}			
 		}
 		Vars.achievementComplete = changeStr;
