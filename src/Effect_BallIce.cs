@@ -13,8 +13,8 @@ public class Effect_BallIce : MonoBehaviour {
 		texture.enabled = false;
 		
 		// The first play starts after a random 0–17.9 s so instances do not flash together.
-		float ran = Random.Range(0,180)/10f;
-		Invoke("init",ran);
+		float delay = Random.Range(0,180)/10f;
+		Invoke("init",delay);
 	}
 	
 	// Update is called once per frame
@@ -36,8 +36,8 @@ public class Effect_BallIce : MonoBehaviour {
 		if(textureNum>=tex.Count){
 			texture.enabled = false;
 			// Between plays there is a rest of 8–15.9 s.
-			float ran = 8f+Random.Range(0,80)/10f;
-			Invoke("init",ran);
+			float delay = 8f+Random.Range(0,80)/10f;
+			Invoke("init",delay);
 		}else{
 			texture.mainTexture = tex[textureNum];
 			Invoke("changeTexture",0.1f);

@@ -30,14 +30,14 @@ public class ladyBugAni : MonoBehaviour {
 		
 		float dist = Vector3.Distance(transform.localPosition, targetPos);
 		
-		TweenPosition t = gameObject.AddComponent<TweenPosition>();
-		t.from = transform.localPosition;
-		t.to = targetPos;
+		TweenPosition tween = gameObject.AddComponent<TweenPosition>();
+		tween.from = transform.localPosition;
+		tween.to = targetPos;
 		// Speed is 800 units per second: a bug 400 units away arrives in 0.5 s.
-		t.duration = dist/800;
-		t.eventReceiver = gameObject;
-		t.callWhenFinished = "moveEnd";
-		t.enabled = true;
+		tween.duration = dist/800;
+		tween.eventReceiver = gameObject;
+		tween.callWhenFinished = "moveEnd";
+		tween.enabled = true;
 	}
 	
 	void moveEnd(){
