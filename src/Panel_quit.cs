@@ -6,12 +6,12 @@ public class Panel_quit : MonoBehaviour {
 	
 	void Awake(){
 		float baseRatio=1.6666666f;
-		float wid=(float)Screen.height/(float)Screen.width;
-		Debug.Log(baseRatio+"   "+wid);
-		if(wid<baseRatio){
+		float myRatio=(float)Screen.height/(float)Screen.width;
+		Debug.Log(baseRatio+"   "+myRatio);
+		if(myRatio<baseRatio){
 			// A screen less tall than 5:3 is scaled up to fit; a 4:3 portrait screen gives 1.6667
 			// / 1.3333 = 1.25.
-			float scaleVal=baseRatio/wid;
+			float scaleVal=baseRatio/myRatio;
 			transform.localScale=new Vector3(scaleVal, scaleVal, 1);
 		}
 	}
@@ -27,8 +27,8 @@ public class Panel_quit : MonoBehaviour {
 	}
 	
 	void Start () {
-		int gold=PlayerPrefs.GetInt("DownBlock");
-		if(gold>0){
+		int downBlock=PlayerPrefs.GetInt("DownBlock");
+		if(downBlock>0){
 			brickDownBtn.SetActive(false);
 		}
 		float screenRatio=1f/Vars.screenWid;
@@ -45,8 +45,8 @@ public class Panel_quit : MonoBehaviour {
 	
 	void checkFreeGold(){
 		setString();
-		int gold=PlayerPrefs.GetInt("DownBlock");
-		if(gold>0){
+		int downBlock=PlayerPrefs.GetInt("DownBlock");
+		if(downBlock>0){
 			brickDownBtn.SetActive(false);
 		}
 	}
