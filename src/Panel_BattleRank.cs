@@ -105,13 +105,13 @@ public class Panel_BattleRank : MonoBehaviour {
 				loader.SetActive (false);
 				
 				GooglePlayerTemplate player = GooglePlayManager.instance.GetPlayerById(scoreItem.playerId);
-				int v = (int)scoreItem.score;
+				int packedScore = (int)scoreItem.score;
 				
 				// The last five decimal digits of the packed score hold a country value and the
 				// digits before them the battle score; a score under five digits makes Substring
 				// throw.
-				int c = int.Parse(v.ToString().Substring(v.ToString().Length - 5,5));
-				string countryCode = Convert.ToString(c, 2);
+				int countryValue = int.Parse(packedScore.ToString().Substring(packedScore.ToString().Length - 5,5));
+				string countryCode = Convert.ToString(countryValue, 2);
 				// Pads the binary string to an even length before BinaryToString reads it, so a
 				// leading zero dropped by Convert.ToString is restored.
 				if(countryCode.Length % 2 != 0){
@@ -120,7 +120,7 @@ public class Panel_BattleRank : MonoBehaviour {
 				
 				// With exactly five digits the prefix is empty and int.Parse throws, so a score
 				// shorter than six digits cannot be shown.
-				int s = int.Parse(v.ToString().Substring(0,v.ToString().Length - 5));
+				int battleScore = int.Parse(packedScore.ToString().Substring(0,packedScore.ToString().Length - 5));
 				
 				var country = Vars.BinaryToString(countryCode);
 				
@@ -133,11 +133,11 @@ public class Panel_BattleRank : MonoBehaviour {
 				if(player != null && player.hasIconImage){
 					iconUrl = player.iconImageUrl;
 				}
-				GameObject obj = Instantiate(listPrefabs,grid.transform.localPosition,Quaternion.identity) as GameObject;
-				obj.name = "BattleRanking_" + rank;
-				obj.transform.parent = grid.transform;
-				obj.transform.localScale = new Vector3 (1,1,1);
-				obj.GetComponent<BattleRankList>().setRank(rank, id, iconUrl, country, name, s);
+				GameObject row = Instantiate(listPrefabs,grid.transform.localPosition,Quaternion.identity) as GameObject;
+				row.name = "BattleRanking_" + rank;
+				row.transform.parent = grid.transform;
+				row.transform.localScale = new Vector3 (1,1,1);
+				row.GetComponent<BattleRankList>().setRank(rank, id, iconUrl, country, name, battleScore);
 
 				// When the player's own entry is in the list, the pinned row gets the real rank
 				// instead of the 0 set in Start.
