@@ -224,13 +224,13 @@ public class Panel_keyShop : MonoBehaviour
 	{
 		Destroy(getItem.gameObject.GetComponent<TweenPosition>());
 
-		TweenPosition pos = getItem.gameObject.AddComponent<TweenPosition>();
-		pos.from =  getItem.transform.localPosition;
-		pos.to = new Vector3(0,101,0);
-		pos.duration = 0.5f;
-		pos.eventReceiver = gameObject;
-		pos.callWhenFinished =("reselectMoveEnd");
-		pos.enabled = true;
+		TweenPosition tween = getItem.gameObject.AddComponent<TweenPosition>();
+		tween.from =  getItem.transform.localPosition;
+		tween.to = new Vector3(0,101,0);
+		tween.duration = 0.5f;
+		tween.eventReceiver = gameObject;
+		tween.callWhenFinished =("reselectMoveEnd");
+		tween.enabled = true;
 		
 		reselectBtn.SetActive(false);
 
