@@ -242,11 +242,10 @@ public class Title_Script : MonoBehaviour {
 	void changeCountry(GameObject obj){
 		Singleton<AudioManager>.Instance.Play(Vars.snd.getSnd("snd_btn"),0.3f);
 		
-		string str = obj.name;
 		// The button name carries a two-digit number after its 11-character prefix, so
 		// "countryBtn_07" gives 7.
-		int num = int.Parse( str.Substring(11,2) );
-		Vars.selectCountry = num;
+		int countryNum = int.Parse( obj.name.Substring(11,2) );
+		Vars.selectCountry = countryNum;
 		Vars.country = Vars.selectCountry;
 		PlayerPrefs.SetInt("selectCountry", Vars.selectCountry);
 		
@@ -306,12 +305,12 @@ public class Title_Script : MonoBehaviour {
 		
 		// Numbers below 10 need the zero-padded button name. The check mark sits 60 units left of
 		// that button.
-		if(num<10){
+		if(countryNum<10){
 			
-			checkImg.transform.localPosition = new Vector3(GameObject.Find("countryBtn_0"+num).transform.localPosition.x-60,GameObject.Find("countryBtn_0"+num).transform.localPosition.y,0);
+			checkImg.transform.localPosition = new Vector3(GameObject.Find("countryBtn_0"+countryNum).transform.localPosition.x-60,GameObject.Find("countryBtn_0"+countryNum).transform.localPosition.y,0);
 		}else{
 			
-			checkImg.transform.localPosition = new Vector3(GameObject.Find("countryBtn_"+num).transform.localPosition.x-60,GameObject.Find("countryBtn_"+num).transform.localPosition.y,0);
+			checkImg.transform.localPosition = new Vector3(GameObject.Find("countryBtn_"+countryNum).transform.localPosition.x-60,GameObject.Find("countryBtn_"+countryNum).transform.localPosition.y,0);
 		}
 		
 		loadTxtFile();
@@ -326,9 +325,7 @@ public class Title_Script : MonoBehaviour {
 	    var sb = new StringBuilder();
 	    foreach (var val in d)
 	        sb.Append(val.Key).Append(":").Append(val.Value).Append(',');
-	    string s = sb.ToString();
-	    s = s.TrimEnd(',');
-	    return s;
+	    return sb.ToString().TrimEnd(',');
 	}
 	
 	/// <summary>
@@ -336,17 +333,17 @@ public class Title_Script : MonoBehaviour {
 	/// "a:1,b:2,a:3" gives a=4, b=2. An empty string gives an empty dictionary.
 	/// </summary>
 	Dictionary<string, int> GetDict(string s) {
-	    var r = new Dictionary<string, int>();
-	    var x = s.Split(new char[] { ':', ',' }, System.StringSplitOptions.RemoveEmptyEntries);
-	    for (int i = 0; i < x.Length; i += 2) {
-	        string n = x[i]; string v = x[i+1];
-	        int k = int.Parse(v);
-	        if (r.ContainsKey(n))
-	            r[n] += k;
+	    var dict = new Dictionary<string, int>();
+	    var tokens = s.Split(new char[] { ':', ',' }, System.StringSplitOptions.RemoveEmptyEntries);
+	    for (int i = 0; i < tokens.Length; i += 2) {
+	        string key = tokens[i]; string valueText = tokens[i+1];
+	        int value = int.Parse(valueText);
+	        if (dict.ContainsKey(key))
+	            dict[key] += value;
 	        else
-	            r.Add(n, k);
+	            dict.Add(key, value);
 	    }
-	    return r;
+	    return dict;
 	}
 
 	void checkCounrty(){
@@ -391,7 +388,7 @@ public class Title_Script : MonoBehaviour {
 		if(Vars.selectCountry == 2) deviceCountry = "EN";
 		deviceCountry = "Lang/"+deviceCountry;
 		Debug.Log("aaaa   "+deviceCountry);
-		TextAsset settings = (TextAsset)Resources.Load(deviceCountry, typeof(TextAsset)) as TextAsset;
+		TextAsset settings = (TextAsset)Resources.Load(deviceCountry, typeof(TextAsset));
 		// A missing file leaves the dictionary empty.
 		if (settings == null) { return; }
 		using (FastStringReader sr = new FastStringReader(settings.text)) {
