@@ -223,8 +223,8 @@ public class RTMManager : MonoBehaviour
         GooglePlayRTM.isFind = true;
         int rMax = 1;
         int rMin = 1;
-        int var = 0;
-        SA_Singleton<GooglePlayRTM>.instance.FindMatch(rMax, rMin, var);
+        int variant = 0;
+        SA_Singleton<GooglePlayRTM>.instance.FindMatch(rMax, rMin, variant);
 
         autoMatchBtn.SetActive(false);
         battleRank.SetActive(false);
@@ -523,9 +523,8 @@ public class RTMManager : MonoBehaviour
     /// </summary>
     private void SendData(string str)
     {
-		string sendString = str;
         UTF8Encoding encoding = new UTF8Encoding();
-        byte[] buffer = encoding.GetBytes(sendString);
+        byte[] buffer = encoding.GetBytes(str);
 
         SA_Singleton<GooglePlayRTM>.instance.SendDataToAll(buffer, GP_RTM_PackageType.RELIABLE);
     }
@@ -642,8 +641,7 @@ public class RTMManager : MonoBehaviour
                     int c = 0;
                     foreach (GP_Partisipant player in room.partisipants)
 					{
-						string displayName = string.Empty;
-						displayName = player.DisplayName;
+						string displayName = player.DisplayName;
                         Debug.Log("player DisplayName : " + displayName);
                         Debug.Log("player    id       : " + player.playerId);
 
@@ -704,12 +702,11 @@ public class RTMManager : MonoBehaviour
     /// </summary>
     private int submitScore()
     {
-        int score = 0;
         // Convert.ToInt32 with base 2 reads the string as binary digits and throws on any other
         // character.
         int country = Convert.ToInt32(Vars.StringToBinary(Vars.myCountry), 2);
         // The joined digits must fit in an int, or int.Parse throws an OverflowException.
-        score = int.Parse(Vars.multy_score.ToString() + country.ToString());
+        int score = int.Parse(Vars.multy_score.ToString() + country.ToString());
 		Debug.Log("------------------------------------------------------");
 		Debug.Log("------------------------------------------------------");
 		Debug.Log("------------------------------------------------------");
