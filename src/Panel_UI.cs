@@ -146,8 +146,7 @@ public class Panel_UI : MonoBehaviour {
     {
         System.DateTime now = System.DateTime.UtcNow;
         System.DateTime startTime = new System.DateTime(2014, 10, 30, 8, 0, 0, System.DateTimeKind.Utc);
-        int time = (int)(now - startTime).TotalSeconds;
-        return time;
+        return (int)(now - startTime).TotalSeconds;
     }
 
     public string Convert_TimeText()
@@ -159,8 +158,7 @@ public class Panel_UI : MonoBehaviour {
         }
         int sec = time % 60;
         int min = time / 60;
-        string returnValue = string.Format("{0:0}:{1:00}", min, sec);
-        return returnValue;
+        return string.Format("{0:0}:{1:00}", min, sec);
     }
     public void getChargeHeartCount()
     {
