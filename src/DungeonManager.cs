@@ -191,21 +191,21 @@ public class DungeonManager : MonoBehaviour
 		}
 
 		if(Vars.dungeonStage > 5){
-			float t = 0.0f;
+			float posY = 0.0f;
 			if(Vars.dungeonStage > 13){
 				// Scrolls the map so the current stage is in view. Stages above 13 use button 13's
 				// position. With button 1 at y -400, the current button at y 200 and screenWid
 				// 1.0: (-400 - 200) * 1 + 300 = -300.
-				t = GameObject.Find("singleBtn1").transform.localPosition.y - GameObject.Find("singleBtn13").transform.localPosition.y;
-				t *= Vars.screenWid;
-				t += 300.0f;
-				spring.target.y = t;
+				posY = GameObject.Find("singleBtn1").transform.localPosition.y - GameObject.Find("singleBtn13").transform.localPosition.y;
+				posY *= Vars.screenWid;
+				posY += 300.0f;
+				spring.target.y = posY;
 			}
 			else{
-				t = GameObject.Find("singleBtn1").transform.localPosition.y - GameObject.Find("singleBtn"+Vars.dungeonStage).transform.localPosition.y;
-				t *= Vars.screenWid;
-				t += 300.0f;
-				spring.target.y = t;
+				posY = GameObject.Find("singleBtn1").transform.localPosition.y - GameObject.Find("singleBtn"+Vars.dungeonStage).transform.localPosition.y;
+				posY *= Vars.screenWid;
+				posY += 300.0f;
+				spring.target.y = posY;
 			}
 			spring.enabled = true;
 		}
@@ -471,16 +471,16 @@ public class DungeonManager : MonoBehaviour
 		// The first character of the clicked object's name is the difficulty digit. 1 to 3 map to
 		// bossHp 0 to 2, any other digit changes nothing, and a non-digit throws. Gold is only
 		// checked here, not spent.
-		int i = int.Parse(obj.name.Substring(0,1));
+		int difficulty = int.Parse(obj.name.Substring(0,1));
 		
-		if(i == 1){
+		if(difficulty == 1){
 			Vars.bossHp = 0;
 			diffy_1.alpha = 1;
 			diffy_2.alpha = 0.5f;
 			diffy_3.alpha = 0.5f;
 		}
 		
-		if(i == 2){
+		if(difficulty == 2){
 			if(Vars.myGold >= 5){
 				Vars.bossHp = 1;
 				diffy_1.alpha = 0.5f;
@@ -493,7 +493,7 @@ public class DungeonManager : MonoBehaviour
 			}
 		}
 		
-		if(i == 3){
+		if(difficulty == 3){
 			if(Vars.myGold >= 12){
 				Vars.bossHp = 2;
 				diffy_1.alpha = 0.5f;
