@@ -72,8 +72,8 @@ public class Panel_players : MonoBehaviour
 
 
 		
-		GooglePlayerTemplate s = SA_Singleton<GooglePlayManager>.instance.GetPlayerById(score.playerId);
-		player.GetComponent<FriendIcon>().setPlayer(s,score.playerId,score.score);
+		GooglePlayerTemplate playerData = SA_Singleton<GooglePlayManager>.instance.GetPlayerById(score.playerId);
+		player.GetComponent<FriendIcon>().setPlayer(playerData,score.playerId,score.score);
 		
 		// current comes from GetPlayerById and is used without a null check; the font is picked to
 		// suit the characters in the name.
