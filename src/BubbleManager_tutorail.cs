@@ -929,7 +929,7 @@ public class BubbleManager_tutorail : MonoBehaviour
                         if (int.Parse(parse[1]) < i) {
                            lastBubble = _grid.Get(i, j);
                            parse = lastBubble.name.Split("_"[0]);
-                        };
+                        }
 						if(b.isSlime == true){
 							b.checkSlimeCount();
 						}

@@ -63,7 +63,7 @@ public class FriendIcon : MonoBehaviour {
 				// Fallback picture: the last six digits of the id, modulo 23, pick a stock
 				// texture; the id must have at least six characters, all digits.
 				int idx = int.Parse(id.Substring(id.Length - 6,6)) % 23;
-				textrue.mainTexture = GameObject.Find(("MenuManager")).GetComponent<MenuManager>().texture[idx];
+				textrue.mainTexture = GameObject.Find("MenuManager").GetComponent<MenuManager>().texture[idx];
 				}
 			}
 			
@@ -134,7 +134,7 @@ public class FriendIcon : MonoBehaviour {
 	void makeBigIcon(){
 		// Sends the stage value, set from score in setPlayer; nothing happens if MenuManager lacks a
 		// receiver.
-		GameObject.Find(("MenuManager")).SendMessage("makeBigIconList",
+		GameObject.Find("MenuManager").SendMessage("makeBigIconList",
 			stage, SendMessageOptions.DontRequireReceiver
 			);
 

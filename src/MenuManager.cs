@@ -522,7 +522,7 @@ public class MenuManager : MonoBehaviour
 		int i = 1;
 		foreach (Transform t in btns)
 		{
-			t.GetComponent<UIButtonMessage>().target = base.gameObject;
+			t.GetComponent<UIButtonMessage>().target = gameObject;
 			if (i < Vars.clearLevel)
 			{
 				t.GetComponent<UISprite>().spriteName = "mode_board_" + StageType.type(i);
@@ -661,7 +661,7 @@ public class MenuManager : MonoBehaviour
 			tp.to = t.localPosition + new Vector3(-30, 15, 0);
 		}
 		tp.duration = 1.5f;
-		tp.eventReceiver = base.gameObject;
+		tp.eventReceiver = gameObject;
 		tp.callWhenFinished = "moveEnd";
 		tp.enabled = true;
 		yield return new WaitForSeconds(1.5f);
@@ -727,7 +727,7 @@ public class MenuManager : MonoBehaviour
 		else
 		{
 			rewardBtn.transform.localPosition = new Vector3(620 * Vars.screenWid, 315, 0);
-		};
+		}
 
 		//----google login check
 		if (GooglePlayConnection.state == GPConnectionState.STATE_CONNECTED && !isGooglePlayLogin)

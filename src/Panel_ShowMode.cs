@@ -152,12 +152,7 @@ public class Panel_ShowMode : MonoBehaviour
 			this.modeImg.spriteName = "mode_1";
 			this.labels[1].text = Ranguage.rang["goalCount_1"];
 			this.targetImg.spriteName = "mission_1";
-			this.labels[2].text = string.Concat(new object[]
-			{
-				Ranguage.rang["goalTarget2"],
-				" : ",
-				this._grid.Count
-			});
+			this.labels[2].text = Ranguage.rang["goalTarget2"] + " : " + this._grid.Count;
 			break;
 		case 2:
 			this.modeImg.spriteName = "mode_1";
