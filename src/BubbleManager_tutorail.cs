@@ -272,10 +272,10 @@ public class BubbleManager_tutorail : MonoBehaviour
             {
                 for (int j = 0; j < G.cols; j++)
                 {
-                    int code = data.data[i, j];
-                    if (code != 0)
+                    int cell = data.data[i, j];
+                    if (cell != 0)
                     {
-                        Bubble b = GetOneBubbleAtPosition(Misc.IndexToPosition(_boundRect, new Index(i, j)), Bubble.CharToType(code));
+                        Bubble b = GetOneBubbleAtPosition(Misc.IndexToPosition(_boundRect, new Index(i, j)), Bubble.CharToType(cell));
                         _grid.Set(i, j, b);
                         b.name = "Ball_" + i + "_" + j;
                         lastBubble = b;
@@ -632,30 +632,30 @@ public class BubbleManager_tutorail : MonoBehaviour
 
     }
 	
-	private void getScore(GameObject bubbleObj){
+	private void getScore(GameObject bubbleObject){
 		//점수
-		if(bubbleObj.GetComponent<Bubble>().removeType == Bubble.RemoveType.Linked){
-			Vars.score += bubbleObj.GetComponent<Bubble>().score;
+		if(bubbleObject.GetComponent<Bubble>().removeType == Bubble.RemoveType.Linked){
+			Vars.score += bubbleObject.GetComponent<Bubble>().score;
 			
 		}else{
-			Vars.score += bubbleObj.GetComponent<Bubble>().score;
+			Vars.score += bubbleObject.GetComponent<Bubble>().score;
 		}
 		
-		if(bubbleObj.GetComponent<Bubble>().type == Bubble.Type.Skull){
+		if(bubbleObject.GetComponent<Bubble>().type == Bubble.Type.Skull){
 			Vars.skull ++;
 		}
 		
-        if (bubbleObj.GetComponent<Bubble>().type == Bubble.Type.TARGET)
+        if (bubbleObject.GetComponent<Bubble>().type == Bubble.Type.TARGET)
         {
             if(MissionData.t_type == MissionData.TargetType.BUG){
                 MissionData.tCount--;
             }
         }
-        GameObject effectTxt = (GameObject)GameObject.Instantiate(effect, bubbleObj.transform.localPosition, Quaternion.identity);
+        GameObject effectTxt = (GameObject)GameObject.Instantiate(effect, bubbleObject.transform.localPosition, Quaternion.identity);
         effectTxt.transform.localScale = new Vector3(0.85f, 0.85f, 1);
-        effectTxt.SendMessage("setScoreTxt", bubbleObj.GetComponent<Bubble>().score, SendMessageOptions.DontRequireReceiver);
+        effectTxt.SendMessage("setScoreTxt", bubbleObject.GetComponent<Bubble>().score, SendMessageOptions.DontRequireReceiver);
         effectTxt.transform.parent = bubblePanel.transform;
-        effectTxt.transform.localPosition = bubbleObj.transform.localPosition;
+        effectTxt.transform.localPosition = bubbleObject.transform.localPosition;
         effectTxt.transform.localScale = new Vector3(1.3f, 1.3f, 1);
         Vars.removeBubble++;
 	}
@@ -1007,33 +1007,33 @@ public class BubbleManager_tutorail : MonoBehaviour
 	/// Only one Creeper child is built per board; types 32 and 34 hide their sprite without making
 	/// one, while 31 is mirrored with a negative x scale.
 	/// </summary>
-	private void makeCreeper(Bubble bubble, int code){
+	private void makeCreeper(Bubble bubble, int typeCode){
 		if(transform.FindChild("Creeper")){
 			return;
 		}
 		bubble.name = "creeper";
         bubble.GetComponent<UISprite>().enabled = false;
-		if(code == 32 || code == 34){
+		if(typeCode == 32 || typeCode == 34){
 			return;
 		}
 		GameObject creeper = new GameObject();
-		creeper.name = "Creeper"+code;
-        UISprite sprite = creeper.AddComponent<UISprite>();
+		creeper.name = "Creeper"+typeCode;
+        UISprite creeperSprite = creeper.AddComponent<UISprite>();
 		creeper.transform.parent = bubble.gameObject.transform;
-		sprite.atlas = bubble.GetComponent<UISprite>().atlas;
-		sprite.spriteName = "creeper";
-		sprite.MakePixelPerfect();
-		sprite.depth = 10;
+		creeperSprite.atlas = bubble.GetComponent<UISprite>().atlas;
+		creeperSprite.spriteName = "creeper";
+		creeperSprite.MakePixelPerfect();
+		creeperSprite.depth = 10;
 		
-		if(code == 33){
-			sprite.transform.localScale = new Vector3(1,0.7f,1);
-			sprite.pivot = UIWidget.Pivot.Left;
-			sprite.transform.localPosition = new Vector3(-40,0,0);
+		if(typeCode == 33){
+			creeperSprite.transform.localScale = new Vector3(1,0.7f,1);
+			creeperSprite.pivot = UIWidget.Pivot.Left;
+			creeperSprite.transform.localPosition = new Vector3(-40,0,0);
 		}
-		if(code == 31){
-			sprite.transform.localScale = new Vector3(-1,0.7f,1);
-			sprite.pivot = UIWidget.Pivot.Right;
-			sprite.transform.localPosition = new Vector3(-(float)(sprite.width-40),0,0);
+		if(typeCode == 31){
+			creeperSprite.transform.localScale = new Vector3(-1,0.7f,1);
+			creeperSprite.pivot = UIWidget.Pivot.Right;
+			creeperSprite.transform.localPosition = new Vector3(-(float)(creeperSprite.width-40),0,0);
 		}
 	}
 
@@ -1593,18 +1593,18 @@ public class BubbleManager_tutorail : MonoBehaviour
         return distSqr <= maxDistSqr;
     }
 
-    public void HandleTouchBegan(Finger finger)
+    public void HandleTouchBegan(Finger f)
     {
-        HandleTouchMoved(finger);
+        HandleTouchMoved(f);
     }
 
-    public void HandleTouchMoved(Finger finger)
+    public void HandleTouchMoved(Finger f)
     {
 
         // Maps screen pixels to a 768 by 1280 virtual canvas centred on the screen, the same space
         // as the shooter position.
-        float x = (finger.x - Screen.width / 2) * (768f / Screen.width);
-        float y = (finger.y - Screen.height / 2)*(1280f / Screen.height);
+        float x = (f.x - Screen.width / 2) * (768f / Screen.width);
+        float y = (f.y - Screen.height / 2)*(1280f / Screen.height);
 
 
 
@@ -1622,14 +1622,14 @@ public class BubbleManager_tutorail : MonoBehaviour
 
     }
 
-    public void HandleTouchCanceled(Finger finger)
+    public void HandleTouchCanceled(Finger f)
     {
     }
 
-    public void HandleTouchEnded(Finger finger)
+    public void HandleTouchEnded(Finger f)
     {
 
-        float y = (finger.y - Screen.height / 2) * (1280f / Screen.height);
+        float y = (f.y - Screen.height / 2) * (1280f / Screen.height);
         Vector3 shooterPos = GetShooterPosition();
         if (y >= shooterPos.y + 50)
         {
